@@ -1,0 +1,76 @@
+using System;
+using System.Windows.Forms;
+
+namespace BatteryBar.Utilities
+{
+    public static class AutoUpdateManager
+    {
+        static AutoUpdate _autoUpdate;
+        static bool _manualCheck;
+
+        static AutoUpdateManager()
+        {
+            _manualCheck = false;
+            _autoUpdate = new AutoUpdate("http://batterybar.codeplex.com/Release/ProjectReleases.aspx?ReleaseId=35625");
+            _autoUpdate.CheckComplete += new EventHandler<AutoUpdate.CheckEventArgs>(CheckComplete);
+            _autoUpdate.DownloadComplete += new EventHandler<AutoUpdate.CheckEventArgs>(DownloadComplete);
+        }
+
+        public static void CheckForUpdate()
+        {
+            _autoUpdate.CheckForUpdate();
+        }
+
+        public static void CheckForUpdate(bool manualCheck)
+        {
+            if (manualCheck)
+            {
+                _manualCheck = manualCheck;
+                Settings.Setting.Update_LastVersionCheck = new Version();
+            }
+
+            _autoUpdate.CheckForUpdate();
+        }
+
+        static void CheckComplete(object sender, AutoUpdate.CheckEventArgs e)
+        {
+            if (e.Success && (e.ReleaseVersion > Settings.Setting.Update_LastVersionCheck || (_manualCheck && e.ReleaseVersion > System.Reflection.Assembly.GetAssembly(typeof(Settings.Setting)).GetName().Version)))
+            {
+                if (!e.IsBeta)
+                {
+                    Settings.Setting.Update_LastVersionCheck = e.ReleaseVersion;
+
+                    if (MessageBox.Show(string.Format(Localization.Translate.Update_ReleaseVersionAvailable, e.ReleaseVersion.Major, e.ReleaseVersion.Minor, e.ReleaseVersion.Build),
+                        Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                        _autoUpdate.DownloadUpdate();
+
+                }
+                else
+                {
+                    if (Settings.Setting.Update_CheckForBetaReleases)
+                    {
+                        Settings.Setting.Update_LastVersionCheck = e.ReleaseVersion;
+
+                        if (MessageBox.Show(string.Format(Localization.Translate.Update_BetaVersionAvailable, e.ReleaseVersion.Major, e.ReleaseVersion.Minor, e.ReleaseVersion.Build),
+                            Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                                _autoUpdate.DownloadUpdate();
+                    }
+
+                }
+            }
+            else if (_manualCheck)
+            {
+                MessageBox.Show(Localization.Translate.Update_NoUpdateAvailable, Localization.Translate.Button_CheckForUpdates.Replace("&", string.Empty), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            _manualCheck = false;
+        }
+
+        static void DownloadComplete(object sender, AutoUpdate.CheckEventArgs e)
+        {
+            if (!e.Success)
+                MessageBox.Show(Localization.Translate.Update_ErrorDownloading, Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+    }
+
+}

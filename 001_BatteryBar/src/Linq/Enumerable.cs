@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+
+namespace Linq
+{
+	public static class Enumerable
+	{
+		// Mimicking .NET 3's System.Linq.Enumerable.Where function
+		public static IEnumerable<TSrc> Where<TSrc>(
+			this IEnumerable<TSrc> source,
+			Func<TSrc, bool> predicate)
+		{
+			// The whole source is enumerated now, not lazily, so the predicate runs once per item.
+			TSrc obj;
+			List<TSrc> list = new List<TSrc>();
+			foreach (TSrc cur in source)
+			{
+				obj = cur;
+				if (predicate(obj))
+				{
+					list.Add(obj);
+				}
+			}
+
+			return list;
+		}
+
+		// Mimicking .NET 3's System.Linq.Enumerable.Select function
+		public static IEnumerable<TRes> Select<TSrc, TRes>(
+			this IEnumerable<TSrc> source,
+			Func<TSrc, TRes> selector)
+		{
+			// The selector runs for every item now, and the result is a copy.
+			TSrc obj;
+			List<TRes> list = new List<TRes>();
+			foreach (TSrc cur in source)
+			{
+				obj = cur;
+				list.Add(selector(obj));
+			}
+
+			return list;
+		}
+	}
+}
