@@ -1,5 +1,4 @@
 using System;
-using System.Management;
 using BatteryBar.Utilities;
 using BatteryBar.Utilities.Batteries;
 using BatteryBar.Utilities.Settings;
@@ -10,27 +9,27 @@ internal sealed class BatteryMonitor : Battery, IBattery, Battery2, IDisposable
 	private event EventHandler<BatteryStatusEventArgs> BatteryStatusUpdated = (sender, e) => { };
 	protected RechargeTimeEstimate rechargeEstimate = new RechargeTimeEstimate();
 	protected DischargeTimeEstimate dischargeEstimate = new DischargeTimeEstimate();
-	private Histogram dischargeTempHours = new Histogram(5);
-	private Histogram dischargeTempCapacity = new Histogram(5);
+	private CircularBuffer<double> dischargeTempHours = new CircularBuffer<double>(5);
+	private CircularBuffer<double> dischargeTempCapacity = new CircularBuffer<double>(5);
 
 	public BatteryMonitor()
 		: base() { }
 	public BatteryMonitor(string Instance)
 		: base(Instance) { }
 
-	public void AddStatusHandler(EventHandler<BatteryStatusEventArgs> handler) { BatteryStatusUpdated += handler; }
-	public void RemoveStatusHandler(EventHandler<BatteryStatusEventArgs> handler) { BatteryStatusUpdated -= handler; }
+	public void RegisterForBatteryStatus(EventHandler<BatteryStatusEventArgs> handler) { BatteryStatusUpdated += handler; }
+	public void UnregisterForBatteryStatus(EventHandler<BatteryStatusEventArgs> handler) { BatteryStatusUpdated -= handler; }
 
 	private BatteryUpdateStatus _status;
-	public BatteryUpdateStatus Status { get { return _status; } }
+	public new BatteryUpdateStatus Status { get { return _status; } }
 	public void SetCurrentStatus(BatteryUpdateStatus NewStatus) { _status = NewStatus; }
 
 	private BatteryUpdateStatus pStatus;
 	public BatteryUpdateStatus GetPreviousStatus() { return pStatus; }
 	public void SetPreviousStatus(BatteryUpdateStatus value) { pStatus = value; }
 
-	public TimeEstimate GetRechargeEstimate() { return this.rechargeEstimate; }
-	public TimeEstimate GetDischargeEstimate() { return this.dischargeEstimate; }
+	public TimeEstimate GetRechargeProfile() { return this.rechargeEstimate; }
+	public TimeEstimate GetDischargeProfile() { return this.dischargeEstimate; }
 
 	public int GetRawSecondsRemaining() { return this.Status.RawSecondsRemaining; }
 	public int GetDischargeSecondsRemaining() { return dischargeEstimate.EstimateTimeRemaining(); }
@@ -50,7 +49,7 @@ internal sealed class BatteryMonitor : Battery, IBattery, Battery2, IDisposable
 		}
 	}
 
-	public ItemIdentity GetDischargeProfile() { return dischargeEstimate.GetScheme(); }
+	public ItemIdentity GetScheme() { return dischargeEstimate.GetScheme(); }
 
 	protected override void OnStatusUpdated()
 	{
@@ -85,13 +84,13 @@ internal sealed class BatteryMonitor : Battery, IBattery, Battery2, IDisposable
 
 					if (elapsed.TotalHours > 0)
 					{
-						this.dischargeTempHours.NextSet(elapsed.TotalHours);
-						this.dischargeTempCapacity.NextSet(CapacityChange);
+						this.dischargeTempHours.Add(elapsed.TotalHours);
+						this.dischargeTempCapacity.Add(CapacityChange);
 
-						if (dischargeTempHours.QueuedValue == dischargeTempHours.MaxValue)
+						if (dischargeTempHours.Count == dischargeTempHours.Capacity)
 						{
-							int Rate = checked((int)(this.dischargeTempCapacity.Sum / this.dischargeTempHours.Sum));
-							DebugLog.Log(DebugLog.LogLevel.Info, "Calculating Estimated Discharge Rate: {0} W / {1} H", this.dischargeTempHours.Sum, this.dischargeTempCapacity.Sum);
+							int Rate = checked((int)(System.Linq.Enumerable.Sum(this.dischargeTempCapacity) / System.Linq.Enumerable.Sum(this.dischargeTempHours)));
+							DebugLog.Log(DebugLog.LogLevel.Info, "Calculating Estimated Discharge Rate: {0} W / {1} H", System.Linq.Enumerable.Sum(this.dischargeTempCapacity), System.Linq.Enumerable.Sum(this.dischargeTempHours));
 							DebugLog.Log(DebugLog.LogLevel.Info, "Updated Battery Rate From: {0} to {1}", this.Status.Rate, Rate);
 
 							BatteryUpdateStatus updated = this.Status;

@@ -111,12 +111,12 @@ static class TimeEstimateStore
 		int attempts;
 		using (TimedLock l = TimedLock.Lock(XmlLock))
 		{
-			SanitizingXmlWriter writer = null;
+			XmlUTFWriter writer = null;
 			for (attempts = 0; attempts < 6; ++attempts)
 			{
 				try
 				{
-					writer = new SanitizingXmlWriter(GetSettingsPath(), Encoding.UTF8);
+					writer = new XmlUTFWriter(GetSettingsPath(), Encoding.UTF8);
 					writer.Formatting = Formatting.Indented;
 					xmlDoc.Save(writer);
 					break;
@@ -199,7 +199,7 @@ static class TimeEstimateStore
 						// Get all the attributes
 						if (individualModelNode.Attributes.Count > 0)
 						{
-							String ModelValue = SanitizingXmlWriter.SanitizeText(((XmlAttribute)individualModelNode.Attributes.GetNamedItem("Model")).Value);
+							String ModelValue = XmlUTFWriter.GetUTFString(((XmlAttribute)individualModelNode.Attributes.GetNamedItem("Model")).Value);
 							if (!xmlCurrentModels.Contains(ModelValue))
 							{
 								DebugLog.Log(DebugLog.LogLevel.Info, "Resolved model: " + ModelValue);
@@ -274,7 +274,7 @@ static class TimeEstimateStore
 							XmlAttribute ManagementTypeNode = ((XmlAttribute)individualModelNode.Attributes.GetNamedItem("ManagementType"));
 							XmlAttribute BatteryIdNode = ((XmlAttribute)individualModelNode.Attributes.GetNamedItem("BatteryName"));
 							// If this node has the same Model and ManagementType
-							if (SanitizingXmlWriter.SanitizeText(ModelNode.Value).ToLower() == battery.ToLower()
+							if (XmlUTFWriter.GetUTFString(ModelNode.Value).ToLower() == battery.ToLower()
 								&&
 								ManagementTypeNode.Value.ToLower() == type.ToString("G").ToLower())
 							{
@@ -373,7 +373,7 @@ static class TimeEstimateStore
 							XmlAttribute ModelNode = ((XmlAttribute)modelNode.Attributes.GetNamedItem("Model"));
 							XmlAttribute ManagementTypeNode = ((XmlAttribute)modelNode.Attributes.GetNamedItem("ManagementType"));
 							XmlAttribute BatteryIdNode = ((XmlAttribute)modelNode.Attributes.GetNamedItem("BatteryName"));
-							if (SanitizingXmlWriter.SanitizeText(ModelNode.Value) == battery
+							if (XmlUTFWriter.GetUTFString(ModelNode.Value) == battery
 								&&
 								ManagementTypeNode.Value == type.ToString("G"))
 							{

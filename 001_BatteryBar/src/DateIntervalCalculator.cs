@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using BatteryBar.Utilities.Licensing;
+using DateInterval = Microsoft.VisualBasic.DateInterval;
 
 internal sealed class DateIntervalCalculator
 {

@@ -311,7 +311,7 @@ internal sealed class HardwareIdentifier {
         if (_pcGuid == Guid.Empty) {
             RegistryKey pcManagementKey =
                 Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Management", false);
-            object key = pcManagementKey.GetValue("MachineGuid");
+            object key = pcManagementKey == null ? null : pcManagementKey.GetValue("MachineGuid");
             if(key != null) {
                 // A value of any other type leaves the field unchanged.
                 if(key is string) {

@@ -4,9 +4,9 @@ using System.Drawing;
 /// <summary>
 /// Caption text together with its measured size.
 /// </summary>
-internal sealed class LabelMetrics
+internal sealed class AxisMarkData
 {
-	public string Caption = string.Empty;
+	public string Text = string.Empty;
 
-	public System.Drawing.SizeF Extent = System.Drawing.SizeF.Empty;
+	public System.Drawing.SizeF TextSize = System.Drawing.SizeF.Empty;
 }

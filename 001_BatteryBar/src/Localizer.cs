@@ -52,13 +52,14 @@ internal sealed class Localizer
         // This could happen if the XML data is formatted improperly
         if (node != null)
         {
-            // A BatteryBarLanguage root with attributes must have a valid xml:lang value. A
-            // missing attribute or unknown culture name fails the whole load.
-            if (node.Name == "BatteryBarLanguage" && node.Attributes.Count > 0)
+            // A BatteryBarLanguage root with attributes must have a valid xml:lang value, a
+            // Localization root (as the language files have) a valid Language value. A missing
+            // attribute or unknown culture name fails the whole load.
+            if ((node.Name == "BatteryBarLanguage" || node.Name == "Localization") && node.Attributes.Count > 0)
             {
                 try
                 {
-                    XmlAttribute langAttribute = (XmlAttribute)node.Attributes.GetNamedItem("xml:lang");
+                    XmlAttribute langAttribute = (XmlAttribute)(node.Attributes.GetNamedItem("xml:lang") ?? node.Attributes.GetNamedItem("Language"));
                     // Try to get the language attribute value
                     SetCulture(new CultureInfo(langAttribute.Value));
                 }

@@ -51,11 +51,10 @@ internal sealed class LowBatteryPopup : System.Windows.Forms.UserControl
 		BatteryBar.Utilities.DebugLog.LogMethod(BatteryBar.Utilities.DebugLog.LogLevel.Debug, null);
 		this.Font = BatteryBar.Utilities.SerializableFont.GetDefaultFont();
 		this.InitializeComponent();
-		ControlExtensions.DisableControlTree(this);
 		if (!this.DesignMode)
 		{
-			this.Title = BatteryBar.Utilities.Localization.Translate.LowBatteryPopup_Title;
-			this.Message = BatteryBar.Utilities.Localization.Translate.LowBatteryPopup_Message;
+			this.Title(BatteryBar.Utilities.Localization.Translate.LowBatteryPopup_Title);
+			this.Message(BatteryBar.Utilities.Localization.Translate.LowBatteryPopup_Message);
 		}
 
 		// Handlers are wired after InitializeComponent, because the buttons exist only from that
@@ -169,13 +168,13 @@ internal sealed class LowBatteryPopup : System.Windows.Forms.UserControl
 		} while ((object)current != (object)original);
 	}
 
-	public System.Drawing.Image Icon
+	public System.Drawing.Image Icon()
 	{
-		get
-		{
-			return iconPictureBox.Image;
-		}
-		set
+		return iconPictureBox.Image;
+	}
+
+	public void Icon(System.Drawing.Image value)
+	{
 		{
 			// Stays an empty size if the old size can't be read, which then counts as a change and
 			// forces a repaint.
@@ -202,73 +201,63 @@ internal sealed class LowBatteryPopup : System.Windows.Forms.UserControl
 		}
 	}
 
-	public string Title
+	public string Title()
 	{
-		get
-		{
-			return title;
-		}
-		set
-		{
-			title = value;
-			titleLabel.Text = title;
-		}
+		return title;
 	}
 
-	public string Message
+	public void Title(string value)
 	{
-		get
-		{
-			return message;
-		}
-		set
-		{
-			message = value;
-			messageLabel.Text = message;
-		}
+		title = value;
+		titleLabel.Text = title;
+	}
+
+	public string Message()
+	{
+		return message;
+	}
+
+	public void Message(string value)
+	{
+		message = value;
+		messageLabel.Text = message;
 	}
 
 	/// <summary>
 	/// Only stored; it takes effect on the next RefreshLayout.
 	/// </summary>
-	public bool ShowButtons
+	public bool ShowButtons()
 	{
-		get
-		{
-			return showButtons;
-		}
-		set
-		{
-			showButtons = value;
-		}
+		return showButtons;
 	}
 
-	public string CancelText
+	public void ShowButtons(bool value)
 	{
-		get
-		{
-			return cancelButton.Text;
-		}
-		set
-		{
-			// An empty or null text hides the button, so a caller passes no text to leave a button
-			// out.
-			cancelButton.Visible = !string.IsNullOrEmpty(value);
-			cancelButton.Text = value;
-		}
+		showButtons = value;
 	}
 
-	public string ConfirmText
+	public string CancelText()
 	{
-		get
-		{
-			return confirmButton.Text;
-		}
-		set
-		{
-			confirmButton.Visible = !string.IsNullOrEmpty(value);
-			confirmButton.Text = value;
-		}
+		return cancelButton.Text;
+	}
+
+	public void CancelText(string value)
+	{
+		// An empty or null text hides the button, so a caller passes no text to leave a button
+		// out.
+		cancelButton.Visible = !string.IsNullOrEmpty(value);
+		cancelButton.Text = value;
+	}
+
+	public string ConfirmText()
+	{
+		return confirmButton.Text;
+	}
+
+	public void ConfirmText(string value)
+	{
+		confirmButton.Visible = !string.IsNullOrEmpty(value);
+		confirmButton.Text = value;
 	}
 
 	/// <summary>
@@ -337,7 +326,7 @@ internal sealed class LowBatteryPopup : System.Windows.Forms.UserControl
 	/// </summary>
 	public void RefreshLayout()
 	{
-		buttonPanel.Visible = this.ShowButtons;
+		buttonPanel.Visible = this.ShowButtons();
 		if (this.Parent != null)
 		{
 			this.Parent.Size = this.PreferredSize;

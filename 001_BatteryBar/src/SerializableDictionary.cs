@@ -10,6 +10,15 @@ using System.Xml.Schema;
 [XmlRoot("d")]  // shorten the root element name to reduce unneccessary size
 public class SerializableDictionary: Dictionary< string, string >, IXmlSerializable
 {
+	public SerializableDictionary()
+	{
+	}
+
+	public SerializableDictionary(int capacity)
+		: base(capacity)
+	{
+	}
+
 	#region Public Methods
 	/// <summary>
 	/// Gets the XML schema for the XML serialization.

@@ -49,10 +49,7 @@ internal static class SettingsCipher
 			}
 
 			if (!string.IsNullOrEmpty(Text))
-			{
-				if (Text.StartsWith("http") && Text.EndsWith("/") || Text.Contains("!!"))
-					return Text;
-			}
+				return Text;
 		}
 		catch (CryptographicException CryptEx) { DebugLog.LogException(DebugLog.LogLevel.Warning, CryptEx, null); }
 		return null;

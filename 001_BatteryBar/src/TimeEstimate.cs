@@ -7,35 +7,35 @@ using System.Xml.Serialization;
 internal interface TimeEstimate : IXmlSerializable
 {
 	/// <summary>
-	/// A handler added here must be removed with UnsubscribeChanged.
+	/// A handler added here must be removed with RemoveDataChangedHandler.
 	/// </summary>
-	void SubscribeChanged(EventHandler handler);
+	void AddDataChangedHandler(EventHandler handler);
 
-	void UnsubscribeChanged(EventHandler handler);
+	void RemoveDataChangedHandler(EventHandler handler);
 
-	BatteryMonitor GetStatus();
+	BatteryMonitor GetBatteryStatusSource();
 
-	void SetStatus(BatteryMonitor status);
+	void SetBatteryStatusSource(BatteryMonitor status);
 
-	byte GetChargePercent();
+	byte GetSoftMinimumPercent();
 
-	void SetChargePercent(byte percent);
+	void SetSoftMinimumPercent(byte percent);
 
-	int GetCurrentRate();
+	int GetPosition();
 
-	uint GetFullCapacity();
+	uint GetUpdateCount();
 
-	ItemIdentity GetPowerState();
+	ItemIdentity GetScheme();
 
-	void SetPowerState(ItemIdentity state);
+	void SetScheme(ItemIdentity state);
 
-	int GetVoltage();
+	int EstimateTimeRemaining();
 
-	double GetRateAt(int index);
+	double GetAverageTime(int index);
 
-	int GetTimeRemaining(int index);
+	int GetSampleCount(int index);
 
-	void Start();
+	void ResetEstimates();
 
-	void Stop();
+	void UpdateEstimate();
 }

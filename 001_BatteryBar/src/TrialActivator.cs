@@ -33,7 +33,7 @@ internal static class TrialActivator {
         popup.AddConfirmClicked(new System.EventHandler(TrialActivator.OnLearnMoreClicked));
         popup.CancelText(null);
         popup.ShowButtons(true);
-        BatteryBar.Utilities.Controls.Notification.axx(popup);
+        BatteryBar.Utilities.Controls.Notification.Show(popup);
     }
     
     private static void OnLearnMoreClicked(object sender, System.EventArgs args) {

@@ -4,16 +4,16 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// A horizontal and vertical distance pair
 /// </summary>
-internal sealed class Offset
+internal sealed class PercentageRelevance
 {
     /// <summary>
     /// Plain value pair with no validation, so negative distances are kept as given.
     /// </summary>
-    public int DeltaX, DeltaY;
-    public Offset(int x, int y)
+    public int PercentStart, PercentLength;
+    public PercentageRelevance(int x, int y)
     {
-        this.DeltaX = x;
-        this.DeltaY = y;
+        this.PercentStart = x;
+        this.PercentLength = y;
     }
 }
 

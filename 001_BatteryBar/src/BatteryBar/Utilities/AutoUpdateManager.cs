@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace BatteryBar.Utilities
+namespace BatteryBar.Utilities.Update
 {
     public static class AutoUpdateManager
     {
@@ -11,9 +11,9 @@ namespace BatteryBar.Utilities
         static AutoUpdateManager()
         {
             _manualCheck = false;
-            _autoUpdate = new AutoUpdate("http://batterybar.codeplex.com/Release/ProjectReleases.aspx?ReleaseId=35625");
-            _autoUpdate.CheckComplete += new EventHandler<AutoUpdate.CheckEventArgs>(CheckComplete);
-            _autoUpdate.DownloadComplete += new EventHandler<AutoUpdate.CheckEventArgs>(DownloadComplete);
+            _autoUpdate = new AutoUpdate(Properties.Settings.Default.Utilities_Update_DownloadAddress);
+            _autoUpdate.CheckCompleted += new EventHandler<AutoUpdateEventArgs>(CheckComplete);
+            _autoUpdate.UpdateCompleted += new EventHandler<AutoUpdateEventArgs>(DownloadComplete);
         }
 
         public static void CheckForUpdate()
@@ -32,7 +32,7 @@ namespace BatteryBar.Utilities
             _autoUpdate.CheckForUpdate();
         }
 
-        static void CheckComplete(object sender, AutoUpdate.CheckEventArgs e)
+        static void CheckComplete(object sender, AutoUpdateEventArgs e)
         {
             if (e.Success && (e.ReleaseVersion > Settings.Setting.Update_LastVersionCheck || (_manualCheck && e.ReleaseVersion > System.Reflection.Assembly.GetAssembly(typeof(Settings.Setting)).GetName().Version)))
             {
@@ -42,7 +42,7 @@ namespace BatteryBar.Utilities
 
                     if (MessageBox.Show(string.Format(Localization.Translate.Update_ReleaseVersionAvailable, e.ReleaseVersion.Major, e.ReleaseVersion.Minor, e.ReleaseVersion.Build),
                         Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
-                        _autoUpdate.DownloadUpdate();
+                        _autoUpdate.DownloadUpdate(e);
 
                 }
                 else
@@ -53,7 +53,7 @@ namespace BatteryBar.Utilities
 
                         if (MessageBox.Show(string.Format(Localization.Translate.Update_BetaVersionAvailable, e.ReleaseVersion.Major, e.ReleaseVersion.Minor, e.ReleaseVersion.Build),
                             Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
-                                _autoUpdate.DownloadUpdate();
+                                _autoUpdate.DownloadUpdate(e);
                     }
 
                 }
@@ -65,7 +65,7 @@ namespace BatteryBar.Utilities
             _manualCheck = false;
         }
 
-        static void DownloadComplete(object sender, AutoUpdate.CheckEventArgs e)
+        static void DownloadComplete(object sender, AutoUpdateEventArgs e)
         {
             if (!e.Success)
                 MessageBox.Show(Localization.Translate.Update_ErrorDownloading, Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -189,7 +189,7 @@ namespace BatteryBar.Utilities.Batteries {
 			return status.Percent.Percentage >= Setting.BatteryFullPercent && (status.PowerState & BatteryStatusPowerState.Online) == BatteryStatusPowerState.Online;
 		}
 		public static bool IsLowBattery(BatteryUpdateStatus status) {
-			if(Setting.BatteryWarningType == BatteryType.Percent) {
+			if(Setting.BatteryWarningType == BatteryWarningType.Percent) {
 				// The +0.05 tolerates readings just above the threshold, e.g. low 20 fires at
 				// 20.04.
 				return status.Percent.Percentage < Setting.BatteryLowPercent + 0.05;
@@ -202,7 +202,7 @@ namespace BatteryBar.Utilities.Batteries {
 			return remainingMinutes > 0 && remainingMinutes <= Setting.BatteryLowMinutes;
 		}
 		public static bool IsCriticalBattery(BatteryUpdateStatus status) {
-			if(Setting.BatteryWarningType == BatteryType.Percent) {
+			if(Setting.BatteryWarningType == BatteryWarningType.Percent) {
 				return status.Percent.Percentage < Setting.BatteryCriticalPercent + 0.05;
 			}
 			int remaining = status.EstimatedSecondsRemaining > 0 ? status.EstimatedSecondsRemaining : (status.RawSecondsRemaining > 0 ? status.RawSecondsRemaining : 0);

@@ -31,7 +31,7 @@ namespace BatteryBar.Utilities.Batteries {
 		/// <summary>
 		/// Gets the full runtime in seconds
 		/// </summary>
-		public override int GetFullRuntime() {
+		public int GetFullRuntime() {
 			// Cached once positive; a runtime of 0 or less is recomputed on every call.
 			if (_cachedFullRuntime <= 0) {
 				_cachedFullRuntime = (int)SumRemainingSeconds(100);

@@ -10,26 +10,26 @@ namespace BatteryBar.Utilities.Batteries {
 	/// entered.
 	/// </summary>
 	public class PercentTime {
-		Tally _averages;
+		WeightedMovingAverageInt _averages;
 		DateTime? _lastTimeChange;
 		int _lastValueAdded;
 		public PercentTime() {
 			// Keeps at most 10 samples, going by the constructor argument.
-			_averages = new Tally(10);
+			_averages = new WeightedMovingAverageInt(10);
 			_lastTimeChange = null;
 		}
 		/// <summary>
 		/// AverageTime is calculated for each percent, and is a measure of how long this percent has been taken to discharge.
 		/// </summary>
 		public int AverageTime {
-			get { return this._averages.GetTotal(); }
+			get { return this._averages.GetCurrentAverageInt(); }
 		}
 		public int LastValueAdded {
 			get { return this._lastValueAdded; }
 			set { this._lastValueAdded = value; }
 		}
 		public int Count {
-			get { return this._averages.GetCount(); }
+			get { return this._averages.CountSamples(); }
 		}
 		public DateTime? LastTimeChange {
 			get { return this._lastTimeChange; }
@@ -59,7 +59,7 @@ namespace BatteryBar.Utilities.Batteries {
 			// This then starts correcting the huge number the machine was running
 			// at.
 			if ((Average >= 15 && Average <= 1200) || Average == 0) {
-				this._averages.AddSamplePair(Average, Count);
+				this._averages.LoadData(Average, Count);
 				this._lastValueAdded = Average;
 			}
 		}
@@ -74,7 +74,7 @@ namespace BatteryBar.Utilities.Batteries {
 			// at.
 			if ((seconds >= 15 && seconds <= 20 * 60) || seconds == 0) {
 				DebugLog.Log(DebugLog.LogLevel.Debug, "Added Time for : " + seconds);
-				this._averages.AddSample((int)seconds);
+				this._averages.Add((int)seconds);
 				this._lastValueAdded = (int)seconds;
 			}
 		}

@@ -261,9 +261,8 @@ namespace BatteryBar.Utilities.Batteries {
                         DebugLog.Log(DebugLog.LogLevel.Info, ResourceStrings.DebugMissingPercentSkipper, _position, percentCharge);
                         if (percentAdjust > 0) {
                             status = GetCurrentBatteryStatus();
-                            // The OR with Online equals Online only when PowerState has no other
-                            // flags set, so skipped percents are filled in only in that state.
-                            if ((status.PowerState | BatteryStatusPowerState.Online) == BatteryStatusPowerState.Online) {
+                            // Skipped percents are filled in while the battery is on mains power.
+                            if ((status.PowerState & BatteryStatusPowerState.Online) == BatteryStatusPowerState.Online) {
                                 _percents[_position + 1].PercentChanged(gap);
                                 DebugLog.Log(DebugLog.LogLevel.Info, ResourceStrings.DebugPercentPositionTimeText, _position + 1, gap, _percents[_position + 1].AverageTime);
                                 // The loop runs until it passes percentCharge, so it depends on
@@ -420,7 +419,7 @@ namespace BatteryBar.Utilities.Batteries {
                 _percents[i] = new PercentTime();
             }
             _position = -1;
-            if (reader.MoveToContent() == XmlNodeType.Element && reader.LocalName == "TimeEstimate") {
+            if (reader.MoveToContent() == XmlNodeType.Element && (reader.LocalName == "TimeEstimate" || reader.LocalName == "DischargeTimeEstimate")) {
                 while (reader.Read() && reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None) {
                     if (reader.NodeType == XmlNodeType.Element && (reader.Name == "PercentSegment") && reader.HasAttributes) {
                         int percentSegment = 0;

@@ -7,6 +7,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using LicenseManager = BatteryBar.Utilities.Licensing.LicenseManager;
 
 namespace BatteryBar.Utilities.Controls
 {
@@ -639,7 +640,7 @@ namespace BatteryBar.Utilities.Controls
         {
             DebugLog.LogMethod(DebugLog.LogLevel.Debug);
 
-            ThemeChangedEventArgs args = new ThemeChangedEventArgs();
+            ThemeChangedEventArgs args = new ThemeChangedEventArgs(null);
 
             try
             {

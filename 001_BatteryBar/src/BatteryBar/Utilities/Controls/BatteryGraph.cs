@@ -645,10 +645,10 @@ namespace BatteryBar.Utilities.Controls {
 			}
 		}
 
-		private ITimeEstimate _timeEstimate;
+		private TimeEstimate _timeEstimate;
 		[System.ComponentModel.DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
 		System.ComponentModel.Browsable(false)]
-		public ITimeEstimate TimeEstimate {
+		internal TimeEstimate TimeEstimate {
 			get {
 				return _timeEstimate;
 			}
@@ -658,7 +658,7 @@ namespace BatteryBar.Utilities.Controls {
 			set {
 				if(value == null) {
 					if(_timeEstimate != null) {
-						_timeEstimate.DataChanged -= EstimateChanged;
+						_timeEstimate.RemoveDataChangedHandler(EstimateChanged);
 					}
 					_timeEstimate = value;
 				} else if(_timeEstimate != value) {
@@ -669,10 +669,10 @@ namespace BatteryBar.Utilities.Controls {
 					}
 
 					if(_timeEstimate != null) {
-						_timeEstimate.DataChanged -= EstimateChanged;
+						_timeEstimate.RemoveDataChangedHandler(EstimateChanged);
 					}
 					_timeEstimate = value;
-					_timeEstimate.DataChanged += EstimateChanged;
+					_timeEstimate.AddDataChangedHandler(EstimateChanged);
 					InvalidateGraphContent();
 				}
 			}
@@ -741,7 +741,7 @@ namespace BatteryBar.Utilities.Controls {
 		protected void DrawGraphAxisLabels(ref RectangleF WorkArea) {
 			GraphicsState state = _graphOperative.Save();
 
-			ITimeEstimate estimate = TimeEstimate;
+			TimeEstimate estimate = TimeEstimate;
 			bool invertedX = estimate is RechargeTimeEstimate;
 
 			if(_axisLabelBrush == null) {
@@ -1141,13 +1141,13 @@ namespace BatteryBar.Utilities.Controls {
 				// seconds to minutes, and that is the unit every drawing step reads.
 				_cumulatedTimeAtPercent[hratio] = prevtotal / 60;
 				if(TimeEstimate != null) {
-					double time = TimeEstimate.GetAverageTimePerPercent(hratio);
+					double time = TimeEstimate.GetAverageTime(hratio);
 
 					prevtotal += time;
 
 					// A percent with no samples, or with an average under one second, is marked as
 					// an unreliable estimate and later hatched on the graph.
-					if(TimeEstimate.GetPercentSampleCount(hratio) == 0 || time < 1.0) {
+					if(TimeEstimate.GetSampleCount(hratio) == 0 || time < 1.0) {
 						_criticalPercents.Add(new PercentageRelevance(hratio, 1));
 					}
 				}

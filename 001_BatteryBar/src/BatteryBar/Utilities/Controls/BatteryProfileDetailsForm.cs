@@ -16,7 +16,7 @@ namespace BatteryBar.Utilities.Controls
 	public class BatteryProfileDetailsForm : Form
 	{
 		private System.ComponentModel.IContainer components = null;
-		private BatteryChart chart1;
+		private BatteryGraph chart1;
 		private TableLayoutPanel bodyTable;
 		private GroupBox selectionBox;
 		private TableLayoutPanel selectionTable;
@@ -52,16 +52,15 @@ namespace BatteryBar.Utilities.Controls
 
 			// The designer assigns fixed Verdana fonts; these calls replace them with the default
 			// font. Load sets them again and makes the footer bold.
-			chart1.SetInfoFont(SerializableFont.GetDefaultFont());
-			chart1.SetFooterFont(SerializableFont.GetDefaultFont());
+			chart1.LegendFont = SerializableFont.GetDefaultFont();
+			chart1.ChargeStateFont = SerializableFont.GetDefaultFont();
 
 			chart1.DoubleClick += this.chart1_DoubleClick;
 
 			// The designer's fixed inner gradient of 30 is replaced by the user's low-battery
 			// threshold.
-			chart1.SetGradientInnerPercent(Setting.BatteryLowPercent);
+			chart1.CriticalLevelsCriticalLevel = Setting.BatteryLowPercent;
 
-			ControlExtensions.DisableControlTree(this);
 		}
 
 		#endregion
@@ -78,7 +77,7 @@ namespace BatteryBar.Utilities.Controls
 			DebugLog.LogMethod();
 
 			// Double-clicking the chart toggles its reversed display.
-			this.chart1.SetIsReversed(!this.chart1.GetIsReversed());
+			this.chart1.AxisPercentageHorizontal = !this.chart1.AxisPercentageHorizontal;
 		}
 
 		#endregion
@@ -121,7 +120,7 @@ namespace BatteryBar.Utilities.Controls
 			this.footerTable = new TableLayoutPanel();
 			this.enableBrowseCheck = new CheckBox();
 			this.indexBar = new TrackBar();
-			this.chart1 = new BatteryChart();
+			this.chart1 = new BatteryGraph();
 
 			this.bodyTable.SuspendLayout();
 			this.selectionBox.SuspendLayout();
@@ -303,19 +302,19 @@ namespace BatteryBar.Utilities.Controls
 			#endregion
 
 			#region chart1
-			this.chart1.SetTickFont(new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0))));
-			this.chart1.SetValueFont(new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0))));
+			this.chart1.AxisLabelFont = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.chart1.AxisTitleFont = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.chart1.BackColor = SystemColors.Window;
 			this.chart1.BorderStyle = BorderStyle.FixedSingle;
-			this.chart1.SetFooterFont(new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0))));
-			this.chart1.SetRechargeFooter(String.Empty);
-			this.chart1.SetDischargeFooter(String.Empty);
-			this.chart1.SetGradientInnerPercent(30);
-			this.chart1.SetGradientOuterPercent(50);
+			this.chart1.ChargeStateFont = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.chart1.ChargeStatusChargingText = String.Empty;
+			this.chart1.ChargeStatusDischargingText = String.Empty;
+			this.chart1.CriticalLevelsCriticalLevel = 30;
+			this.chart1.CriticalLevelsLowLevel = 50;
 			this.chart1.Dock = DockStyle.Fill;
 			this.chart1.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			this.chart1.SetCyclesFormat(String.Empty);
-			this.chart1.SetInfoFont(new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0))));
+			this.chart1.LegendEstimatedEfficiencyText = String.Empty;
+			this.chart1.LegendFont = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.chart1.Location = new Point(8, 93);
 			this.chart1.Name = "chart1";
 			this.chart1.Size = new Size(393, 395);
@@ -340,7 +339,7 @@ namespace BatteryBar.Utilities.Controls
 				if (this.chart1 != null)
 				{
 					this.chart1.DoubleClick -= this.chart1_DoubleClick;
-					this.chart1.SetBattery(null);
+					this.chart1.TimeEstimate = null;
 				}
 
 				foreach (Battery2 battery in BatteryBar.Utilities.Batteries.BatteryManager.Instance.GetBatteries())
@@ -360,10 +359,10 @@ namespace BatteryBar.Utilities.Controls
 				// set fonts for controls
 				Font baseFont = SerializableFont.GetDefaultFont();
 				Font boldFont = new Font(baseFont, FontStyle.Bold);
-				this.chart1.SetValueFont(baseFont);
-				this.chart1.SetTickFont(baseFont);
-				this.chart1.SetInfoFont(baseFont);
-				this.chart1.SetFooterFont(boldFont);
+				this.chart1.AxisTitleFont = baseFont;
+				this.chart1.AxisLabelFont = baseFont;
+				this.chart1.LegendFont = baseFont;
+				this.chart1.ChargeStateFont = boldFont;
 
 				this.InitializationMethod();
 
@@ -519,13 +518,13 @@ namespace BatteryBar.Utilities.Controls
 
 			// Localized texts replace the designer's English defaults. Load calls this after fonts
 			// are set and before the form is sized from the selection box.
-			this.chart1.SetCapacityFormat(Translate.BatteryProfileDetailsForm_LegendCurrentBatteryLevel);
-			this.chart1.SetChargeFormat(Translate.BatteryProfileDetailsForm_LegendAverageBatteryLife);
-			this.chart1.SetRemainingFormat(Translate.BatteryProfileDetailsForm_LegendAverageTimeRemaining);
-			this.chart1.SetCyclesFormat(String.Empty);
-			this.chart1.SetOtherLabel(Translate.BatteryProfileDetailsForm_GraphAxisLabelBatteryCharge);
-			this.chart1.SetEstimateLabel(Translate.BatteryProfileDetailsForm_GraphAxisLabelRechargeTime);
-			this.chart1.SetDischargeLabel(Translate.BatteryProfileDetailsForm_GraphAxisLabelDischargeTime);
+			this.chart1.LegendCurrentLevelText = Translate.BatteryProfileDetailsForm_LegendCurrentBatteryLevel;
+			this.chart1.LegendAverageBatteryLifeText = Translate.BatteryProfileDetailsForm_LegendAverageBatteryLife;
+			this.chart1.LegendAverageTimeRemainingText = Translate.BatteryProfileDetailsForm_LegendAverageTimeRemaining;
+			this.chart1.LegendEstimatedEfficiencyText = String.Empty;
+			this.chart1.AxisPercentTitle = Translate.BatteryProfileDetailsForm_GraphAxisLabelBatteryCharge;
+			this.chart1.AxisTimeChargeTitle = Translate.BatteryProfileDetailsForm_GraphAxisLabelRechargeTime;
+			this.chart1.AxisTimeDischargeTitle = Translate.BatteryProfileDetailsForm_GraphAxisLabelDischargeTime;
 			this.Text = Translate.BatteryProfileDetailsForm_Title;
 			this.chooseProfileLabel.Text = Translate.BatteryProfileDetailsForm_ChooseProfile;
 			this.chooseSchemeLabel.Text = Translate.BatteryProfileDetailsForm_ChoosePowerScheme;
@@ -549,9 +548,9 @@ namespace BatteryBar.Utilities.Controls
 			// The slider is only enabled while browsing, through its data binding. The equality
 			// check skips redundant chart updates, including the echo when
 			// HandleBatteryStatusChanged sets Value.
-			if (this.indexBar.Enabled && this.indexBar.Value != this.chart1.GetSelectedPercent())
+			if (this.indexBar.Enabled && this.indexBar.Value != this.chart1.CurrentPercentage)
 			{
-				this.chart1.SetSelectedPercent(this.indexBar.Value);
+				this.chart1.CurrentPercentage = this.indexBar.Value;
 			}
 		}
 
@@ -591,9 +590,9 @@ namespace BatteryBar.Utilities.Controls
 								currentPercentage = Math.Max(0, Math.Min(100, currentPercentage));
 
 								// check the current value
-								if (this.chart1.GetSelectedPercent() != currentPercentage)
+								if (this.chart1.CurrentPercentage != currentPercentage)
 								{
-									this.chart1.SetSelectedPercent(currentPercentage);
+									this.chart1.CurrentPercentage = currentPercentage;
 								}
 
 								// The value was clamped above because TrackBar rejects values
@@ -626,7 +625,7 @@ namespace BatteryBar.Utilities.Controls
 			// The legend text always follows the discharge/recharge choice. A null sender means
 			// the call came from Load before the handlers were wired, so the graph is not reloaded
 			// here; Load reloads it at its end.
-			this.chart1.SetRemainingFormat(this.dischargeButton.Checked ? Translate.BatteryProfileDetailsForm_LegendAverageTimeRemaining : Translate.BatteryProfileDetailsForm_LegendAverageTimeToCharge);
+			this.chart1.LegendAverageTimeRemainingText = this.dischargeButton.Checked ? Translate.BatteryProfileDetailsForm_LegendAverageTimeRemaining : Translate.BatteryProfileDetailsForm_LegendAverageTimeToCharge;
 			if (sender != null)
 			{
 				// Choosing the other direction needs a different profile, so the chart data is
@@ -699,11 +698,11 @@ namespace BatteryBar.Utilities.Controls
 					{
 						// If no live battery matches the device and scheme, the profile is read
 						// from the estimate store instead.
-						this.chart1.SetBattery(battery != null ? battery.GetDischargeProfile() : TimeEstimateStore.ReadEstimate(this.deviceCombo.SelectedItem.ToString(), TimeEstimateStore.EstimateKind.Discharge, schemePowerScheme));
+						this.chart1.TimeEstimate = battery != null ? battery.GetDischargeProfile() : TimeEstimateStore.ReadEstimate(this.deviceCombo.SelectedItem.ToString(), TimeEstimateStore.EstimateKind.Discharge, schemePowerScheme);
 					}
 					else if (this.rechargeButton.Checked)
 					{
-						this.chart1.SetBattery(battery != null ? battery.GetRechargeProfile() : TimeEstimateStore.ReadEstimate(this.deviceCombo.SelectedItem.ToString(), TimeEstimateStore.EstimateKind.Recharge, schemePowerScheme));
+						this.chart1.TimeEstimate = battery != null ? battery.GetRechargeProfile() : TimeEstimateStore.ReadEstimate(this.deviceCombo.SelectedItem.ToString(), TimeEstimateStore.EstimateKind.Recharge, schemePowerScheme);
 					}
 
 					// After switching profiles, the live battery's status is updated so the chart

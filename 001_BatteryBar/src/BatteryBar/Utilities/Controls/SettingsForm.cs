@@ -216,7 +216,6 @@ namespace BatteryBar.Utilities.Controls
                 this.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
             }
 
-            ControlExtensions.DisableControlTree(this);
 
             // These handlers are attached in the constructor, before Load assigns the stored
             // values. The ValueChanged handlers therefore fill in the percentage labels when Load
@@ -496,7 +495,7 @@ namespace BatteryBar.Utilities.Controls
             catch (Exception exc)
             {
                 DebugLog.LogException(DebugLog.LogLevel.Warning, exc, (string)null);
-                comboboxThemes.SelectedItem = DefaultThemeControl.CreateThemeInfo();
+                comboboxThemes.SelectedItem = DefaultTheme.GetThemeInfo();
             }            
 
             checkboxShowTooltip.Checked = Setting.ShowTooltip;

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Xml.Serialization;
+using DateInterval = Microsoft.VisualBasic.DateInterval;
 
 namespace BatteryBar.Utilities.Licensing
 {
@@ -134,7 +135,7 @@ namespace BatteryBar.Utilities.Licensing
 
 				// Decrypted text that is not a bare dictionary element leaves all fields unchanged
 				// rather than clearing them.
-				if (s.StartsWith("<dictionary>") && s.EndsWith("</dictionary>"))
+				if (s.StartsWith("<d>") && s.EndsWith("</d>"))
 				{
 					XmlSerializer s2 = new XmlSerializer(typeof(SerializableDictionary));
 					System.IO.StringReader reader = new System.IO.StringReader(s);

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using BatteryBar.Utilities.Diagnostics;
 using BatteryBar.Utilities.Settings;
+using DateInterval = Microsoft.VisualBasic.DateInterval;
 
 namespace BatteryBar.Utilities.Licensing
 {

@@ -69,7 +69,7 @@ namespace BatteryBar.Utilities.Settings
 
         private Hashtable hashCache = new Hashtable();
 
-        private string rootNodeName = "/Configuration";
+        private string rootNodeName = "Configuration";
         public string RootNodeName()
         {
             return this.rootNodeName;

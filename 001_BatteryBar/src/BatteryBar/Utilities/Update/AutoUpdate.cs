@@ -88,8 +88,8 @@ namespace BatteryBar.Utilities.Update
 
                 MelneLin.LatestVersion obj = lv.getLatestVersion(
                     Program.GetApplicationName(),
-                    Licensing.SystemInfo.GetKey(),
-                    Licensing.LicenseManager.GetLicenseKey().GetLicenseString()
+                    HardwareIdentifier.GetHardwareId(),
+                    Licensing.LicenseManager.Instance.LicenseData.LicenseKey
                     );
 
                 DebugLog.LogObject(obj);

@@ -28,6 +28,29 @@ namespace BatteryBar.Utilities.Update
         /// Get the current version
         /// </summary>
         /// <returns>Version</returns>
+        public bool Success
+        {
+            get { return isSuccessful(); }
+        }
+
+        public bool IsBeta
+        {
+            get { return getUpdateType() == UpdateTypes.Beta; }
+        }
+
+        /// <summary>
+        /// The version the check found to offer; 0.0 when it found none.
+        /// </summary>
+        public Version ReleaseVersion
+        {
+            get
+            {
+                if (getFoundObject() == null || getUpdateType() == UpdateTypes.None)
+                    return new Version();
+                return new Version(IsBeta ? getFoundObject().BetaVersion : getFoundObject().StableVersion);
+            }
+        }
+
         public Version getCurrentVersion()
         {
             if (currentVersion == null)

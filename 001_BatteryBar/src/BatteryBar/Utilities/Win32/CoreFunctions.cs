@@ -14,6 +14,9 @@ namespace BatteryBar.Utilities.Win32
         public int Top;
         public int Right;
         public int Bottom;
+
+        public int Width { get { return Right - Left; } }
+        public int Height { get { return Bottom - Top; } }
     }
 
     /// <summary>

@@ -31,6 +31,11 @@ namespace BatteryBar.Utilities.Controls.Themes
 			Center = new Tile();
 		}
 
+		public BoxTile(string xml, IThemeParent parent) : this(parent)
+		{
+			ReadXml(xml);
+		}
+
 	    public Bitmap Image
 	    {
 			get
@@ -339,7 +344,7 @@ namespace BatteryBar.Utilities.Controls.Themes
 
 			if (prop.PropertyType == typeof(Padding))
 			{
-				prop.SetValue(this, value.ToPadding(), null);
+				prop.SetValue(this, ThemeHelper.PaddingFromString(value), null);
 				return;
 			}
 		}
@@ -385,6 +390,11 @@ namespace BatteryBar.Utilities.Controls.Themes
 	{
 		public ProgressBarBoxTile(IThemeParent parent) : base(parent)
 		{
+		}
+
+		public ProgressBarBoxTile(string xml, IThemeParent parent) : this(parent)
+		{
+			ReadXml(xml);
 		}
 
 		private Padding clipping;

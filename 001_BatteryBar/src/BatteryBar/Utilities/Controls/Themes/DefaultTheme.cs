@@ -37,6 +37,13 @@ namespace BatteryBar.Utilities.Controls.Themes
             return info;
         }
 
+        private ThemeInfo Info { set { SetThemeInfo(value); } }
+        private State HorizontalScrollBarBatteryStateNormal { get { return GetDefaultState(); } set { SetDefaultState(value); } }
+        private State HorizontalScrollBarBatteryStatePowered { get { return GetDischargingState(); } set { SetDischargingState(value); } }
+        private State HorizontalScrollBarBatteryStateUnknown { get { return GetLowBatteryState(); } set { SetLowBatteryState(value); } }
+        private State HorizontalScrollBarBatteryStateNoBattery { get { return GetCriticalBatteryState(); } set { SetCriticalBatteryState(value); } }
+        private State HorizontalScrollBarBatteryStateCharging { get { return GetChargingState(); } set { SetChargingState(value); } }
+
         public DefaultTheme()
         {
             // Info is set before any state is built, so it is already in place while the states

@@ -34,11 +34,11 @@ namespace BatteryBar.Utilities.Controls.Themes
 
             // The renderer must exist before InitializeComponent, because setting Size there
             // raises OnSizeChanged, which passes the size to the renderer.
-            setRenderer(new DefaultThemeControl());
+            setRenderer(new DefaultTheme());
             this.InitializeComponent();
 
-            Padding = Renderer.GetDefaultLayer().GetPadding();
-            Margin = Renderer.GetDefaultLayer().GetButtonElement().Margin;
+            Padding = Renderer.GetDefaultState().GetTextPadding();
+            Margin = Renderer.GetDefaultState().GetFrontTile().Margin;
 
             // UserPaint with AllPaintingInWmPaint and DoubleBuffer lets OnPaint draw every pixel
             // without flicker. SupportsTransparentBackColor must be set before BackColor becomes
@@ -92,9 +92,9 @@ namespace BatteryBar.Utilities.Controls.Themes
             {
                 // Overridable defaults can be read while no renderer is set, for example after
                 // Dispose. They fall back to Padding.Empty.
-                return ((Renderer == null) || (Renderer.GetDefaultLayer() == null)) 
+                return ((Renderer == null) || (Renderer.GetDefaultState() == null)) 
                     ? Padding.Empty 
-                    : Renderer.GetDefaultLayer().GetPadding();
+                    : Renderer.GetDefaultState().GetTextPadding();
             }
         }
 
@@ -102,9 +102,9 @@ namespace BatteryBar.Utilities.Controls.Themes
         {
             get
             {
-                return ((Renderer == null) || (Renderer.GetDefaultLayer() == null)) 
+                return ((Renderer == null) || (Renderer.GetDefaultState() == null)) 
                     ? Padding.Empty 
-                    : Renderer.GetDefaultLayer().GetButtonElement().Margin;
+                    : Renderer.GetDefaultState().GetFrontTile().Margin;
             }
         }
 
@@ -153,7 +153,7 @@ namespace BatteryBar.Utilities.Controls.Themes
                 if (m_themeState != value)
                 {
                     m_themeState = value;
-                    if (Renderer != null) Renderer.SetState(m_themeState);
+                    if (Renderer != null) Renderer.SetThemeState(m_themeState);
                     Refresh();
                 }
             }
@@ -220,7 +220,7 @@ namespace BatteryBar.Utilities.Controls.Themes
                     // still rebuilds, since they compare unequal.
                     if (string.IsNullOrEmpty(value))
                     {
-                        setRenderer(new DefaultThemeControl());
+                        setRenderer(new DefaultTheme());
                         DebugLog.Log(DebugLog.LogLevel.Info, "created new MissingRenderer in " + sw.Elapsed.ToString());
                     }
                     else
@@ -234,13 +234,13 @@ namespace BatteryBar.Utilities.Controls.Themes
                     // A new renderer starts without the button's state, so text, states, percent
                     // and size are copied into it.
                     Renderer.SetText(Text);
-                    Renderer.SetState(ThemeState);
+                    Renderer.SetThemeState(ThemeState);
                     Renderer.SetDisplayState(DisplayState);
                     Renderer.SetPercent(Percent);
                     Renderer.SetSize(Size);
                     // Padding and margin come from the new theme's default layer.
-                    Padding = Renderer.GetDefaultLayer().GetPadding();
-                    Margin = Renderer.GetDefaultLayer().GetButtonElement().Margin;
+                    Padding = Renderer.GetDefaultState().GetTextPadding();
+                    Margin = Renderer.GetDefaultState().GetFrontTile().Margin;
 
                     m_themeFilename = value;
 
@@ -249,11 +249,6 @@ namespace BatteryBar.Utilities.Controls.Themes
                     sw.Stop();
                 }
             }
-        }
-
-        public void DisableMaxHeight()
-        {
-            Renderer.SetIndex(null);
         }
 
         private void InitializeComponent()

@@ -17,7 +17,7 @@ namespace BatteryBar.Utilities.MelneLin.License {
         private System.Threading.SendOrPostCallback DeactivateLicenseOperationCompleted;
         private bool useDefaultCredentialsSetExplicitly;
         public LicenseManager() {
-            this.Url = "http://melnelin.com:80/license";
+            this.Url = global::BatteryBar.Utilities.Properties.Settings.Default.Utilities_Code_MelneLin_License_LicenseManager;
             if ((this.IsLocalFileSystemWebService(this.Url) == true)) {
                 this.UseDefaultCredentials = true;
                 this.useDefaultCredentialsSetExplicitly = false;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 
-internal sealed class ImageFile : IDisposable
+public sealed class Tile : IDisposable
 {
 	private System.Drawing.Bitmap bitmap;
 
@@ -11,15 +11,19 @@ internal sealed class ImageFile : IDisposable
 	private string fileName;
 
 	/// <summary>
-	/// Nothing is read here; the file loads lazily on the first LoadBitmap.
+	/// Nothing is read here; the file loads lazily on the first read of Image.
 	/// </summary>
-	public ImageFile(string aImageDir, string aImageName)
+	public Tile()
+	{
+	}
+
+	public Tile(string aImageDir, string aImageName)
 	{
 		this.FolderPath = aImageDir;
 		this.FileName = aImageName;
 	}
 
-	public ImageFile(System.Drawing.Bitmap aBitmap)
+	public Tile(System.Drawing.Bitmap aBitmap)
 	{
 		this.SetBitmap(aBitmap);
 	}
@@ -27,7 +31,12 @@ internal sealed class ImageFile : IDisposable
 	/// <summary>
 	/// Returns null when no path is set or the file is absent, and the next call tries again.
 	/// </summary>
-	public System.Drawing.Bitmap LoadBitmap()
+	public System.Drawing.Bitmap Image
+	{
+		get { return this.LoadBitmap(); }
+	}
+
+	private System.Drawing.Bitmap LoadBitmap()
 	{
 		if (bitmap == null && File.Exists(this.GetFullPath()))
 		{
@@ -99,20 +108,25 @@ internal sealed class ImageFile : IDisposable
 		return new System.Drawing.Size(0, 0);
 	}
 
-	public int GetWidth()
+	public int Width
 	{
-		return this.GetSize().Width;
+		get { return this.GetSize().Width; }
 	}
 
-	public int GetHeight()
+	public int Height
 	{
-		return this.GetSize().Height;
+		get { return this.GetSize().Height; }
 	}
 
 	/// <summary>
 	/// True if either dimension is zero, including when no image could be loaded.
 	/// </summary>
-	public bool HasEmptyArea()
+	public bool IsEmpty
+	{
+		get { return this.HasEmptyArea(); }
+	}
+
+	private bool HasEmptyArea()
 	{
 		if (this.GetSize().Width > 0)
 		{
