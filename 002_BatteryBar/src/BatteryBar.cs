@@ -17,7 +17,6 @@ using BatteryBar.Utilities.Win32;
 using BatteryBar.Utilities.Controls.PopupControl;
 using BatteryBar.Utilities.Settings;
 using BatteryBar.Utilities.Localization;
-using BatteryBar.Utilities.Win32.WindowsImagingComponent;
 using BatteryBar.Utilities.Properties;
 using BatteryBar.Utilities.Licensing;
 using BatteryBar.Utilities.Update;
@@ -105,11 +104,11 @@ namespace BatteryBar
             {
                 case ToolbarTextDisplayState.TimeRemaining:
 
-                    if ((Setting.ShowPercentRemainingWhenCharged && Status.SimplePowerState == BatteryStatusPowerState.Charged))
+                    if ((Setting.ShowPercentRemainingWhenCharged && Status.SimplePowerState == BatteryStatusPowerState.Online))
                     {
                         themedButton.Text = Status.Percent.ToString();
                     }
-                    else if (Status.SimplePowerState == BatteryStatusPowerState.Charging)
+                    else if (Status.SimplePowerState == BatteryStatusPowerState.Discharging)
                     {
                         int remaining = Status.SecondsRemaining;
 
@@ -121,7 +120,7 @@ namespace BatteryBar
                     {
                         themedButton.Text = Translate.BatteryBar_NoBattery;
                     }
-                    else if (Status.SimplePowerState == BatteryStatusPowerState.Remaining)
+                    else if (Status.SimplePowerState == BatteryStatusPowerState.Charging)
                     {
                         string remainingTime = TimeToString.SecondsToString(Status.SecondsRemaining);
 
@@ -146,18 +145,18 @@ namespace BatteryBar
 
 
 
-                case ToolbarTextDisplayState.Percent:
+                case ToolbarTextDisplayState.PercentRemaining:
                     themedButton.Text = Status.Percent.ToString();
                     break;
 
-                case ToolbarTextDisplayState.WattsPerSecond:
+                case ToolbarTextDisplayState.DischargeRate:
                     // Rate is divided by 1000 to show watts, and the sign is dropped. With Rate =
                     // -12345 and DigitsInPercent = 2, this shows "12.35W" using current culture
                     // separators.
                     themedButton.Text = String.Format("{0:N" + Setting.DigitsInPercent + "}W", Math.Abs(Math.Round((float)Status.Rate / 1000, (int)Setting.DigitsInPercent)));
                     break;
 
-                case ToolbarTextDisplayState.Wh:
+                case ToolbarTextDisplayState.CapacityRemaining:
                     // Capacity is divided by 1000 to show Wh. With Capacity = 45000 and 1 digit,
                     // this shows "45.0Wh".
                     themedButton.Text = String.Format("{0:N" + Setting.DigitsInPercent + "}Wh", Math.Abs(Math.Round((float)Status.Capacity / 1000, (int)Setting.DigitsInPercent)));
@@ -173,13 +172,13 @@ namespace BatteryBar
         {
             switch (status.SimplePowerState)
             {
-                case BatteryStatusPowerState.Charged:
-                    themedButton.ThemeState = ThemeState.Normal;
-                    break;
-                case BatteryStatusPowerState.Remaining:
-                    themedButton.ThemeState = ThemeState.Charging;
+                case BatteryStatusPowerState.Online:
+                    themedButton.ThemeState = ThemeState.Default;
                     break;
                 case BatteryStatusPowerState.Charging:
+                    themedButton.ThemeState = ThemeState.Charging;
+                    break;
+                case BatteryStatusPowerState.Discharging:
                     // Low and critical checks read the manager's current status, not the status
                     // argument.
                     if (BatteryWarning.IsCriticalBattery(this._battery.Status))
@@ -197,7 +196,7 @@ namespace BatteryBar
 
                     break;
                 default:
-                    themedButton.ThemeState = ThemeState.Normal;
+                    themedButton.ThemeState = ThemeState.Default;
                     break;
             }
         }
@@ -290,7 +289,7 @@ namespace BatteryBar
                     height = Math.Max(height, multiSize.Height);
                 }
 
-                if (Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.Percent) || Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.WattsPerSecond))
+                if (Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.PercentRemaining) || Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.DischargeRate))
                 {
                     // A wide sample made of 8s, used to reserve room for a percent with fractional
                     // digits.
@@ -303,7 +302,7 @@ namespace BatteryBar
                     height = Math.Max(height, multiSize.Height);
                 }
 
-                if (Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.Wh))
+                if (Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.CapacityRemaining))
                 {
                     // The widest Wh sample. With DigitsInPercent = 2, this measures "88.88Wh".
                     string sizeText = "88." + (new String('8', (int)Setting.DigitsInPercent)) + "Wh";
@@ -476,6 +475,7 @@ namespace BatteryBar
 
         private bool _showCloseToolbar;
         private bool _hasLoaded;
+        private Mutex _mutex;
 
         private void PrepareToOpen()
         {
@@ -596,7 +596,12 @@ namespace BatteryBar
                 }
                 finally
                 {
-                    if(mutex != null)
+                    // A loaded band holds the mutex until it is disposed, so a second band finds it.
+                    if (this._hasLoaded)
+                    {
+                        this._mutex = mutex;
+                    }
+                    else if(mutex != null)
                     {
                         mutex.Dispose();
                     }
@@ -890,6 +895,11 @@ namespace BatteryBar
                     {
                         this.components.Dispose();
                     }
+
+                    if (this._mutex != null)
+                    {
+                        this._mutex.Dispose();
+                    }
                 }
             }
 
@@ -980,7 +990,7 @@ namespace BatteryBar
 
                 // Preview display state is set after every theme change event, including a failed
                 // one.
-                this.themedButton.DisplayState = DisplayState.Preview;
+                this.themedButton.DisplayState = DisplayState.None;
 
                 this.ResizeToFit();
             }
@@ -1047,7 +1057,7 @@ namespace BatteryBar
         void LicenseManager_Handler(object sender, ValidationFailedEventArgs e)
         {
             // A Valid reason shows no notice, but the title is still refreshed.
-            if (e.Reason != OnlineValidationResponse.Valid)
+            if (e.Reason != LicensingFailureReason.Valid)
             {
                 LicenseNotification.Show(e.Reason);
             }
@@ -1084,7 +1094,7 @@ namespace BatteryBar
             this.themedButton.Name = "themedButton";
             this.themedButton.Size = new System.Drawing.Size(50, 24);
             this.themedButton.TabIndex = 0;
-            this.themedButton.ThemeState = ThemeState.Normal;
+            this.themedButton.ThemeState = ThemeState.Default;
             // 
             // DisplayTimer
             // 

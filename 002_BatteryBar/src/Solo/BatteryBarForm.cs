@@ -56,8 +56,8 @@ namespace BatteryBar.Solo
                 //Load Settings
                 try
                 {
-                    Location = Properties.Settings.Default.Location;
-                    Size = Properties.Settings.Default.Size;
+                    Location = Settings.Location;
+                    Size = Settings.Size;
                     Rectangle bounds = Screen.FromControl(this).Bounds;
                     // The saved location is kept only if at least one of its corners (top-left or
                     // bottom-right) is on the screen holding the form. Otherwise it moves to the
@@ -71,7 +71,7 @@ namespace BatteryBar.Solo
                 catch (Exception)
                 {
                 }
-                this.TopMost = Properties.Settings.Default.AlwaysOnTop;
+                this.TopMost = Settings.AlwaysOnTop;
                 _batteryWarning = new BatteryWarning();
                 // The warning subscribes to status updates here, before the form's own handler is
                 // attached in OnLoad.
@@ -266,7 +266,7 @@ namespace BatteryBar.Solo
                 case ToolbarTextDisplayState.TimeRemaining:
                     // When charging and the setting is on, percent replaces the time.
                     if (Setting.ShowPercentRemainingWhenCharged
-                        && Status.SimplePowerState == BatteryStatusPowerState.ChargingBattery)
+                        && Status.SimplePowerState == BatteryStatusPowerState.Online)
                     {
                         themedButton.Text = Status.Percent.ToString();
                     }
@@ -277,11 +277,11 @@ namespace BatteryBar.Solo
                         // percent is shown instead of a time.
                         themedButton.Text = ((value < 0) ? Status.Percent.ToString() : TimeToString.SecondsToString(value));
                     }
-                    else if (Status.Capacity == 0 && Status.SimplePowerState == BatteryStatusPowerState.NoSystemBattery)
+                    else if (Status.Capacity == 0 && Status.SimplePowerState == BatteryStatusPowerState.NoBattery)
                     {
                         themedButton.Text = Translate.BatteryBar_NoBattery;
                     }
-                    else if (Status.SimplePowerState == BatteryStatusPowerState.BatteryRemainingWhenACPowered)
+                    else if (Status.SimplePowerState == BatteryStatusPowerState.Charging)
                     {
                         string str = TimeToString.SecondsToString(Status.SecondsRemaining);
                         if (string.IsNullOrEmpty(str))
@@ -312,7 +312,7 @@ namespace BatteryBar.Solo
                     // digit gives "45.7Wh".
                     themedButton.Text = string.Format("{0:N" + Setting.DigitsInPercent + "}Wh", Math.Abs(Math.Round(Status.Capacity / 1000.0f, (int)Setting.DigitsInPercent)));
                     break;
-                case ToolbarTextDisplayState.ClockTime:
+                case ToolbarTextDisplayState.TimeFinished:
                     // This projects the empty time from now. A negative SecondsRemaining (no
                     // estimate) yields a time in the past.
                     DateTime calculatedTime = DateTime.Now.AddSeconds(Status.SecondsRemaining);
@@ -329,11 +329,11 @@ namespace BatteryBar.Solo
         {
             switch (status.SimplePowerState)
             {
-                case BatteryStatusPowerState.ChargingBattery:
-                    themedButton.ThemeState = ThemeState.AC_Power;
+                case BatteryStatusPowerState.Online:
+                    themedButton.ThemeState = ThemeState.Default;
                     break;
-                case BatteryStatusPowerState.BatteryRemainingWhenACPowered:
-                    themedButton.ThemeState = ThemeState.BatteryRemainingWhenACPowered;
+                case BatteryStatusPowerState.Charging:
+                    themedButton.ThemeState = ThemeState.Charging;
                     break;
                 case BatteryStatusPowerState.Discharging:
                     // Critical is checked before low, so a level meeting both thresholds shows as
@@ -341,18 +341,18 @@ namespace BatteryBar.Solo
                     // parameter.
                     if (BatteryWarning.IsCriticalBattery(_battery.Status))
                     {
-                        themedButton.ThemeState = ThemeState.Critical;
+                        themedButton.ThemeState = ThemeState.CriticalBattery;
                         break;
                     }
                     if (BatteryWarning.IsLowBattery(_battery.Status))
                     {
-                        themedButton.ThemeState = ThemeState.Low;
+                        themedButton.ThemeState = ThemeState.LowBattery;
                         break;
                     }
-                    themedButton.ThemeState = ThemeState.Normal;
+                    themedButton.ThemeState = ThemeState.Discharging;
                     break;
                 default:
-                    themedButton.ThemeState = ThemeState.AC_Power;
+                    themedButton.ThemeState = ThemeState.Default;
                     break;
             }
         }
@@ -472,7 +472,7 @@ namespace BatteryBar.Solo
                     height = Math.Max(height, size.Height);
                 }
 
-                if (Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.ClockTime))
+                if (Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.TimeFinished))
                 {
                     DateTime time = DateTime.Now;
                     // Noon on today's date gives a two-digit hour for the clock-time sample in
@@ -631,8 +631,8 @@ namespace BatteryBar.Solo
             DebugLog.LogMethod(DebugLog.LogLevel.Debug);
 
             //save settings details
-            Properties.Settings.Default.Size = this.Size;
-            Properties.Settings.Default.Location = this.Location;
+            Settings.Size = this.Size;
+            Settings.Location = this.Location;
 
             this._batteryWarning.Close();
             if (Setting.ToolbarTextDisplay.Count > 0)
@@ -655,7 +655,7 @@ namespace BatteryBar.Solo
             BatteryBarContextMenu.PreferencesFormClosed -= new EventHandler<FormClosedEventArgs>(BatteryBarContextMenu_PreferencesFormClosed);
             BatteryBarContextMenu.ThemeChanged -= new EventHandler<ThemeChangedEventArgs>(BatteryBarContextMenu_ThemeChanged);
             _battery.SaveData();
-            Properties.Settings.Default.Save();
+            Settings.Save();
 
             base.OnClosed(e);
         }
@@ -693,6 +693,7 @@ namespace BatteryBar.Solo
             _battery.StatusUpdated += new EventHandler<BatteryStatusEventArgs>(_battery_StatusUpdated);
             this.DisplayTimer.Tick += new EventHandler(DisplayTimer_Tick);
             _battery.TimerEnabled = true;
+            this.DisplayTimer.Enabled = true;
 
             // Subscriptions and the battery timer are set up before the settings reload, so
             // LoadData's results can reach the handler.
@@ -714,7 +715,7 @@ namespace BatteryBar.Solo
         {
             if (_popup.Visible) { _popup.Close(); }
             ((ContextMenuStrip)sender).Items.Add(new ToolStripSeparator());
-            ((ContextMenuStrip)sender).Items.Add(new ToolStripMenuItem(Translate.BatteryBar_ContextMenu_AlwaysOnTop, null, new EventHandler(this.ContextMenu_AlwaysOnTop)) { Checked = Properties.Settings.Default.AlwaysOnTop });
+            ((ContextMenuStrip)sender).Items.Add(new ToolStripMenuItem(Translate.BatteryBar_ContextMenu_AlwaysOnTop, null, new EventHandler(this.ContextMenu_AlwaysOnTop)) { Checked = Settings.AlwaysOnTop });
             ((ContextMenuStrip)sender).Items.Add(new ToolStripSeparator());
             ((ContextMenuStrip)sender).Items.Add(new ToolStripMenuItem(Translate.BatteryBar_ContextMenu_Exit, null, new EventHandler(this.ContextMenu_Exit)));
         }
@@ -723,15 +724,15 @@ namespace BatteryBar.Solo
         {
             if (_popup.Visible) { _popup.Close(); }
             ((ContextMenu)sender).MenuItems.Add(new MenuItem("-"));
-            ((ContextMenu)sender).MenuItems.Add(new MenuItem(Translate.BatteryBar_ContextMenu_AlwaysOnTop, new EventHandler(this.ContextMenu_AlwaysOnTop)) { Checked = Properties.Settings.Default.AlwaysOnTop });
+            ((ContextMenu)sender).MenuItems.Add(new MenuItem(Translate.BatteryBar_ContextMenu_AlwaysOnTop, new EventHandler(this.ContextMenu_AlwaysOnTop)) { Checked = Settings.AlwaysOnTop });
             ((ContextMenu)sender).MenuItems.Add(new MenuItem("-"));
             ((ContextMenu)sender).MenuItems.Add(new MenuItem(Translate.BatteryBar_ContextMenu_Exit, new EventHandler(this.ContextMenu_Exit)));
         }
 
         private void ContextMenu_AlwaysOnTop(object sender, EventArgs e)
         {
-            Properties.Settings.Default.AlwaysOnTop = !Properties.Settings.Default.AlwaysOnTop;
-            TopMost = Properties.Settings.Default.AlwaysOnTop;
+            Settings.AlwaysOnTop = !Settings.AlwaysOnTop;
+            TopMost = Settings.AlwaysOnTop;
             DebugLog.Log(DebugLog.LogLevel.Info, "Assembly Name: " + System.Reflection.Assembly.GetEntryAssembly().FullName);
         }
 
@@ -799,7 +800,7 @@ namespace BatteryBar.Solo
                     // If the new theme fails, the previous theme filename is restored.
                     themedButton.ThemeFilename = OldThemeFilename;
                 }
-                themedButton.DisplayState = DisplayState.Normal;
+                themedButton.DisplayState = DisplayState.None;
                 ResizeToFit();
 
             }
@@ -864,7 +865,7 @@ namespace BatteryBar.Solo
         {
             // Only reasons ordered after NoResponse produce a user notification. The title is
             // refreshed in every case.
-            if (e.Reason > ValidationResult.NoResponse)
+            if (e.Reason > LicensingFailureReason.NoResponse)
             {
                 LicenseNotification.Show(e.Reason);
             }
@@ -878,7 +879,7 @@ namespace BatteryBar.Solo
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components;
-        private BatteryBarControl themedButton;
+        private ThemedButton themedButton;
         private Timer DisplayTimer;
 
         /// <summary>
@@ -897,7 +898,7 @@ namespace BatteryBar.Solo
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.themedButton = new BatteryBarControl();
+            this.themedButton = new ThemedButton();
             this.DisplayTimer = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             this.themedButton.Dock = System.Windows.Forms.DockStyle.Fill;

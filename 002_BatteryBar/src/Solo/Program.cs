@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using BatteryBar.Utilities;
 using BatteryBar.Utilities.Controls;
-using BatteryBar.Utilities.Events;
 using BatteryBar.Utilities.Localization;
 using BatteryBar.Utilities.Win32;
 

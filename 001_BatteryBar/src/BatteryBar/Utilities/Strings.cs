@@ -1,7 +1,5 @@
 namespace BatteryBar.Utilities.SystemInformation.WMI { }
 
-namespace BatteryBar.Utilities.Events { }
-
 namespace BatteryBar.Utilities
 {
     /// <summary>

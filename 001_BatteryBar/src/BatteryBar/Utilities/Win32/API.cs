@@ -3,8 +3,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using BatteryBar.Utilities.Settings;
 
-namespace BatteryBar.Utilities.Win32.WindowsImagingComponent { }
-
 namespace BatteryBar.Utilities.Win32
 {
     /// <summary>
