@@ -7,7 +7,7 @@ runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.
 export HOME="$(mktemp -d)"
 unset XDG_DATA_HOME
 status=0
-xvfb-run -a mono "$runner" bin/BatteryBar.Tests.dll -noshadow -parallel none > "$HOME/xunit.txt" 2>&1 || status=$?
+xvfb-run -a mono "$runner" bin/BatteryBar.Tests.dll -noshadow -noappdomain -parallel none > "$HOME/xunit.txt" 2>&1 || status=$?
 cat "$HOME/xunit.txt"
 summary="$(grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' "$HOME/xunit.txt" | tail -1)"
 total="$(echo "$summary" | sed -E 's/Total: ([0-9]+).*/\1/')"; failed="$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+).*/\1/')"

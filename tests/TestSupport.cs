@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using BatteryBar.Utilities.Batteries;
+using BatteryBar.Utilities.Settings;
+
+namespace BatteryBar.Tests
+{
+    /// <summary>
+    /// The stand-in battery: writes the file the device reads and has the program read it.
+    /// </summary>
+    internal static class TestBattery
+    {
+        public const string Discharging = "ac=0\ncapacity=31000\nfull=45000\nrate=-9500\nid=TEST-1\nname=Test battery\nserial=42\n";
+        public const string Charging = "ac=1\ncharging=1\ncapacity=40000\nfull=45000\nrate=12000\nid=TEST-1\nname=Test battery\nserial=42\n";
+        public const string OnAC = "ac=1\ncapacity=45000\nfull=45000\nrate=0\nid=TEST-1\nname=Test battery\nserial=42\n";
+
+        public static string FilePath
+        {
+            get { return Path.Combine(Setting.SettingsPath, "battery.txt"); }
+        }
+
+        /// <summary>
+        /// A battery at the given percent of 45000 mWh, discharging at 9500 mW.
+        /// </summary>
+        public static string At(double percent)
+        {
+            return "ac=0\ncapacity=" + (int)(45000 * percent / 100) + "\nfull=45000\nrate=-9500\nid=TEST-1\nname=Test battery\nserial=42\n";
+        }
+
+        /// <summary>
+        /// Writes the file, finds the batteries again and reads them once.
+        /// </summary>
+        public static BatteryUpdateStatus Set(string content)
+        {
+            File.WriteAllText(FilePath, content);
+            BatteryManager.Instance.Refresh();
+            return BatteryManager.Instance.Status;
+        }
+
+        /// <summary>
+        /// Writes the file and has the manager read it, as its timer does.
+        /// </summary>
+        public static BatteryUpdateStatus Poll(string content)
+        {
+            File.WriteAllText(FilePath, content);
+            BatteryManager.Instance.OnApplicationStart();
+            return BatteryManager.Instance.Status;
+        }
+    }
+
+    /// <summary>
+    /// Runs the message loop of the test thread, and answers the modal dialogs that open meanwhile.
+    /// </summary>
+    internal static class Ui
+    {
+        public static void Pump(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        public static void PumpUntil(Func<bool> done, int milliseconds = 5000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action; every modal dialog it opens is answered and its caption recorded.
+        /// </summary>
+        public static List<string> AnswerDialogs(Action action, DialogResult answer = DialogResult.No)
+        {
+            List<string> captions = new List<string>();
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
+                    {
+                        if (form.Modal)
+                        {
+                            captions.Add(form.Text);
+                            form.DialogResult = answer;
+                            form.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return captions;
+        }
+
+        private static IEnumerable<Form> Cast(this FormCollection forms)
+        {
+            foreach (Form form in forms)
+                yield return form;
+        }
+    }
+
+    /// <summary>
+    /// The local stand-in service on a free port, with the program's service addresses pointed at it.
+    /// </summary>
+    internal static class TestService
+    {
+        public static LocalService.LocalService Start()
+        {
+            string folder = Path.Combine(Setting.SettingsPath, "service-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "manifest.txt"), "stable=1.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n");
+            LocalService.LocalService service = new LocalService.LocalService(FreePort(), folder);
+            service.Start();
+            PointAt(service.Address);
+            return service;
+        }
+
+        /// <summary>
+        /// Points the program at an address; one where nothing listens stands for a service that is down.
+        /// </summary>
+        public static void PointAt(string address)
+        {
+            Utilities.Properties.Settings settings = Utilities.Properties.Settings.Default;
+            settings["Utilities_Code_MelneLin_License_LicenseManager"] = address + "license";
+            settings["Utilities_Code_MelneLin_Feedback_Feedback"] = address + "feedback";
+            settings["Utilities_Code_MelneLin_LicenseValidator"] = address + "update";
+            settings["Utilities_Update_DownloadAddress"] = address + "download/";
+        }
+
+        public static string Down()
+        {
+            string address = "http://127.0.0.1:" + FreePort() + "/";
+            PointAt(address);
+            return address;
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
