@@ -8,6 +8,7 @@ using Xunit;
 
 namespace BatteryBar.Tests
 {
+    [Collection("Program")]
     public class BatteryTests
     {
         [Fact]

@@ -11,6 +11,7 @@ using Xunit;
 
 namespace BatteryBar.Tests
 {
+    [Collection("Program")]
     public class FoundationTests
     {
         [Fact]

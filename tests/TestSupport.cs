@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using BatteryBar.Utilities.Batteries;
 using BatteryBar.Utilities.Settings;
+using Xunit;
 
 namespace BatteryBar.Tests
 {
@@ -112,16 +113,42 @@ namespace BatteryBar.Tests
     }
 
     /// <summary>
-    /// The local stand-in service on a free port, with the program's service addresses pointed at it.
+    /// Every test runs in this one collection: before the first, the program's service addresses
+    /// are pointed at this machine.
+    /// </summary>
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramFixture>
+    {
+    }
+
+    public sealed class ProgramFixture
+    {
+        public ProgramFixture()
+        {
+            TestService.PointAt(TestService.Address);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Utilities.Update.AutoUpdateManager).TypeHandle);
+        }
+    }
+
+    /// <summary>
+    /// The local stand-in service, always on the same free port, with the program's service
+    /// addresses pointed at it.
     /// </summary>
     internal static class TestService
     {
-        public static LocalService.LocalService Start()
+        private static readonly int Port = FreePort();
+
+        public static string Address
+        {
+            get { return "http://127.0.0.1:" + Port + "/"; }
+        }
+
+        public static LocalService.LocalService Start(string manifest = "stable=1.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n")
         {
             string folder = Path.Combine(Setting.SettingsPath, "service-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "manifest.txt"), "stable=1.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n");
-            LocalService.LocalService service = new LocalService.LocalService(FreePort(), folder);
+            File.WriteAllText(Path.Combine(folder, "manifest.txt"), manifest);
+            LocalService.LocalService service = new LocalService.LocalService(Port, folder);
             service.Start();
             PointAt(service.Address);
             return service;

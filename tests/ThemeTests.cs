@@ -13,6 +13,7 @@ using Xunit;
 
 namespace BatteryBar.Tests
 {
+    [Collection("Program")]
     public class ThemeTests
     {
         private static Bitmap Render(ThemedButton button, ThemeState state, DisplayState display = DisplayState.None)

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using BatteryBar.Utilities.Controls;
+using BatteryBar.Utilities.Localization;
+using BatteryBar.Utilities.Settings;
+using BatteryBar.Utilities.Update;
+using Xunit;
+
+namespace BatteryBar.Tests
+{
+    [Collection("Program")]
+    public class UpdateFeedbackTests
+    {
+        private static readonly string UpdateCaption = Translate.Update_BatteryBarUpdate;
+        private static readonly string NoUpdateCaption = Translate.Button_CheckForUpdates.Replace("&", string.Empty);
+
+        /// <summary>
+        /// Checks the way the program does, on the UI thread, and answers the dialogs the check opens.
+        /// </summary>
+        private static List<string> Check(bool manual, DialogResult answer = DialogResult.No)
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            List<string> captions = null;
+            captions = Ui.AnswerDialogs(() =>
+            {
+                if (manual)
+                    AutoUpdateManager.CheckForUpdate(true);
+                else
+                    AutoUpdateManager.CheckForUpdate();
+                Ui.PumpUntil(() => captions != null && captions.Count > 0, 3000);
+            }, answer);
+            return captions;
+        }
+
+        [Fact]
+        public void ANewerVersionIsOfferedOnceAndTheSameVersionIsNot()
+        {
+            Setting.Update_LastVersionCheck = new Version();
+            using (TestService.Start("stable=9.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n"))
+            {
+                Assert.Equal(new[] { UpdateCaption }, Check(false));
+                Assert.Empty(Check(false));
+                Assert.Equal(new[] { UpdateCaption }, Check(true));
+            }
+            using (TestService.Start())
+                Assert.Equal(new[] { NoUpdateCaption }, Check(true));
+        }
+
+        [Fact]
+        public void BetasAreOfferedOnlyWhenAskedFor()
+        {
+            using (TestService.Start("stable=1.0.0\nbeta=9.1.0\nfile=BatteryBar-update.txt\n"))
+            {
+                Setting.Update_CheckForBetaReleases = false;
+                Assert.Equal(new[] { NoUpdateCaption }, Check(true));
+                Setting.Update_CheckForBetaReleases = true;
+                Assert.Equal(new[] { UpdateCaption }, Check(true));
+                Setting.Update_CheckForBetaReleases = false;
+            }
+        }
+
+        [Fact]
+        public void YesDownloadsTheOfferedFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "BatteryBar-update.txt");
+            File.Delete(file);
+            using (TestService.Start("stable=9.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n"))
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                List<string> captions = Ui.AnswerDialogs(() =>
+                {
+                    AutoUpdateManager.CheckForUpdate(true);
+                    Ui.PumpUntil(() => File.Exists(file));
+                    Ui.Pump(1000);
+                }, DialogResult.Yes);
+                Assert.Equal(UpdateCaption, captions[0]);
+            }
+            Assert.Contains("stand-in download", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void WithTheServiceDownTheCheckIsQuietUnlessAskedFor()
+        {
+            TestService.Down();
+            try
+            {
+                Assert.Empty(Check(false));
+                Assert.Equal(new[] { NoUpdateCaption }, Check(true));
+            }
+            finally
+            {
+                TestService.PointAt(TestService.Address);
+            }
+        }
+
+        [Fact]
+        public void FeedbackReachesTheServiceWithItsFieldsOrReportsTheError()
+        {
+            using (LocalService.LocalService service = TestService.Start())
+            using (FeedbackForm form = new FeedbackForm())
+            {
+                Assert.True(form.Send("Ann", "ann@example.org", FeedbackForm.FeedbackTypes.Enhancement, "More colours"));
+                Assert.Equal("Feedback received, number 1", form.StatusText);
+                string stored = File.ReadAllText(service.FeedbackFile);
+                Assert.Contains("name: Ann", stored);
+                Assert.Contains("email: ann@example.org", stored);
+                Assert.Contains("type: Enhancement", stored);
+                Assert.Contains("comments: More colours", stored);
+            }
+            TestService.Down();
+            using (FeedbackForm form = new FeedbackForm())
+            {
+                Assert.False(form.Send("Ann", "ann@example.org", FeedbackForm.FeedbackTypes.Major, "again"));
+                Assert.StartsWith(Translate.MessageBox_Error, form.StatusText);
+            }
+            TestService.PointAt(TestService.Address);
+        }
+    }
+}
