@@ -62,7 +62,7 @@ namespace BatteryBar.Utilities.Batteries {
 			// Initialize to an empty event handler to insure no NullReferenceExceptions
 			_batteryWarningClosing += delegate { };
 			_lockingObject = new object();
-			// Starts true so no full alert fires at startup; the first power-state change calls
+			// Starts true so no full alert fires at startup; a later power-state change calls
 			// Reset and clears it.
 			_wasShownFullWarning = true;
 			// With a timeout of zero or less no timer exists, and Show then never auto-closes,
@@ -92,7 +92,10 @@ namespace BatteryBar.Utilities.Batteries {
 			// next cycle can warn again.
 			if(_lastPowerState != batteryStatus.SimplePowerState) {
 				Close();
-				Reset(batteryStatus);
+				// The first reading only records the state, so it does not re-arm the full alert.
+				if(_lastPowerState != BatteryStatusPowerState.Unknown) {
+					Reset(batteryStatus);
+				}
 				_lastPowerState = batteryStatus.SimplePowerState;
 			}
 
@@ -297,10 +300,10 @@ namespace BatteryBar.Utilities.Batteries {
 			DebugLog.LogMethod(DebugLog.LogLevel.Debug);
 
 			if(_popup != null && !_popup.IsDisposed) {
+				// Unsubscribed from Closing, where Show subscribed it, before closing, so the Close
+				// below does not raise this handler again.
+				_popup.Closing -= new ToolStripDropDownClosingEventHandler(_batteryWarning_Closing);
 				_popup.Close();
-				// This unsubscribes from Closed while Show subscribed to Closing, so the Closing
-				// handler remains attached.
-				_popup.Closed -= new ToolStripDropDownClosedEventHandler(_batteryWarning_Closing);
 			}
 			if(_autoCloseTimeout != null && _autoCloseTimeout.Enabled) {
 				_autoCloseTimeout.Enabled = false;
