@@ -44,6 +44,16 @@ namespace BatteryBar.Tests
         }
 
         /// <summary>
+        /// Empties the learned estimates, as the Preferences' reset does, and reloads them.
+        /// </summary>
+        public static void ForgetEstimates()
+        {
+            TimeEstimateStore.CreateEmptyDocument();
+            TimeEstimateStore.SaveDocument();
+            BatteryManager.Instance.LoadData();
+        }
+
+        /// <summary>
         /// Writes the file and has the manager read it, as its timer does.
         /// </summary>
         public static BatteryUpdateStatus Poll(string content)

@@ -86,7 +86,10 @@ namespace BatteryBar.Tests
             Setting.BatteryLowMinutes = 15;
             Setting.BatteryCriticalMinutes = 5;
             string twelveMinutes = "ac=0\ncapacity=13500\nfull=45000\nrate=-67500\nid=TEST-1\n";
-            BatteryUpdateStatus status = TestBattery.Set(twelveMinutes);
+            TestBattery.Set(twelveMinutes);
+            TestBattery.ForgetEstimates();
+            TestBattery.Poll(TestBattery.At(40));
+            BatteryUpdateStatus status = TestBattery.Poll(twelveMinutes);
             Assert.True(BatteryWarning.IsLowBattery(status));
             Assert.False(BatteryWarning.IsCriticalBattery(status));
             Assert.False(BatteryWarning.IsLowBattery(TestBattery.Set(TestBattery.At(15))));

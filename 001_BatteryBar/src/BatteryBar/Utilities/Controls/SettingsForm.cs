@@ -2132,6 +2132,7 @@ namespace BatteryBar.Utilities.Controls
             checkboxCustomFullBatteryAlarm.TabIndex = 17;
             checkboxCustomFullBatteryAlarm.Text = StringTable.aaa(-1649938134);
             checkboxCustomFullBatteryAlarm.UseVisualStyleBackColor = true;
+            checkboxCustomFullBatteryAlarm.Click += delegate { if (false == checkboxCustomFullBatteryAlarm.Checked) labelCustomFullBatteryAlarm.Text = null; };
             //
             // labelCustomFullBatteryAlarm
             //
@@ -2290,6 +2291,7 @@ namespace BatteryBar.Utilities.Controls
             checkboxCustomLowBatteryAlarm.TabIndex = 17;
             checkboxCustomLowBatteryAlarm.Text = StringTable.aaa(-1649938134);
             checkboxCustomLowBatteryAlarm.UseVisualStyleBackColor = true;
+            checkboxCustomLowBatteryAlarm.Click += delegate { if (false == checkboxCustomLowBatteryAlarm.Checked) labelCustomLowBatteryAlarm.Text = null; };
             //
             // labelCustomLowBatteryAlarm
             //

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BatteryBar.Utilities;
+using BatteryBar.Utilities.Batteries;
+using BatteryBar.Utilities.Controls;
+using BatteryBar.Utilities.Licensing;
+using BatteryBar.Utilities.Localization;
+using BatteryBar.Utilities.Settings;
+using Xunit;
+
+namespace BatteryBar.Tests
+{
+    [Collection("Program")]
+    public class MenuTests
+    {
+        private static List<MenuItem> Items()
+        {
+            BatteryBarContextMenu.UpdateContextMenu();
+            List<MenuItem> items = new List<MenuItem>();
+            foreach (MenuItem item in BatteryBarContextMenu.GetContextMenu().MenuItems)
+                items.Add(item);
+            return items;
+        }
+
+        private static List<string> Texts()
+        {
+            return Items().ConvertAll(i => i.Text);
+        }
+
+        private static MenuItem Item(string text)
+        {
+            return Items().Find(i => i.Text == text);
+        }
+
+        private static void NoLicence()
+        {
+            Setting.License = null;
+            typeof(LicenseManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Activator.CreateInstance(typeof(LicenseManager), true));
+            LicenseManager.Instance.ValidateLicense();
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        [Fact]
+        public void TheMenuOffersWhatTheLicenceAllows()
+        {
+            NoLicence();
+            Setting.EnableDebugLogging = false;
+            Assert.Equal(new[] { Translate.BatteryBar_ContextMenu_About, Translate.BatteryBar_ContextMenu_UpgradeToPro, Translate.BatteryBar_ContextMenu_ActivateTrial }, Texts().ToArray());
+
+            TestService.Down();
+            LicenseManager.Instance.ActivateTrial();
+            TestService.PointAt(TestService.Address);
+            try
+            {
+                Assert.Equal(new[] { Translate.BatteryBar_ContextMenu_About, Translate.BatteryBar_ContextMenu_UpgradeToPro,
+                    string.Format(Translate.BatteryBar_ContextMenu_TrialDaysRemaining, 30), Translate.BatteryBar_ContextMenu_Preferences,
+                    Translate.BatteryBar_ContextMenu_BatteryProfile, "-", "Balanced", "High performance", "Power saver" }, Texts().ToArray());
+                Assert.False(Item(string.Format(Translate.BatteryBar_ContextMenu_TrialDaysRemaining, 30)).Enabled);
+            }
+            finally
+            {
+                NoLicence();
+            }
+        }
+
+        [Fact]
+        public void APowerPlanItemSwitchesThePlan()
+        {
+            TestService.Down();
+            LicenseManager.Instance.ActivateTrial();
+            TestService.PointAt(TestService.Address);
+            try
+            {
+                PowerSchemeNative.ActivateScheme(PowerSchemeNative.FindSchemeByName("Balanced"));
+                Assert.True(Item("Balanced").Checked);
+                Item("Power saver").PerformClick();
+                Assert.Equal("Power saver", PowerSchemeNative.GetActiveScheme().Name);
+                Assert.True(Item("Power saver").Checked);
+                Assert.False(Item("Balanced").Checked);
+            }
+            finally
+            {
+                NoLicence();
+            }
+        }
+
+        [Fact]
+        public void TheProfileWindowChartsTheLearnedTimes()
+        {
+            TestBattery.Set(TestBattery.Discharging);
+            File.WriteAllText(TimeEstimateStore.GetSettingsPath(), "<TimeEstimateList>"
+                + "<TimeEstimate Model=\"TEST-1\" ManagementType=\"Discharge\"><DischargeTimeEstimate><PercentSegment position=\"50\" totalValue=\"60\" numberOfOccurences=\"3\" /></DischargeTimeEstimate></TimeEstimate>"
+                + "<TimeEstimate Model=\"TEST-1\" ManagementType=\"Recharge\"><DischargeTimeEstimate><PercentSegment position=\"40\" totalValue=\"90\" numberOfOccurences=\"2\" /></DischargeTimeEstimate></TimeEstimate>"
+                + "</TimeEstimateList>");
+            TimeEstimateStore.LoadDocument();
+            BatteryManager.Instance.LoadData();
+            using (BatteryProfileDetailsForm form = new BatteryProfileDetailsForm())
+            {
+                form.Show();
+                Ui.Pump(300);
+                BatteryGraph chart = Field<BatteryGraph>(form, "chart1");
+                Assert.Equal(3, chart.TimeEstimate.GetSampleCount(50));
+                Assert.Equal(68, chart.CurrentPercentage);
+
+                Field<RadioButton>(form, "rechargeButton").Checked = true;
+                Ui.Pump(100);
+                Assert.IsType<RechargeTimeEstimate>(chart.TimeEstimate);
+                Assert.Equal(2, chart.TimeEstimate.GetSampleCount(40));
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void TheLoggingToggleWritesTheLogAndAsksForFeedbackWhenTurnedOff()
+        {
+            using (Form owner = new Form())
+            {
+                owner.Show();
+                Setting.BatteryBar = owner;
+                Setting.EnableDebugLogging = true;
+                File.Delete(DebugLog.GetLogFile());
+                DebugLog.Log(DebugLog.LogLevel.Info, "written while logging");
+
+                MenuItem toggle = Item(Translate.BatteryBar_ContextMenu_EnableLogging);
+                Assert.True(toggle.Checked);
+                toggle.PerformClick();
+                Ui.Pump(200);
+
+                Assert.False(Setting.EnableDebugLogging);
+                Assert.Contains("written while logging", File.ReadAllText(DebugLog.GetLogFile()));
+                Assert.Null(Item(Translate.BatteryBar_ContextMenu_EnableLogging));
+                Form feedback = null;
+                foreach (Form form in Application.OpenForms)
+                    if (form is FeedbackForm)
+                        feedback = form;
+                Assert.NotNull(feedback);
+                feedback.Close();
+                Setting.BatteryBar = null;
+            }
+        }
+    }
+}
