@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BatteryBar.Utilities.Controls;
@@ -23,6 +24,7 @@ namespace BatteryBar.Tests
         private static List<string> Check(bool manual, DialogResult answer = DialogResult.No)
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Idle();
             List<string> captions = null;
             captions = Ui.AnswerDialogs(() =>
             {
@@ -33,6 +35,17 @@ namespace BatteryBar.Tests
                 Ui.PumpUntil(() => captions != null && captions.Count > 0, 3000);
             }, answer);
             return captions;
+        }
+
+        /// <summary>
+        /// Lets a check the windows started at their start finish first.
+        /// </summary>
+        private static void Idle()
+        {
+            object engine = typeof(AutoUpdateManager).GetField("_autoUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)engine.GetType().GetField("bgWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(engine);
+            Ui.AnswerDialogs(() => Ui.PumpUntil(() => !worker.IsBusy));
+            Ui.AnswerDialogs(() => Ui.Pump(200));
         }
 
         [Fact]
@@ -70,6 +83,7 @@ namespace BatteryBar.Tests
             using (TestService.Start("stable=9.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n"))
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                Idle();
                 List<string> captions = Ui.AnswerDialogs(() =>
                 {
                     AutoUpdateManager.CheckForUpdate(true);

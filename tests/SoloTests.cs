@@ -1,0 +1,220 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BatteryBar.Utilities;
+using BatteryBar.Utilities.Batteries;
+using BatteryBar.Utilities.Controls.PopupControl;
+using BatteryBar.Utilities.Controls.Themes;
+using BatteryBar.Utilities.Localization;
+using BatteryBar.Utilities.Settings;
+using Xunit;
+
+namespace BatteryBar.Tests
+{
+    [Collection("Program")]
+    public class SoloTests
+    {
+        public SoloTests()
+        {
+            TestBattery.Set(TestBattery.Discharging);
+            TestBattery.ForgetEstimates();
+            Setting.ToolbarTextDisplayOnStartup = ToolbarTextDisplayState.TimeRemaining;
+            Setting.Save();
+        }
+
+        /// <summary>
+        /// Starts the window as Program does and closes it afterwards, as its Exit item does.
+        /// </summary>
+        private static void Run(Action<Solo.BatteryBarForm> test)
+        {
+            using (Solo.BatteryBarForm form = new Solo.BatteryBarForm())
+            {
+                form.Show();
+                Ui.Pump(300);
+                try
+                {
+                    test(form);
+                }
+                finally
+                {
+                    form.Close();
+                }
+            }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static void Call(object owner, string method, params object[] args)
+        {
+            owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
+        }
+
+        private static ThemedButton Meter(Solo.BatteryBarForm form)
+        {
+            return Field<ThemedButton>(form, "themedButton");
+        }
+
+        private static string Click(Solo.BatteryBarForm form)
+        {
+            Call(form, "themedButton_MouseClick", Meter(form), new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            return Meter(form).Text;
+        }
+
+        [Fact]
+        public void StartsWithTheTimeRemainingDrawnAtOnce()
+        {
+            Run(form =>
+            {
+                Assert.Equal(TimeToString.SecondsToString(31000 * 3600 / 9500), Meter(form).Text);
+                Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
+                Assert.NotNull(form.BackgroundImage);
+                Assert.Same(form, Setting.BatteryBar);
+            });
+        }
+
+        [Fact]
+        public void ClicksCycleTheTextModesAndTheModeShownIsKeptForTheNextStart()
+        {
+            Setting.ToolbarTextDisplay = new System.Collections.Generic.List<ToolbarTextDisplayState>(new[] { ToolbarTextDisplayState.TimeRemaining,
+                ToolbarTextDisplayState.PercentRemaining, ToolbarTextDisplayState.DischargeRate, ToolbarTextDisplayState.CapacityRemaining, ToolbarTextDisplayState.TimeFinished });
+            Run(form =>
+            {
+                Assert.Equal(new Percent(31000, 45000).ToString(), Click(form));
+                Assert.Equal(string.Format("{0:N1}W", 9.5), Click(form));
+                Assert.Equal(string.Format("{0:N1}Wh", 31.0), Click(form));
+                Assert.Equal(DateTime.Now.AddSeconds(31000 * 3600 / 9500).ToShortTimeString(), Click(form));
+                Assert.Equal(TimeToString.SecondsToString(31000 * 3600 / 9500), Click(form));
+                Click(form);
+                Assert.True(form.MinimumSize.Width >= TextRenderer.MeasureText(Meter(form).Text, Meter(form).Font).Width);
+            });
+            Assert.Equal(ToolbarTextDisplayState.PercentRemaining, Setting.ToolbarTextDisplayOnStartup);
+            Setting.Load();
+            Run(form =>
+            {
+                Assert.Equal(new Percent(31000, 45000).ToString(), Meter(form).Text);
+            });
+        }
+
+        [Fact]
+        public void TheTimerCyclesTheModesWhenAlternating()
+        {
+            Run(form =>
+            {
+                Assert.True(Field<System.Windows.Forms.Timer>(form, "DisplayTimer").Enabled);
+                Setting.AlternateTimeAndPercent = true;
+                Call(form, "DisplayTimer_Tick", null, EventArgs.Empty);
+                Assert.Equal(new Percent(31000, 45000).ToString(), Meter(form).Text);
+                Setting.AlternateTimeAndPercent = false;
+            });
+        }
+
+        [Fact]
+        public void TheColourFollowsTheBattery()
+        {
+            Setting.BatteryLowPercent = 30;
+            Setting.BatteryCriticalPercent = 15;
+            Run(form =>
+            {
+                Assert.Equal(ThemeState.Discharging, Meter(form).ThemeState);
+                Func<string, ThemeState> after = battery =>
+                {
+                    System.IO.File.WriteAllText(TestBattery.FilePath, battery);
+                    Ui.Pump(1500);
+                    return Meter(form).ThemeState;
+                };
+                Assert.Equal(ThemeState.Charging, after(TestBattery.Charging));
+                Assert.Equal(Translate.Unknown, Meter(form).Text);
+                Assert.Equal(ThemeState.Default, after(TestBattery.OnAC));
+                Assert.Equal(ThemeState.LowBattery, after(TestBattery.At(25)));
+                Assert.Equal(ThemeState.CriticalBattery, after(TestBattery.At(10)));
+            });
+        }
+
+        [Fact]
+        public void HoveringShowsTheStatusPopupAndLeavingOrTheMenuClosesIt()
+        {
+            Run(form =>
+            {
+                Popup popup = Field<Popup>(form, "_popup");
+                Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Ui.Pump(100);
+                Assert.True(popup.Visible);
+                Call(form, "progressBar1_MouseLeave", null, EventArgs.Empty);
+                Assert.False(popup.Visible);
+
+                Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form.ContextMenu, new object[] { EventArgs.Empty });
+                Assert.False(popup.Visible);
+                Assert.Contains(Translate.BatteryBar_ContextMenu_AlwaysOnTop, form.ContextMenu.MenuItems.Cast().ConvertAll(i => i.Text));
+                Assert.Equal(Translate.BatteryBar_ContextMenu_Exit, form.ContextMenu.MenuItems[form.ContextMenu.MenuItems.Count - 1].Text);
+            });
+        }
+
+        [Fact]
+        public void PlaceSizeAndAlwaysOnTopAreRememberedAndExitCloses()
+        {
+            Run(form =>
+            {
+                form.Location = new Point(120, 80);
+                form.Size = new Size(150, 40);
+                bool onTop = form.TopMost;
+                Call(form, "ContextMenu_AlwaysOnTop", null, EventArgs.Empty);
+                Assert.Equal(!onTop, form.TopMost);
+                Call(form, "ContextMenu_Exit", null, EventArgs.Empty);
+                Assert.True(form.IsDisposed || !form.Visible);
+
+                Setting.Load();
+                Run(again =>
+                {
+                    Assert.Equal(new Point(120, 80), again.Location);
+                    Assert.Equal(new Size(150, 40), again.Size);
+                    Assert.Equal(!onTop, again.TopMost);
+                    again.Location = new Point(-5000, -5000);
+                });
+                Setting.Load();
+                Run(third =>
+                {
+                    Assert.Equal(Point.Empty, third.Location);
+                    Call(third, "ContextMenu_AlwaysOnTop", null, EventArgs.Empty);
+                });
+            });
+        }
+
+        [Fact]
+        public void AnUnhandledErrorIsLoggedAndNotified()
+        {
+            MethodInfo handler = typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static);
+            handler.Invoke(null, new object[] { null, new ThreadExceptionEventArgs(new InvalidOperationException("broken on purpose")) });
+            Assert.Equal("broken on purpose", DebugLog.LastError);
+            Assert.Contains("** Unhandled Exception **", DebugLog.ReadLog());
+        }
+
+        [Fact]
+        public void ASecondStartSaysItIsAlreadyRunning()
+        {
+            MethodInfo main = typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            bool created;
+            Setting.BatteryBar = null;
+            using (new Mutex(true, "BatteryBar", out created))
+            {
+                Assert.Equal(new[] { Translate.MessageBox_Error }, Ui.AnswerDialogs(() => main.Invoke(null, null), DialogResult.OK).ToArray());
+            }
+        }
+    }
+
+    internal static class MenuItems
+    {
+        public static System.Collections.Generic.List<MenuItem> Cast(this Menu.MenuItemCollection items)
+        {
+            System.Collections.Generic.List<MenuItem> list = new System.Collections.Generic.List<MenuItem>();
+            foreach (MenuItem item in items)
+                list.Add(item);
+            return list;
+        }
+    }
+}
