@@ -200,9 +200,10 @@ namespace BatteryBar.Tests
             MethodInfo main = typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
             bool created;
             Setting.BatteryBar = null;
-            using (new Mutex(true, "BatteryBar", out created))
+            using (Mutex running = new Mutex(true, "BatteryBar", out created))
             {
                 Assert.Equal(new[] { Translate.MessageBox_Error }, Ui.AnswerDialogs(() => main.Invoke(null, null), DialogResult.OK).ToArray());
+                running.ReleaseMutex();
             }
         }
     }

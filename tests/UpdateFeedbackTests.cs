@@ -25,27 +25,25 @@ namespace BatteryBar.Tests
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Idle();
-            List<string> captions = null;
-            captions = Ui.AnswerDialogs(() =>
+            return Ui.AnswerDialogs(() =>
             {
                 if (manual)
                     AutoUpdateManager.CheckForUpdate(true);
                 else
                     AutoUpdateManager.CheckForUpdate();
-                Ui.PumpUntil(() => captions != null && captions.Count > 0, 3000);
+                Idle();
             }, answer);
-            return captions;
         }
 
         /// <summary>
-        /// Lets a check the windows started at their start finish first.
+        /// Waits until the update engine has finished, its answer handled.
         /// </summary>
         private static void Idle()
         {
             object engine = typeof(AutoUpdateManager).GetField("_autoUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)engine.GetType().GetField("bgWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(engine);
-            Ui.AnswerDialogs(() => Ui.PumpUntil(() => !worker.IsBusy));
-            Ui.AnswerDialogs(() => Ui.Pump(200));
+            Ui.PumpUntil(() => !worker.IsBusy, 20000);
+            Ui.Pump(100);
         }
 
         [Fact]
@@ -87,8 +85,9 @@ namespace BatteryBar.Tests
                 List<string> captions = Ui.AnswerDialogs(() =>
                 {
                     AutoUpdateManager.CheckForUpdate(true);
+                    Idle();
                     Ui.PumpUntil(() => File.Exists(file));
-                    Ui.Pump(1000);
+                    Idle();
                 }, DialogResult.Yes);
                 Assert.Equal(UpdateCaption, captions[0]);
             }
@@ -116,7 +115,7 @@ namespace BatteryBar.Tests
             using (LocalService.LocalService service = TestService.Start())
             using (FeedbackForm form = new FeedbackForm())
             {
-                Assert.True(form.Send("Ann", "ann@example.org", FeedbackForm.FeedbackTypes.Enhancement, "More colours"));
+                Assert.True(form.Send("Ann", "ann@example.org", FeedbackForm.FeedbackTypes.Enhancement, "More colours"), form.StatusText);
                 Assert.Equal("Feedback received, number 1", form.StatusText);
                 string stored = File.ReadAllText(service.FeedbackFile);
                 Assert.Contains("name: Ann", stored);

@@ -6,7 +6,7 @@ dotnet build tests/BatteryBar.Tests.csproj -nologo -v q -clp:ErrorsOnly
 runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -1)"
 export HOME="$(mktemp -d)"
 unset XDG_DATA_HOME
-xvfb-run -a mono "$runner" bin/BatteryBar.Tests.dll -noshadow -noappdomain -parallel none > "$HOME/xunit.txt" 2>&1 || true
+timeout 1200 xvfb-run -a mono "$runner" bin/BatteryBar.Tests.dll -noshadow -noappdomain -parallel none > "$HOME/xunit.txt" 2>&1 || true
 cat "$HOME/xunit.txt"
 # The summary decides: Mono's WinForms can fail in its finalizers while the process exits,
 # after every test has run.

@@ -603,6 +603,10 @@ namespace BatteryBar
                     }
                     else if(mutex != null)
                     {
+                        if (newMutex)
+                        {
+                            mutex.ReleaseMutex();
+                        }
                         mutex.Dispose();
                     }
                 }
@@ -898,6 +902,7 @@ namespace BatteryBar
 
                     if (this._mutex != null)
                     {
+                        this._mutex.ReleaseMutex();
                         this._mutex.Dispose();
                     }
                 }

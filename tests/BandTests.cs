@@ -1,0 +1,140 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BatteryBar.Utilities;
+using BatteryBar.Utilities.Batteries;
+using BatteryBar.Utilities.Controls.Themes;
+using BatteryBar.Utilities.Localization;
+using BatteryBar.Utilities.Settings;
+using Xunit;
+
+namespace BatteryBar.Tests
+{
+    [Collection("Program")]
+    public class BandTests
+    {
+        public BandTests()
+        {
+            TestBattery.Set(TestBattery.Discharging);
+            TestBattery.ForgetEstimates();
+            Setting.ToolbarTextDisplayOnStartup = ToolbarTextDisplayState.TimeRemaining;
+            Setting.BatteryBar = null;
+        }
+
+        /// <summary>
+        /// Runs the example host, which plays Explorer's part, and closes it afterwards.
+        /// </summary>
+        private static void Run(Action<BandHost.TaskbarStrip> test)
+        {
+            using (BandHost.TaskbarStrip host = new BandHost.TaskbarStrip())
+            {
+                host.Show();
+                Ui.Pump(300);
+                try
+                {
+                    test(host);
+                }
+                finally
+                {
+                    host.Close();
+                }
+            }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(owner);
+        }
+
+        private static ThemedButton Meter(global::BatteryBar.BatteryBar band)
+        {
+            return Field<ThemedButton>(band, "themedButton");
+        }
+
+        private static int StatusHandlers(global::BatteryBar.BatteryBar band)
+        {
+            EventHandler<BatteryStatusEventArgs> handlers = (EventHandler<BatteryStatusEventArgs>)typeof(BatteryManager).GetField("StatusUpdated", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BatteryManager.Instance);
+            return handlers == null ? 0 : Array.FindAll(handlers.GetInvocationList(), d => d.Target == band).Length;
+        }
+
+        [Fact]
+        public void TheBandShowsTheMeterInItsHost()
+        {
+            Run(host =>
+            {
+                global::BatteryBar.BatteryBar band = host.Band;
+                Assert.True(band.Visible);
+                Assert.Equal(TimeToString.SecondsToString(31000 * 3600 / 9500), Meter(band).Text);
+                Assert.Equal(host.ClientSize.Height, band.Height);
+                Assert.Equal(band.MinSize.Width, band.Width);
+                Assert.True(band.Width >= TextRenderer.MeasureText(Meter(band).Text, Meter(band).Font).Width);
+
+                band.GetType().GetMethod("themedButton_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(band, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+                Assert.Equal(new Percent(31000, 45000).ToString(), Meter(band).Text);
+
+                File.WriteAllText(TestBattery.FilePath, TestBattery.Charging);
+                Ui.Pump(1500);
+                Assert.Equal(ThemeState.Charging, Meter(band).ThemeState);
+
+                typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(band.ContextMenu, new object[] { EventArgs.Empty });
+                foreach (MenuItem item in band.ContextMenu.MenuItems)
+                    Assert.NotEqual(Translate.BatteryBar_ContextMenu_CloseToolbar, item.Text);
+            });
+        }
+
+        [Fact]
+        public void SavedSavesAtMostEveryTenSecondsAndClosingSavesEverything()
+        {
+            Run(host =>
+            {
+                FieldInfo lastSaved = typeof(global::BatteryBar.BatteryBar).GetField("lastSavedCalled", BindingFlags.NonPublic | BindingFlags.Static);
+                lastSaved.SetValue(null, DateTime.UtcNow.AddSeconds(-11));
+                Setting.SaveSetting("Test/Saved", 1);
+                host.Band.Save(true);
+                Setting.SaveSetting("Test/Saved", 2);
+                host.Band.Save(true);
+                Setting.Load();
+                Assert.Equal(1, Setting.GetSetting("Test/Saved", 0));
+
+                Setting.SaveSetting("Test/Saved", 3);
+                File.Delete(TimeEstimateStore.GetSettingsPath());
+            });
+            Setting.Load();
+            Assert.Equal(3, Setting.GetSetting("Test/Saved", 0));
+            Assert.Contains("TEST-1", File.ReadAllText(TimeEstimateStore.GetSettingsPath()));
+        }
+
+        [Fact]
+        public void HidingUnhooksAndShrinksTheBandAndShowingAttachesOnce()
+        {
+            Run(host =>
+            {
+                global::BatteryBar.BatteryBar band = host.Band;
+                Assert.Equal(1, StatusHandlers(band));
+                band.ShowDW(false);
+                Assert.Equal(0, StatusHandlers(band));
+                Assert.Equal(0, band.Width);
+                Assert.False(BatteryManager.Instance.TimerEnabled);
+
+                band.ShowDW(true);
+                band.ShowDW(true);
+                Assert.Equal(1, StatusHandlers(band));
+                Assert.True(BatteryManager.Instance.TimerEnabled);
+                Assert.True(band.Visible);
+            });
+        }
+
+        [Fact]
+        public void ASecondBandSaysItIsAlreadyRunning()
+        {
+            Run(host =>
+            {
+                global::BatteryBar.BatteryBar second = null;
+                Assert.Equal(new[] { Translate.MessageBox_Error }, Ui.AnswerDialogs(() => second = new global::BatteryBar.BatteryBar(), DialogResult.OK).ToArray());
+                Assert.Equal(0, StatusHandlers(second));
+            });
+        }
+    }
+}
