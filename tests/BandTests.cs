@@ -23,34 +23,9 @@ namespace BatteryBar.Tests
             Setting.BatteryBar = null;
         }
 
-        /// <summary>
-        /// Runs the example host, which plays Explorer's part, and closes it afterwards.
-        /// </summary>
-        private static void Run(Action<BandHost.TaskbarStrip> test)
-        {
-            using (BandHost.TaskbarStrip host = new BandHost.TaskbarStrip())
-            {
-                host.Show();
-                Ui.Pump(300);
-                try
-                {
-                    test(host);
-                }
-                finally
-                {
-                    host.Close();
-                }
-            }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(owner);
-        }
-
         private static ThemedButton Meter(global::BatteryBar.BatteryBar band)
         {
-            return Field<ThemedButton>(band, "themedButton");
+            return Reflect.Field<ThemedButton>(band, "themedButton");
         }
 
         private static int StatusHandlers(global::BatteryBar.BatteryBar band)
@@ -62,7 +37,7 @@ namespace BatteryBar.Tests
         [Fact]
         public void TheBandShowsTheMeterInItsHost()
         {
-            Run(host =>
+            Ui.Run(() => new BandHost.TaskbarStrip(), host =>
             {
                 global::BatteryBar.BatteryBar band = host.Band;
                 Assert.True(band.Visible);
@@ -87,7 +62,7 @@ namespace BatteryBar.Tests
         [Fact]
         public void SavedSavesAtMostEveryTenSecondsAndClosingSavesEverything()
         {
-            Run(host =>
+            Ui.Run(() => new BandHost.TaskbarStrip(), host =>
             {
                 FieldInfo lastSaved = typeof(global::BatteryBar.BatteryBar).GetField("lastSavedCalled", BindingFlags.NonPublic | BindingFlags.Static);
                 lastSaved.SetValue(null, DateTime.UtcNow.AddSeconds(-11));
@@ -109,7 +84,7 @@ namespace BatteryBar.Tests
         [Fact]
         public void HidingUnhooksAndShrinksTheBandAndShowingAttachesOnce()
         {
-            Run(host =>
+            Ui.Run(() => new BandHost.TaskbarStrip(), host =>
             {
                 global::BatteryBar.BatteryBar band = host.Band;
                 Assert.Equal(1, StatusHandlers(band));
@@ -129,7 +104,7 @@ namespace BatteryBar.Tests
         [Fact]
         public void ASecondBandSaysItIsAlreadyRunning()
         {
-            Run(host =>
+            Ui.Run(() => new BandHost.TaskbarStrip(), host =>
             {
                 global::BatteryBar.BatteryBar second = null;
                 Assert.Equal(new[] { Translate.MessageBox_Error }, Ui.AnswerDialogs(() => second = new global::BatteryBar.BatteryBar(), DialogResult.OK).ToArray());

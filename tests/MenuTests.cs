@@ -42,11 +42,6 @@ namespace BatteryBar.Tests
             LicenseManager.Instance.ValidateLicense();
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         [Fact]
         public void TheMenuOffersWhatTheLicenceAllows()
         {
@@ -105,11 +100,11 @@ namespace BatteryBar.Tests
             {
                 form.Show();
                 Ui.Pump(300);
-                BatteryGraph chart = Field<BatteryGraph>(form, "chart1");
+                BatteryGraph chart = Reflect.Field<BatteryGraph>(form, "chart1");
                 Assert.Equal(3, chart.TimeEstimate.GetSampleCount(50));
                 Assert.Equal(68, chart.CurrentPercentage);
 
-                Field<RadioButton>(form, "rechargeButton").Checked = true;
+                Reflect.Field<RadioButton>(form, "rechargeButton").Checked = true;
                 Ui.Pump(100);
                 Assert.IsType<RechargeTimeEstimate>(chart.TimeEstimate);
                 Assert.Equal(2, chart.TimeEstimate.GetSampleCount(40));

@@ -24,51 +24,21 @@ namespace BatteryBar.Tests
             Setting.Save();
         }
 
-        /// <summary>
-        /// Starts the window as Program does and closes it afterwards, as its Exit item does.
-        /// </summary>
-        private static void Run(Action<Solo.BatteryBarForm> test)
-        {
-            using (Solo.BatteryBarForm form = new Solo.BatteryBarForm())
-            {
-                form.Show();
-                Ui.Pump(300);
-                try
-                {
-                    test(form);
-                }
-                finally
-                {
-                    form.Close();
-                }
-            }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static void Call(object owner, string method, params object[] args)
-        {
-            owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
-        }
-
         private static ThemedButton Meter(Solo.BatteryBarForm form)
         {
-            return Field<ThemedButton>(form, "themedButton");
+            return Reflect.Field<ThemedButton>(form, "themedButton");
         }
 
         private static string Click(Solo.BatteryBarForm form)
         {
-            Call(form, "themedButton_MouseClick", Meter(form), new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Reflect.Call(form, "themedButton_MouseClick", Meter(form), new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
             return Meter(form).Text;
         }
 
         [Fact]
         public void StartsWithTheTimeRemainingDrawnAtOnce()
         {
-            Run(form =>
+            Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
                 Assert.Equal(TimeToString.SecondsToString(31000 * 3600 / 9500), Meter(form).Text);
                 Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
@@ -82,7 +52,7 @@ namespace BatteryBar.Tests
         {
             Setting.ToolbarTextDisplay = new System.Collections.Generic.List<ToolbarTextDisplayState>(new[] { ToolbarTextDisplayState.TimeRemaining,
                 ToolbarTextDisplayState.PercentRemaining, ToolbarTextDisplayState.DischargeRate, ToolbarTextDisplayState.CapacityRemaining, ToolbarTextDisplayState.TimeFinished });
-            Run(form =>
+            Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
                 Assert.Equal(new Percent(31000, 45000).ToString(), Click(form));
                 Assert.Equal(string.Format("{0:N1}W", 9.5), Click(form));
@@ -94,7 +64,7 @@ namespace BatteryBar.Tests
             });
             Assert.Equal(ToolbarTextDisplayState.PercentRemaining, Setting.ToolbarTextDisplayOnStartup);
             Setting.Load();
-            Run(form =>
+            Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
                 Assert.Equal(new Percent(31000, 45000).ToString(), Meter(form).Text);
             });
@@ -103,11 +73,11 @@ namespace BatteryBar.Tests
         [Fact]
         public void TheTimerCyclesTheModesWhenAlternating()
         {
-            Run(form =>
+            Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
-                Assert.True(Field<System.Windows.Forms.Timer>(form, "DisplayTimer").Enabled);
+                Assert.True(Reflect.Field<System.Windows.Forms.Timer>(form, "DisplayTimer").Enabled);
                 Setting.AlternateTimeAndPercent = true;
-                Call(form, "DisplayTimer_Tick", null, EventArgs.Empty);
+                Reflect.Call(form, "DisplayTimer_Tick", null, EventArgs.Empty);
                 Assert.Equal(new Percent(31000, 45000).ToString(), Meter(form).Text);
                 Setting.AlternateTimeAndPercent = false;
             });
@@ -118,7 +88,7 @@ namespace BatteryBar.Tests
         {
             Setting.BatteryLowPercent = 30;
             Setting.BatteryCriticalPercent = 15;
-            Run(form =>
+            Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
                 Assert.Equal(ThemeState.Discharging, Meter(form).ThemeState);
                 Func<string, ThemeState> after = battery =>
@@ -138,16 +108,16 @@ namespace BatteryBar.Tests
         [Fact]
         public void HoveringShowsTheStatusPopupAndLeavingOrTheMenuClosesIt()
         {
-            Run(form =>
+            Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
-                Popup popup = Field<Popup>(form, "_popup");
-                Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Popup popup = Reflect.Field<Popup>(form, "_popup");
+                Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
                 Ui.Pump(100);
                 Assert.True(popup.Visible);
-                Call(form, "progressBar1_MouseLeave", null, EventArgs.Empty);
+                Reflect.Call(form, "progressBar1_MouseLeave", null, EventArgs.Empty);
                 Assert.False(popup.Visible);
 
-                Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
                 typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form.ContextMenu, new object[] { EventArgs.Empty });
                 Assert.False(popup.Visible);
                 Assert.Contains(Translate.BatteryBar_ContextMenu_AlwaysOnTop, form.ContextMenu.MenuItems.Cast().ConvertAll(i => i.Text));
@@ -158,18 +128,18 @@ namespace BatteryBar.Tests
         [Fact]
         public void PlaceSizeAndAlwaysOnTopAreRememberedAndExitCloses()
         {
-            Run(form =>
+            Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
                 form.Location = new Point(120, 80);
                 form.Size = new Size(150, 40);
                 bool onTop = form.TopMost;
-                Call(form, "ContextMenu_AlwaysOnTop", null, EventArgs.Empty);
+                Reflect.Call(form, "ContextMenu_AlwaysOnTop", null, EventArgs.Empty);
                 Assert.Equal(!onTop, form.TopMost);
-                Call(form, "ContextMenu_Exit", null, EventArgs.Empty);
+                Reflect.Call(form, "ContextMenu_Exit", null, EventArgs.Empty);
                 Assert.True(form.IsDisposed || !form.Visible);
 
                 Setting.Load();
-                Run(again =>
+                Ui.Run(() => new Solo.BatteryBarForm(), again =>
                 {
                     Assert.Equal(new Point(120, 80), again.Location);
                     Assert.Equal(new Size(150, 40), again.Size);
@@ -177,10 +147,10 @@ namespace BatteryBar.Tests
                     again.Location = new Point(-5000, -5000);
                 });
                 Setting.Load();
-                Run(third =>
+                Ui.Run(() => new Solo.BatteryBarForm(), third =>
                 {
                     Assert.Equal(Point.Empty, third.Location);
-                    Call(third, "ContextMenu_AlwaysOnTop", null, EventArgs.Empty);
+                    Reflect.Call(third, "ContextMenu_AlwaysOnTop", null, EventArgs.Empty);
                 });
             });
         }

@@ -65,10 +65,49 @@ namespace BatteryBar.Tests
     }
 
     /// <summary>
+    /// Reads the program's private parts.
+    /// </summary>
+    internal static class Reflect
+    {
+        private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public
+            | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        public static void Call(object owner, string method, params object[] args)
+        {
+            owner.GetType().GetMethod(method, Any).Invoke(owner, args);
+        }
+    }
+
+    /// <summary>
     /// Runs the message loop of the test thread, and answers the modal dialogs that open meanwhile.
     /// </summary>
     internal static class Ui
     {
+        /// <summary>
+        /// Shows the window a program starts, runs the test on it and closes it afterwards.
+        /// </summary>
+        public static void Run<T>(Func<T> create, Action<T> test) where T : Form
+        {
+            using (T form = create())
+            {
+                form.Show();
+                Pump(300);
+                try
+                {
+                    test(form);
+                }
+                finally
+                {
+                    form.Close();
+                }
+            }
+        }
+
         public static void Pump(int milliseconds)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);

@@ -36,15 +36,10 @@ namespace BatteryBar.Tests
             return file;
         }
 
-        private static T Field<T>(BatteryWarning warning, string name)
-        {
-            return (T)typeof(BatteryWarning).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(warning);
-        }
-
         private static BatteryWarningLevel Shown(BatteryWarning warning)
         {
-            Popup popup = Field<Popup>(warning, "_popup");
-            return popup != null && popup.Visible ? Field<BatteryWarningLevel>(warning, "_cachedWarningLevel") : BatteryWarningLevel.None;
+            Popup popup = Reflect.Field<Popup>(warning, "_popup");
+            return popup != null && popup.Visible ? Reflect.Field<BatteryWarningLevel>(warning, "_cachedWarningLevel") : BatteryWarningLevel.None;
         }
 
         private string Alerts()
@@ -71,7 +66,7 @@ namespace BatteryBar.Tests
             Assert.Equal("low", Alerts());
             Assert.Equal(BatteryWarningLevel.Critical, Check(warning, TestBattery.At(8)));
             Assert.Equal("low critical", Alerts());
-            Assert.Equal("Critical Battery", Field<LowBatteryPopup>(warning, "_batteryWarningPanel").Title());
+            Assert.Equal("Critical Battery", Reflect.Field<LowBatteryPopup>(warning, "_batteryWarningPanel").Title());
 
             Assert.Equal(BatteryWarningLevel.None, Check(warning, TestBattery.OnAC));
             Assert.Equal(BatteryWarningLevel.Low, Check(warning, TestBattery.At(15)));
@@ -110,7 +105,7 @@ namespace BatteryBar.Tests
             Assert.Equal(BatteryWarningLevel.Low, Check(warning, TestBattery.At(15)));
 
             warning.UpdateText(null, new BatteryStatusEventArgs(TestBattery.Poll(TestBattery.At(14))));
-            Assert.Equal(14, Field<BatteryUpdateStatus>(warning, "_cachedStatus").Percent.ToWholeNumber());
+            Assert.Equal(14, Reflect.Field<BatteryUpdateStatus>(warning, "_cachedStatus").Percent.ToWholeNumber());
 
             Ui.PumpUntil(() => Shown(warning) == BatteryWarningLevel.None, 4000);
             Assert.Equal(BatteryWarningLevel.None, Shown(warning));
