@@ -10,6 +10,7 @@ using BatteryBar.Utilities.Settings;
 using BatteryBar.Utilities.Update;
 using System.Windows.Forms;
 using MessageBox = BatteryBar.Utilities.Controls.MessageBox;
+using LicenseManager = BatteryBar.Utilities.Licensing.LicenseManager;
 
 internal sealed class UpdateManager
 {
@@ -122,7 +123,7 @@ internal sealed class UpdateManager
     private UpdateCheckEventArgs CheckForUpdate(UpdateCheckEventArgs args)
     {
         LatestVersion data = null;
-        LicenseData licenseData = null;
+        LicenseData licenseData = new LicenseData();
 
         try
         {

@@ -102,7 +102,7 @@ internal sealed class UpdateNotifier {
         popup.ConfirmText(BatteryBar.Utilities.Localization.Translate.Update_NotificationReadMore);
         popup.ShowButtons(true);
         popup.RefreshLayout();
-        BatteryBar.Utilities.Controls.Notification.axx(popup);
+        BatteryBar.Utilities.Controls.Notification.Show(popup);
     }
     
     private void OnReadMoreClicked(object sender, System.EventArgs args) {

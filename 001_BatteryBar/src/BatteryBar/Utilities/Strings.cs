@@ -1,5 +1,9 @@
 namespace BatteryBar.Utilities.SystemInformation.WMI { }
 
+namespace BatteryBar.Utilities.Constants { }
+
+namespace BatteryBar.Utilities.ScreenLayout { }
+
 namespace BatteryBar.Utilities
 {
     /// <summary>

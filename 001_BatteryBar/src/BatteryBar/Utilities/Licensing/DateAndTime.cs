@@ -1,4 +1,5 @@
 using System;
+using DateInterval = Microsoft.VisualBasic.DateInterval;
 using System.Globalization;
 
 namespace BatteryBar.Utilities.Licensing

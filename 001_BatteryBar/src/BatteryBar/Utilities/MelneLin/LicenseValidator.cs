@@ -71,5 +71,10 @@ namespace BatteryBar.Utilities.MelneLin
     [SoapType(Namespace = "http://melnelin.example/LicenseManager")]
     public class TrialStatus
     {
+        public string Status { get; set; }
+
+        public int? DaysRemaining { get; set; }
+
+        public DateTime? Date { get; set; }
     }
 }
