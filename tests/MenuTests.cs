@@ -51,7 +51,6 @@ namespace BatteryBar.Tests
 
             TestService.Down();
             LicenseManager.Instance.ActivateTrial();
-            TestService.PointAt(TestService.Address);
             try
             {
                 Assert.Equal(new[] { Translate.BatteryBar_ContextMenu_About, Translate.BatteryBar_ContextMenu_UpgradeToPro,
@@ -70,7 +69,6 @@ namespace BatteryBar.Tests
         {
             TestService.Down();
             LicenseManager.Instance.ActivateTrial();
-            TestService.PointAt(TestService.Address);
             try
             {
                 PowerSchemeNative.ActivateScheme(PowerSchemeNative.FindSchemeByName("Balanced"));

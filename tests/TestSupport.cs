@@ -170,34 +170,33 @@ namespace BatteryBar.Tests
     {
     }
 
+    /// <summary>
+    /// Starts as the program does: the battery manager is made on the UI thread, after its first
+    /// window, so it raises its updates there and no window is ever made on a pool thread.
+    /// </summary>
     public sealed class ProgramFixture
     {
         public ProgramFixture()
         {
-            TestService.PointAt(TestService.Address);
+            TestService.Down();
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            GC.KeepAlive(BatteryManager.Instance);
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Utilities.Update.AutoUpdateManager).TypeHandle);
         }
     }
 
     /// <summary>
-    /// The local stand-in service, always on the same free port, with the program's service
+    /// The local stand-in service, each time on a new free port, with the program's service
     /// addresses pointed at it.
     /// </summary>
     internal static class TestService
     {
-        private static readonly int Port = FreePort();
-
-        public static string Address
-        {
-            get { return "http://127.0.0.1:" + Port + "/"; }
-        }
-
         public static LocalService.LocalService Start(string manifest = "stable=1.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n")
         {
             string folder = Path.Combine(Setting.SettingsPath, "service-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "manifest.txt"), manifest);
-            LocalService.LocalService service = new LocalService.LocalService(Port, folder);
+            LocalService.LocalService service = new LocalService.LocalService(FreePort(), folder);
             service.Start();
             PointAt(service.Address);
             return service;

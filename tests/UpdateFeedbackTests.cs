@@ -78,8 +78,11 @@ namespace BatteryBar.Tests
         {
             string file = Path.Combine(Path.GetTempPath(), "BatteryBar-update.txt");
             File.Delete(file);
-            using (TestService.Start("stable=9.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n"))
+            using (LocalService.LocalService service = TestService.Start("stable=9.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n"))
             {
+                // The engine took its download address when the program first used it.
+                object engine = typeof(AutoUpdateManager).GetField("_autoUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                ((AutoUpdate)engine).UpdateServerAddress(service.Address + "download/");
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 Idle();
                 List<string> captions = Ui.AnswerDialogs(() =>
@@ -98,15 +101,8 @@ namespace BatteryBar.Tests
         public void WithTheServiceDownTheCheckIsQuietUnlessAskedFor()
         {
             TestService.Down();
-            try
-            {
-                Assert.Empty(Check(false));
-                Assert.Equal(new[] { NoUpdateCaption }, Check(true));
-            }
-            finally
-            {
-                TestService.PointAt(TestService.Address);
-            }
+            Assert.Empty(Check(false));
+            Assert.Equal(new[] { NoUpdateCaption }, Check(true));
         }
 
         [Fact]
@@ -129,7 +125,6 @@ namespace BatteryBar.Tests
                 Assert.False(form.Send("Ann", "ann@example.org", FeedbackForm.FeedbackTypes.Major, "again"));
                 Assert.StartsWith(Translate.MessageBox_Error, form.StatusText);
             }
-            TestService.PointAt(TestService.Address);
         }
     }
 }
