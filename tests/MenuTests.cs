@@ -35,7 +35,7 @@ namespace BatteryBar.Tests
             return Items().Find(i => i.Text == text);
         }
 
-        private static void NoLicence()
+        internal static void NoLicence()
         {
             Setting.License = null;
             typeof(LicenseManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Activator.CreateInstance(typeof(LicenseManager), true));

@@ -68,6 +68,22 @@ namespace BatteryBar.Tests
             {
                 Assert.Equal(new Percent(31000, 45000).ToString(), Meter(form).Text);
             });
+            // A kept mode no longer in the list (a Pro setting) starts at the list's first.
+            TestService.Down();
+            Utilities.Licensing.LicenseManager.Instance.ActivateTrial();
+            Setting.ToolbarTextDisplay = new System.Collections.Generic.List<ToolbarTextDisplayState>(new[] { ToolbarTextDisplayState.DischargeRate, ToolbarTextDisplayState.TimeRemaining });
+            Setting.Save();
+            try
+            {
+                Ui.Run(() => new Solo.BatteryBarForm(), form =>
+                {
+                    Assert.Equal(string.Format("{0:N1}W", 9.5), Meter(form).Text);
+                });
+            }
+            finally
+            {
+                MenuTests.NoLicence();
+            }
         }
 
         [Fact]

@@ -179,6 +179,11 @@ namespace BatteryBar.Tests
         public ProgramFixture()
         {
             TestService.Down();
+            // WMI does not answer under Mono, so each hardware lookup would retry for over a second
+            // under one lock and many quick starts would time it out; on Windows the first lookup
+            // is kept, as here.
+            typeof(HardwareIdentifier).GetField("_cachedHardwareId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(HardwareIdentifier.GetInstance(), "TEST-HARDWARE-ID");
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             GC.KeepAlive(BatteryManager.Instance);
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Utilities.Update.AutoUpdateManager).TypeHandle);
