@@ -29,9 +29,13 @@ namespace BatteryBar.Tests
             return Reflect.Field<ThemedButton>(form, "themedButton");
         }
 
+        /// <summary>
+        /// Clicks the meter; the window stays wide enough for the text of each mode.
+        /// </summary>
         private static string Click(Solo.BatteryBarForm form)
         {
             Reflect.Call(form, "themedButton_MouseClick", Meter(form), new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Assert.True(form.MinimumSize.Width >= TextRenderer.MeasureText(Meter(form).Text, Meter(form).Font).Width, Meter(form).Text);
             return Meter(form).Text;
         }
 
@@ -60,7 +64,6 @@ namespace BatteryBar.Tests
                 Assert.Equal(DateTime.Now.AddSeconds(31000 * 3600 / 9500).ToShortTimeString(), Click(form));
                 Assert.Equal(TimeToString.SecondsToString(31000 * 3600 / 9500), Click(form));
                 Click(form);
-                Assert.True(form.MinimumSize.Width >= TextRenderer.MeasureText(Meter(form).Text, Meter(form).Font).Width);
             });
             Assert.Equal(ToolbarTextDisplayState.PercentRemaining, Setting.ToolbarTextDisplayOnStartup);
             Setting.Load();
