@@ -30,7 +30,7 @@ namespace BatteryBar.Tests
 
         private static int StatusHandlers(global::BatteryBar.BatteryBar band)
         {
-            EventHandler<BatteryStatusEventArgs> handlers = (EventHandler<BatteryStatusEventArgs>)typeof(BatteryManager).GetField("StatusUpdated", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BatteryManager.Instance);
+            EventHandler<BatteryStatusEventArgs> handlers = Reflect.Field<EventHandler<BatteryStatusEventArgs>>(BatteryManager.Instance, "StatusUpdated");
             return handlers == null ? 0 : Array.FindAll(handlers.GetInvocationList(), d => d.Target == band).Length;
         }
 
@@ -46,14 +46,14 @@ namespace BatteryBar.Tests
                 Assert.Equal(band.MinSize.Width, band.Width);
                 Assert.True(band.Width >= TextRenderer.MeasureText(Meter(band).Text, Meter(band).Font).Width);
 
-                band.GetType().GetMethod("themedButton_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(band, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+                Reflect.Call(band, "themedButton_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
                 Assert.Equal(new Percent(31000, 45000).ToString(), Meter(band).Text);
 
                 File.WriteAllText(TestBattery.FilePath, TestBattery.Charging);
                 Ui.Pump(1500);
                 Assert.Equal(ThemeState.Charging, Meter(band).ThemeState);
 
-                typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(band.ContextMenu, new object[] { EventArgs.Empty });
+                Reflect.Call(band.ContextMenu, "OnPopup", EventArgs.Empty);
                 foreach (MenuItem item in band.ContextMenu.MenuItems)
                     Assert.NotEqual(Translate.BatteryBar_ContextMenu_CloseToolbar, item.Text);
             });

@@ -137,7 +137,7 @@ namespace BatteryBar.Tests
                 Assert.False(popup.Visible);
 
                 Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
-                typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form.ContextMenu, new object[] { EventArgs.Empty });
+                Reflect.Call(form.ContextMenu, "OnPopup", EventArgs.Empty);
                 Assert.False(popup.Visible);
                 Assert.Contains(Translate.BatteryBar_ContextMenu_AlwaysOnTop, form.ContextMenu.MenuItems.Cast().ConvertAll(i => i.Text));
                 Assert.Equal(Translate.BatteryBar_ContextMenu_Exit, form.ContextMenu.MenuItems[form.ContextMenu.MenuItems.Count - 1].Text);

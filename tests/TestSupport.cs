@@ -171,8 +171,9 @@ namespace BatteryBar.Tests
     }
 
     /// <summary>
-    /// Starts as the program does: the battery manager is made on the UI thread, after its first
-    /// window, so it raises its updates there and no window is ever made on a pool thread.
+    /// Starts as the program does: the battery manager is made on the UI thread with that thread's
+    /// context (in the program its first window installs it), so it raises its updates there and no
+    /// window is ever made on a pool thread.
     /// </summary>
     public sealed class ProgramFixture
     {

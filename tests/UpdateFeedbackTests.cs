@@ -40,10 +40,17 @@ namespace BatteryBar.Tests
         /// </summary>
         private static void Idle()
         {
-            object engine = typeof(AutoUpdateManager).GetField("_autoUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)engine.GetType().GetField("bgWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(engine);
+            System.ComponentModel.BackgroundWorker worker = Reflect.Field<System.ComponentModel.BackgroundWorker>(Engine(), "bgWorker");
             Ui.PumpUntil(() => !worker.IsBusy, 20000);
             Ui.Pump(100);
+        }
+
+        /// <summary>
+        /// The update engine the program made at its first use.
+        /// </summary>
+        private static AutoUpdate Engine()
+        {
+            return (AutoUpdate)typeof(AutoUpdateManager).GetField("_autoUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
         [Fact]
@@ -81,8 +88,7 @@ namespace BatteryBar.Tests
             using (LocalService.LocalService service = TestService.Start("stable=9.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n"))
             {
                 // The engine took its download address when the program first used it.
-                object engine = typeof(AutoUpdateManager).GetField("_autoUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                ((AutoUpdate)engine).UpdateServerAddress(service.Address + "download/");
+                Engine().UpdateServerAddress(service.Address + "download/");
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 Idle();
                 List<string> captions = Ui.AnswerDialogs(() =>
