@@ -5,6 +5,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using BatteryBar.Utilities;
 using BatteryBar.Utilities.Batteries;
+using BatteryBar.Utilities.Controls;
+using BatteryBar.Utilities.Controls.PopupControl;
 using BatteryBar.Utilities.Controls.Themes;
 using BatteryBar.Utilities.Localization;
 using BatteryBar.Utilities.Settings;
@@ -46,6 +48,11 @@ namespace BatteryBar.Tests
                 Assert.Equal(band.MinSize.Width, band.Width);
                 Assert.True(band.Width >= TextRenderer.MeasureText(Meter(band).Text, Meter(band).Font).Width);
 
+                Reflect.Call(band, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Ui.Pump(100);
+                Ui.AssertWhole(Reflect.Field<Popup>(band, "_popup"), Reflect.Field<BatteryStatusDisplay>(band, "_popupDualStatus"));
+                Reflect.Call(band, "progressBar1_MouseLeave", null, EventArgs.Empty);
+
                 Reflect.Call(band, "themedButton_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
                 Assert.Equal(new Percent(31000, 45000).ToString(), Meter(band).Text);
 
@@ -62,8 +69,11 @@ namespace BatteryBar.Tests
         [Fact]
         public void SavedSavesAtMostEveryTenSecondsAndClosingSavesEverything()
         {
+            Popup popup = null;
             Ui.Run(() => new BandHost.TaskbarStrip(), host =>
             {
+                popup = Reflect.Field<Popup>(host.Band, "_popup");
+                Reflect.Call(host.Band, "progressBar1_MouseHover", null, EventArgs.Empty);
                 FieldInfo lastSaved = typeof(global::BatteryBar.BatteryBar).GetField("lastSavedCalled", BindingFlags.NonPublic | BindingFlags.Static);
                 lastSaved.SetValue(null, DateTime.UtcNow.AddSeconds(-11));
                 Setting.SaveSetting("Test/Saved", 1);
@@ -76,6 +86,7 @@ namespace BatteryBar.Tests
                 Setting.SaveSetting("Test/Saved", 3);
                 File.Delete(TimeEstimateStore.GetSettingsPath());
             });
+            Assert.True(popup.IsDisposed);
             Setting.Load();
             Assert.Equal(3, Setting.GetSetting("Test/Saved", 0));
             Assert.Contains("TEST-1", File.ReadAllText(TimeEstimateStore.GetSettingsPath()));

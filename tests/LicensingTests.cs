@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using BatteryBar.Utilities.Controls;
+using BatteryBar.Utilities.Controls.PopupControl;
 using BatteryBar.Utilities.Licensing;
 using BatteryBar.Utilities.Localization;
 using BatteryBar.Utilities.Settings;
@@ -54,6 +55,24 @@ namespace BatteryBar.Tests
             restarted.ValidateLicense();
             Assert.Equal(LicenseType.Trial, restarted.LicenseType);
             Assert.Equal(30, restarted.LicenseData.DaysRemaining);
+        }
+
+        [Fact]
+        public void ActivatingTheTrialNotifiesItsExpiryDate()
+        {
+            using (TestService.Start())
+            {
+                TrialActivator.StartTrialActivation();
+                Ui.PumpUntil(() => Ui.NewestNotice() != null, 10000);
+            }
+            Popup popup = Ui.NewestNotice();
+            LowBatteryPopup body = Reflect.Field<LowBatteryPopup>(popup, "_content");
+            Ui.AssertNotice(popup, body);
+            Assert.Equal(Translate.TrialNotification_ActivatedTitle, body.Title());
+            DateTime expiry = LicenseManager.Instance.LicenseData.Expiration.Value.DateTime.ToLocalTime();
+            Assert.Equal(string.Format(Translate.TrialNotification_ActivatedMessage, expiry.ToShortDateString()), body.Message());
+            Assert.Equal(DateTime.Now.AddDays(31).Date, expiry.Date);
+            popup.Close();
         }
 
         [Fact]

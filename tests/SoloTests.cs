@@ -1,10 +1,13 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BatteryBar.Utilities;
 using BatteryBar.Utilities.Batteries;
+using BatteryBar.Utilities.Controls;
+using BatteryBar.Utilities.Licensing;
 using BatteryBar.Utilities.Controls.PopupControl;
 using BatteryBar.Utilities.Controls.Themes;
 using BatteryBar.Utilities.Localization;
@@ -132,7 +135,7 @@ namespace BatteryBar.Tests
                 Popup popup = Reflect.Field<Popup>(form, "_popup");
                 Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
                 Ui.Pump(100);
-                Assert.True(popup.Visible);
+                Ui.AssertWhole(popup, Reflect.Field<BatteryStatusDisplay>(form, "_popupDualStatus"));
                 Reflect.Call(form, "progressBar1_MouseLeave", null, EventArgs.Empty);
                 Assert.False(popup.Visible);
 
@@ -175,12 +178,65 @@ namespace BatteryBar.Tests
         }
 
         [Fact]
+        public void ExitFromTheMenuEndsTheRunCleanlyWithTheLogWritten()
+        {
+            Setting.BatteryBar = null;
+            Setting.EnableDebugLogging = true;
+            Setting.Save();
+            DebugLog.Flush();
+            string log = Path.Combine(Setting.SettingsPath, "BatteryBar.log");
+            File.Delete(log);
+            string lastError = DebugLog.LastError;
+            Popup popup = null, notice = null;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                timer.Tick += delegate
+                {
+                    timer.Stop();
+                    Solo.BatteryBarForm form = (Solo.BatteryBarForm)Setting.BatteryBar;
+                    popup = Reflect.Field<Popup>(form, "_popup");
+                    Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                    Reflect.Call(form, "LicenseManager_OfflineLicenseValidationFailed", null, new ValidationFailedEventArgs(LicensingFailureReason.TrialExpired));
+                    notice = Ui.NewestNotice();
+                    Ui.AssertNotice(notice, Reflect.Field<LowBatteryPopup>(notice, "_content"));
+                    Reflect.Call(form.ContextMenu, "OnPopup", EventArgs.Empty);
+                    form.ContextMenu.MenuItems[form.ContextMenu.MenuItems.Count - 1].PerformClick();
+                    // Mono raises the meter's mouse-up after the menu the right button opened is gone.
+                    Reflect.Call(Meter(form), "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                };
+                timer.Start();
+                typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            Setting.EnableDebugLogging = false;
+            Setting.Save();
+            Assert.True(popup.IsDisposed);
+            Assert.True(notice.IsDisposed);
+            Assert.Equal(lastError, DebugLog.LastError);
+            Assert.Contains("BatteryBarForm.OnClosed", File.ReadAllText(log));
+        }
+
+        [Fact]
         public void AnUnhandledErrorIsLoggedAndNotified()
         {
             MethodInfo handler = typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static);
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Setting.BatteryBar = null;
             handler.Invoke(null, new object[] { null, new ThreadExceptionEventArgs(new InvalidOperationException("broken on purpose")) });
             Assert.Equal("broken on purpose", DebugLog.LastError);
             Assert.Contains("** Unhandled Exception **", DebugLog.ReadLog());
+
+            Popup popup = Ui.NewestNotice();
+            LowBatteryPopup body = Reflect.Field<LowBatteryPopup>(popup, "_content");
+            Ui.AssertNotice(popup, body);
+            Assert.Equal(Translate.ErrorNotification_Title, body.Title());
+            Button submit = Reflect.Field<Button>(body, "confirmButton");
+            Assert.Equal(Translate.ErrorNotification_SubmitErrorReport, submit.Text);
+            ThemeTests.Click(submit);
+            Ui.PumpUntil(() => Application.OpenForms.Cast().Exists(f => f is FeedbackForm));
+            FeedbackForm feedback = (FeedbackForm)Application.OpenForms.Cast().Find(f => f is FeedbackForm);
+            Assert.Equal((int)FeedbackForm.FeedbackTypes.Critical, Reflect.Field<ComboBox>(feedback, "_type").SelectedIndex);
+            feedback.Close();
+            Assert.False(popup.Visible);
         }
 
         [Fact]

@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BatteryBar.Utilities.Batteries;
+using BatteryBar.Utilities.Controls.PopupControl;
 using BatteryBar.Utilities.Settings;
 using Xunit;
 
@@ -131,18 +134,20 @@ namespace BatteryBar.Tests
         /// <summary>
         /// Runs the action; every modal dialog it opens is answered and its caption recorded.
         /// </summary>
-        public static List<string> AnswerDialogs(Action action, DialogResult answer = DialogResult.No)
+        public static List<string> AnswerDialogs(Action action, DialogResult answer = DialogResult.No, List<string> texts = null)
         {
             List<string> captions = new List<string>();
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
             {
                 timer.Tick += delegate
                 {
-                    foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
+                    foreach (Form form in Application.OpenForms.Cast())
                     {
                         if (form.Modal)
                         {
                             captions.Add(form.Text);
+                            if (texts != null)
+                                texts.Add(Reflect.Field<string>(form, "msgbox_text"));
                             form.DialogResult = answer;
                             form.Close();
                         }
@@ -154,10 +159,66 @@ namespace BatteryBar.Tests
             return captions;
         }
 
-        private static IEnumerable<Form> Cast(this FormCollection forms)
+        /// <summary>
+        /// The notices and popups on screen: Mono keeps each tool strip it made.
+        /// </summary>
+        public static List<Popup> ShownPopups()
         {
+            List<Popup> shown = new List<Popup>();
+            foreach (WeakReference strip in (List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+                if (strip.Target is Popup && ((Popup)strip.Target).Visible)
+                    shown.Add((Popup)strip.Target);
+            return shown;
+        }
+
+        /// <summary>
+        /// The notice shown last.
+        /// </summary>
+        public static Popup NewestNotice()
+        {
+            return ShownPopups().FindLast(p => Reflect.Field<Control>(p, "_content") is LowBatteryPopup);
+        }
+
+        /// <summary>
+        /// The popup shows its content whole: the content fills it from its top-left corner and
+        /// every part of the content lies inside it.
+        /// </summary>
+        public static void AssertWhole(Popup popup, Control content)
+        {
+            Assert.True(popup.Visible);
+            Assert.True(popup.Width > 0 && popup.Height > 0, popup.Size.ToString());
+            Assert.Equal(new Rectangle(Point.Empty, popup.Size), content.Bounds);
+            AssertInside(content, content);
+        }
+
+        /// <summary>
+        /// A notice shows whole in the bottom-right corner of the screen, above the taskbar.
+        /// </summary>
+        public static void AssertNotice(Popup popup, Control body)
+        {
+            AssertWhole(popup, body);
+            Rectangle screen = Screen.PrimaryScreen.WorkingArea;
+            Assert.Equal(new Point(screen.Right, screen.Bottom), new Point(popup.Right, popup.Bottom));
+        }
+
+        private static void AssertInside(Control root, Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (!child.Visible)
+                    continue;
+                Rectangle bounds = root.RectangleToClient(child.RectangleToScreen(child.ClientRectangle));
+                Assert.True(root.ClientRectangle.Contains(bounds), child.Name + " " + bounds + " outside " + root.ClientRectangle);
+                AssertInside(root, child);
+            }
+        }
+
+        internal static List<Form> Cast(this FormCollection forms)
+        {
+            List<Form> list = new List<Form>();
             foreach (Form form in forms)
-                yield return form;
+                list.Add(form);
+            return list;
         }
     }
 

@@ -197,8 +197,7 @@ namespace BatteryBar.Tests
             body.Message("Message");
             Popup popup = Notification.Show(body);
             Ui.Pump(200);
-            Assert.True(popup.Visible);
-            Assert.True(popup.Bottom <= Screen.PrimaryScreen.WorkingArea.Bottom);
+            Ui.AssertNotice(popup, body);
 
             Click(FindControl<TriStateIcon>(body));
             Ui.Pump(200);

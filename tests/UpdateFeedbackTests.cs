@@ -15,13 +15,13 @@ namespace BatteryBar.Tests
     [Collection("Program")]
     public class UpdateFeedbackTests
     {
-        private static readonly string UpdateCaption = Translate.Update_BatteryBarUpdate;
+        private static readonly string UpdateCaption = string.Format(Translate.Update_BatteryBarUpdate, Utilities.Program.GetApplicationName());
         private static readonly string NoUpdateCaption = Translate.Button_CheckForUpdates.Replace("&", string.Empty);
 
         /// <summary>
         /// Checks the way the program does, on the UI thread, and answers the dialogs the check opens.
         /// </summary>
-        private static List<string> Check(bool manual, DialogResult answer = DialogResult.No)
+        private static List<string> Check(bool manual, DialogResult answer = DialogResult.No, List<string> texts = null)
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Idle();
@@ -32,7 +32,7 @@ namespace BatteryBar.Tests
                 else
                     AutoUpdateManager.CheckForUpdate();
                 Idle();
-            }, answer);
+            }, answer, texts);
         }
 
         /// <summary>
@@ -57,14 +57,18 @@ namespace BatteryBar.Tests
         public void ANewerVersionIsOfferedOnceAndTheSameVersionIsNot()
         {
             Setting.Update_LastVersionCheck = new Version();
+            List<string> texts = new List<string>();
             using (TestService.Start("stable=9.0.0\nbeta=1.0.0\nfile=BatteryBar-update.txt\n"))
             {
-                Assert.Equal(new[] { UpdateCaption }, Check(false));
+                Assert.Equal(new[] { UpdateCaption }, Check(false, texts: texts));
+                Assert.Contains("\nVersion 9.0.0 is ready to download!\n", texts[0]);
                 Assert.Empty(Check(false));
                 Assert.Equal(new[] { UpdateCaption }, Check(true));
             }
             using (TestService.Start())
-                Assert.Equal(new[] { NoUpdateCaption }, Check(true));
+                Assert.Equal(new[] { NoUpdateCaption }, Check(true, texts: texts));
+            Assert.Equal(Translate.Update_NoUpdateAvailable, texts[1]);
+            Assert.DoesNotContain("\\n", texts[1]);
         }
 
         [Fact]
@@ -75,7 +79,9 @@ namespace BatteryBar.Tests
                 Setting.Update_CheckForBetaReleases = false;
                 Assert.Equal(new[] { NoUpdateCaption }, Check(true));
                 Setting.Update_CheckForBetaReleases = true;
-                Assert.Equal(new[] { UpdateCaption }, Check(true));
+                List<string> texts = new List<string>();
+                Assert.Equal(new[] { UpdateCaption }, Check(true, texts: texts));
+                Assert.Contains("\nVersion 9.1.0 is ready to download!\n", texts[0]);
                 Setting.Update_CheckForBetaReleases = false;
             }
         }

@@ -62,6 +62,7 @@ namespace BatteryBar.Tests
             BatteryWarning warning = new BatteryWarning();
             Assert.Equal(BatteryWarningLevel.None, Check(warning, TestBattery.At(25)));
             Assert.Equal(BatteryWarningLevel.Low, Check(warning, TestBattery.At(15)));
+            Ui.AssertNotice(Reflect.Field<Popup>(warning, "_popup"), Reflect.Field<LowBatteryPopup>(warning, "_batteryWarningPanel"));
             Assert.Equal(BatteryWarningLevel.Low, Check(warning, TestBattery.At(14)));
             Assert.Equal("low", Alerts());
             Assert.Equal(BatteryWarningLevel.Critical, Check(warning, TestBattery.At(8)));

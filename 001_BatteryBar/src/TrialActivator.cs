@@ -25,7 +25,7 @@ internal static class TrialActivator {
                 break;
             default:
                 popup.Title(BatteryBar.Utilities.Localization.Translate.TrialNotification_ActivatedTitle);
-                popup.Message(BatteryBar.Utilities.Localization.Translate.TrialNotification_ActivatedMessage);
+                popup.Message(string.Format(BatteryBar.Utilities.Localization.Translate.TrialNotification_ActivatedMessage, BatteryBar.Utilities.Licensing.LicenseManager.Instance.LicenseData.Expiration.Value.DateTime.ToLocalTime().ToShortDateString()));
                 break;
         }
         popup.Icon(BatteryBar.Utilities.Properties.Resources.unlock);

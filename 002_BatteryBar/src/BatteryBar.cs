@@ -900,6 +900,11 @@ namespace BatteryBar
                         this.components.Dispose();
                     }
 
+                    if (this._popup != null)
+                    {
+                        this._popup.Dispose();
+                    }
+
                     if (this._mutex != null)
                     {
                         this._mutex.ReleaseMutex();

@@ -892,6 +892,10 @@ namespace BatteryBar.Solo
             {
                 components.Dispose();
             }
+            if (disposing && (_popup != null))
+            {
+                _popup.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -40,8 +40,8 @@ namespace BatteryBar.Utilities.Update
                 {
                     Settings.Setting.Update_LastVersionCheck = e.ReleaseVersion;
 
-                    if (MessageBox.Show(string.Format(Localization.Translate.Update_ReleaseVersionAvailable, e.ReleaseVersion.Major, e.ReleaseVersion.Minor, e.ReleaseVersion.Build),
-                        Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                    if (MessageBox.Show(string.Format(Localization.Translate.Update_ReleaseVersionAvailable, e.ReleaseVersion, string.Empty),
+                        string.Format(Localization.Translate.Update_BatteryBarUpdate, Program.GetApplicationName()), MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                         _autoUpdate.DownloadUpdate(e);
 
                 }
@@ -51,8 +51,8 @@ namespace BatteryBar.Utilities.Update
                     {
                         Settings.Setting.Update_LastVersionCheck = e.ReleaseVersion;
 
-                        if (MessageBox.Show(string.Format(Localization.Translate.Update_BetaVersionAvailable, e.ReleaseVersion.Major, e.ReleaseVersion.Minor, e.ReleaseVersion.Build),
-                            Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                        if (MessageBox.Show(string.Format(Localization.Translate.Update_BetaVersionAvailable, e.ReleaseVersion, string.Empty),
+                            string.Format(Localization.Translate.Update_BatteryBarUpdate, Program.GetApplicationName()), MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                                 _autoUpdate.DownloadUpdate(e);
                     }
 
@@ -68,7 +68,7 @@ namespace BatteryBar.Utilities.Update
         static void DownloadComplete(object sender, AutoUpdateEventArgs e)
         {
             if (!e.Success)
-                MessageBox.Show(Localization.Translate.Update_ErrorDownloading, Localization.Translate.Update_BatteryBarUpdate, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(Localization.Translate.Update_ErrorDownloading, string.Format(Localization.Translate.Update_BatteryBarUpdate, Program.GetApplicationName()), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
     }

@@ -28,6 +28,11 @@ namespace BatteryBar.Utilities.Controls
             Popup popup = new Popup(body);
             popup.AutoClose = false;
             popup.FocusOnOpen = false;
+            // The notice is disposed with the meter that shows it, while the display is still there.
+            if (Settings.Setting.BatteryBar != null)
+            {
+                Settings.Setting.BatteryBar.Disposed += delegate { popup.Dispose(); };
+            }
             popup.Size = body.Size;
             Rectangle screen = Screen.PrimaryScreen.WorkingArea;
             popup.Show(new Point(screen.Right - popup.Width, screen.Bottom - popup.Height));

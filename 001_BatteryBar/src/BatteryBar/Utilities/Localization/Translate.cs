@@ -412,25 +412,22 @@ namespace BatteryBar.Utilities.Localization
 
         public static string Update_NoUpdateAvailable
         {
-            // Because the literal is verbatim, each \n here is two characters, a backslash and an
-            // n, not a line break. The non-verbatim defaults further down, for example the trial
-            // messages, hold real line breaks.
-            get { return GetText("Update_NoUpdateAvailable", @"BatteryBar is up-to-date.\nYou are using the latest version."); }
+            get { return GetText("Update_NoUpdateAvailable", "BatteryBar is up-to-date.\nYou are using the latest version."); }
         }
 
         public static string Update_ReleaseVersionAvailable
         {
-            // This is verbatim, so \n stays as a backslash and an n. {0} is the version and {1}
-            // the release notes. A translation should keep both indices, because a placeholder
-            // number beyond the supplied arguments makes string.Format throw a FormatException.
-            get { return GetText("Update_ReleaseVersionAvailable", @"A new release is available.\nVersion {0} is ready to download!\n\nRelease notes:\n{1}"); }
+            // {0} is the version and {1} the release notes. A translation should keep both indices,
+            // because a placeholder number beyond the supplied arguments makes string.Format throw
+            // a FormatException.
+            get { return GetText("Update_ReleaseVersionAvailable", "A new release is available.\nVersion {0} is ready to download!\n\nRelease notes:\n{1}"); }
         }
 
         public static string Update_BetaVersionAvailable
         {
-            // This follows the same rules as the release text above: \n is literal in the verbatim
-            // string, and {0} and {1} must survive translation.
-            get { return GetText("Update_BetaVersionAvailable", @"A new beta release is available!\nVersion {0} is ready to download!\n\nRelease notes:\n{1}"); }
+            // This follows the same rules as the release text above: {0} and {1} must survive
+            // translation.
+            get { return GetText("Update_BetaVersionAvailable", "A new beta release is available!\nVersion {0} is ready to download!\n\nRelease notes:\n{1}"); }
         }
 
         public static string Update_ErrorDownloading

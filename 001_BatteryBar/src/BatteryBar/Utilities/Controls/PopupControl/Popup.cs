@@ -21,14 +21,15 @@ namespace BatteryBar.Utilities.Controls.PopupControl
 
         public Popup(Control content)
         {
+            AutoSize = false;
             _content = content;
             _host = new ToolStripControlHost(content);
             _host.AutoSize = false;
+            _host.ControlAlign = ContentAlignment.TopLeft;
             _host.Margin = Padding.Empty;
             _host.Padding = Padding.Empty;
             Padding = Padding.Empty;
             Margin = Padding.Empty;
-            AutoSize = false;
             DropShadowEnabled = false;
             Items.Add(_host);
             Size = content.Size;

@@ -76,7 +76,7 @@ namespace BatteryBar.Utilities.Controls.Themes
         {
             get
             {
-                return Renderer.GetImage();
+                return Renderer == null ? null : Renderer.GetImage();
             }
         }
 
