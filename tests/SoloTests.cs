@@ -33,6 +33,14 @@ namespace BatteryBar.Tests
         }
 
         /// <summary>
+        /// A method of Solo's Program class, where the program starts.
+        /// </summary>
+        private static MethodInfo ProgramMethod(string name)
+        {
+            return typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static);
+        }
+
+        /// <summary>
         /// Clicks the meter; the window stays wide enough for the text of each mode.
         /// </summary>
         private static string Click(Solo.BatteryBarForm form)
@@ -205,7 +213,7 @@ namespace BatteryBar.Tests
                     Reflect.Call(Meter(form), "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
                 };
                 timer.Start();
-                typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                ProgramMethod("Main").Invoke(null, null);
             }
             Setting.EnableDebugLogging = false;
             Setting.Save();
@@ -218,7 +226,7 @@ namespace BatteryBar.Tests
         [Fact]
         public void AnUnhandledErrorIsLoggedAndNotified()
         {
-            MethodInfo handler = typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static);
+            MethodInfo handler = ProgramMethod("Application_ThreadException");
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Setting.BatteryBar = null;
             handler.Invoke(null, new object[] { null, new ThreadExceptionEventArgs(new InvalidOperationException("broken on purpose")) });
@@ -242,7 +250,7 @@ namespace BatteryBar.Tests
         [Fact]
         public void ASecondStartSaysItIsAlreadyRunning()
         {
-            MethodInfo main = typeof(Solo.BatteryBarForm).Assembly.GetType("BatteryBar.Solo.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            MethodInfo main = ProgramMethod("Main");
             bool created;
             Setting.BatteryBar = null;
             using (Mutex running = new Mutex(true, "BatteryBar", out created))

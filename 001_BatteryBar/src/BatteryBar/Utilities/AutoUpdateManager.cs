@@ -16,6 +16,14 @@ namespace BatteryBar.Utilities.Update
             _autoUpdate.UpdateCompleted += new EventHandler<AutoUpdateEventArgs>(DownloadComplete);
         }
 
+        /// <summary>
+        /// The caption of the update boxes, with the program's name.
+        /// </summary>
+        static string UpdateCaption
+        {
+            get { return string.Format(Localization.Translate.Update_BatteryBarUpdate, Program.GetApplicationName()); }
+        }
+
         public static void CheckForUpdate()
         {
             _autoUpdate.CheckForUpdate();
@@ -41,7 +49,7 @@ namespace BatteryBar.Utilities.Update
                     Settings.Setting.Update_LastVersionCheck = e.ReleaseVersion;
 
                     if (MessageBox.Show(string.Format(Localization.Translate.Update_ReleaseVersionAvailable, e.ReleaseVersion, string.Empty),
-                        string.Format(Localization.Translate.Update_BatteryBarUpdate, Program.GetApplicationName()), MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                        UpdateCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                         _autoUpdate.DownloadUpdate(e);
 
                 }
@@ -52,7 +60,7 @@ namespace BatteryBar.Utilities.Update
                         Settings.Setting.Update_LastVersionCheck = e.ReleaseVersion;
 
                         if (MessageBox.Show(string.Format(Localization.Translate.Update_BetaVersionAvailable, e.ReleaseVersion, string.Empty),
-                            string.Format(Localization.Translate.Update_BatteryBarUpdate, Program.GetApplicationName()), MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                            UpdateCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                                 _autoUpdate.DownloadUpdate(e);
                     }
 
@@ -68,7 +76,7 @@ namespace BatteryBar.Utilities.Update
         static void DownloadComplete(object sender, AutoUpdateEventArgs e)
         {
             if (!e.Success)
-                MessageBox.Show(Localization.Translate.Update_ErrorDownloading, string.Format(Localization.Translate.Update_BatteryBarUpdate, Program.GetApplicationName()), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(Localization.Translate.Update_ErrorDownloading, UpdateCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
     }
