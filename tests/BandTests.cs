@@ -109,6 +109,11 @@ namespace BatteryBar.Tests
                 Assert.Equal(1, StatusHandlers(band));
                 Assert.True(BatteryManager.Instance.TimerEnabled);
                 Assert.True(band.Visible);
+
+                // The menu still closes the hover popup after the band was shown again.
+                Reflect.Call(band, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Reflect.Call(band.ContextMenu, "OnPopup", EventArgs.Empty);
+                Assert.False(Reflect.Field<Popup>(band, "_popup").Visible);
             });
         }
 
@@ -120,6 +125,8 @@ namespace BatteryBar.Tests
                 global::BatteryBar.BatteryBar second = null;
                 Assert.Equal(new[] { Translate.MessageBox_Error }, Ui.AnswerDialogs(() => second = new global::BatteryBar.BatteryBar(), DialogResult.OK).ToArray());
                 Assert.Equal(0, StatusHandlers(second));
+                second.ShowDW(false);
+                second.Dispose();
             });
         }
     }

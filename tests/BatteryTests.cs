@@ -53,12 +53,15 @@ namespace BatteryBar.Tests
                 ItemIdentity balanced = PowerSchemeNative.FindSchemeByName("Balanced");
                 PowerSchemeNative.ActivateScheme(balanced);
                 File.WriteAllText(TimeEstimateStore.GetSettingsPath(), "<TimeEstimateList><TimeEstimate Model=\"TEST-1\" ManagementType=\"Discharge\" BatteryName=\"Balanced\">"
-                    + "<DischargeTimeEstimate><PercentSegment position=\"50\" totalValue=\"60\" numberOfOccurences=\"3\" /></DischargeTimeEstimate></TimeEstimate></TimeEstimateList>");
+                    + "<DischargeTimeEstimate><PercentSegment position=\"40\" totalValue=\"x\" numberOfOccurences=\"1\" />"
+                    + "<PercentSegment position=\"50\" totalValue=\"60\" numberOfOccurences=\"3\" /></DischargeTimeEstimate></TimeEstimate></TimeEstimateList>");
                 TimeEstimateStore.LoadDocument();
                 BatteryManager.Instance.LoadData();
                 Battery2 battery = BatteryManager.Instance.GetBatteries()[0];
                 Assert.Equal(3, battery.GetDischargeProfile().GetSampleCount(50));
                 Assert.Equal(60.0, battery.GetDischargeProfile().GetAverageTime(50));
+                // A segment that does not parse is left empty and takes its neighbours' time.
+                Assert.Equal(60.0, battery.GetDischargeProfile().GetAverageTime(40));
 
                 BatteryManager.Instance.SaveData();
                 TimeEstimateStore.LoadDocument();

@@ -99,8 +99,31 @@ namespace BatteryBar.Tests
                 form.Show();
                 Ui.Pump(300);
                 BatteryGraph chart = Reflect.Field<BatteryGraph>(form, "chart1");
+                Battery2 battery = BatteryManager.Instance.GetBatteries()[0];
+                // With the profile list on <None>, the live battery (which has no scheme) is charted.
+                Assert.Same(battery.GetDischargeProfile(), chart.TimeEstimate);
                 Assert.Equal(3, chart.TimeEstimate.GetSampleCount(50));
                 Assert.Equal(68, chart.CurrentPercentage);
+
+                // The battery timer reads the battery on its own thread; the chart follows on the UI thread.
+                File.WriteAllText(TestBattery.FilePath, TestBattery.At(50));
+                Exception error = null;
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    System.Threading.ThreadPool.QueueUserWorkItem(delegate
+                    {
+                        try { battery.UpdateStatus(true); }
+                        catch (Exception ex) { error = ex; }
+                    });
+                    Ui.PumpUntil(() => chart.CurrentPercentage == 50 || error != null);
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
+                Assert.Null(error);
+                Assert.Equal(50, chart.CurrentPercentage);
 
                 Reflect.Field<RadioButton>(form, "rechargeButton").Checked = true;
                 Ui.Pump(100);

@@ -92,6 +92,12 @@ namespace BatteryBar.Tests
                 Ui.Run(() => new Solo.BatteryBarForm(), form =>
                 {
                     Assert.Equal(string.Format("{0:N1}W", 9.5), Meter(form).Text);
+                    Click(form);
+                    // Preferences closed with a shorter list: the window goes back to the first mode.
+                    Setting.ToolbarTextDisplay = new System.Collections.Generic.List<ToolbarTextDisplayState>(new[] { ToolbarTextDisplayState.DischargeRate });
+                    Setting.Save();
+                    Reflect.Call(form, "BatteryBarContextMenu_PreferencesFormClosed", null, null);
+                    Assert.Equal(string.Format("{0:N1}W", 9.5), Meter(form).Text);
                 });
             }
             finally
@@ -107,8 +113,10 @@ namespace BatteryBar.Tests
             {
                 Assert.True(Reflect.Field<System.Windows.Forms.Timer>(form, "DisplayTimer").Enabled);
                 Setting.AlternateTimeAndPercent = true;
+                Image shown = form.BackgroundImage;
                 Reflect.Call(form, "DisplayTimer_Tick", null, EventArgs.Empty);
                 Assert.Equal(new Percent(31000, 45000).ToString(), Meter(form).Text);
+                Assert.NotSame(shown, form.BackgroundImage);
                 Setting.AlternateTimeAndPercent = false;
             });
         }

@@ -68,6 +68,17 @@ namespace BatteryBar.Tests
                 Assert.False(Same(images[1], Render(button, ThemeState.Discharging, DisplayState.Pressed)));
                 button.Text = string.Empty;
                 Assert.False(Same(images[1], Render(button, ThemeState.Discharging)));
+
+                // A new percent alone repaints the meter on screen.
+                using (Form host = new Form())
+                {
+                    host.Controls.Add(button);
+                    host.Show();
+                    int paints = 0;
+                    button.Paint += delegate { paints++; };
+                    button.Percent = new Percent(80);
+                    Assert.NotEqual(0, paints);
+                }
             }
         }
 
@@ -203,6 +214,16 @@ namespace BatteryBar.Tests
             Ui.Pump(200);
             Assert.False(popup.Visible);
             popup.Dispose();
+
+            // Every handler of the confirm button runs.
+            int confirmed = 0;
+            LowBatteryPopup asking = new LowBatteryPopup();
+            asking.AddConfirmClicked(delegate { System.Threading.Interlocked.Increment(ref confirmed); });
+            asking.AddConfirmClicked(delegate { System.Threading.Interlocked.Increment(ref confirmed); });
+            Click(Reflect.Field<Button>(asking, "confirmButton"));
+            Ui.PumpUntil(() => confirmed == 2);
+            Assert.Equal(2, confirmed);
+            asking.Dispose();
         }
 
         internal static void Click(Control control)

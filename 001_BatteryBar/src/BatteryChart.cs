@@ -845,8 +845,8 @@ internal sealed class BatteryChart : UserControl
         var yBarLabels = barLabels[barLabels.Count - 1].Extent.Height / 2F + 4F;
         rect = new RectangleF(area.X + itemwidth + 5F, area.Y + yBarLabels, area.Width - itemwidth - 5F - xBarItems,
             area.Height - itemheight - 5F - yBarLabels);
-        // Ticks are spaced at one tenth of the width and height, regardless of the segment count.
-        height = rect.Width / 10F;
+        // Ticks are spaced at one segment of the width and height, one for each caption.
+        height = rect.Width / this.GetSegmentCount();
         m_bbgfx.TranslateTransform(rect.Left, area.Bottom);
         foreach (var item in barItems)
         {
@@ -854,7 +854,7 @@ internal sealed class BatteryChart : UserControl
             m_bbgfx.DrawString(item.Caption, this.GetTickFont(), m_txtBrushInv, new PointF(-item.Extent.Width / 2F, -item.Extent.Height));
         }
         m_bbgfx.ResetTransform();
-        height = rect.Height / 10F;
+        height = rect.Height / this.GetSegmentCount();
         m_bbgfx.TranslateTransform(area.Left, rect.Bottom);
         foreach (var label in barLabels)
         {
@@ -1110,6 +1110,7 @@ internal sealed class BatteryChart : UserControl
             m_bbgfx.DrawLine(gridpen, area.Left + (i * j), area.Bottom, area.Left + (i * j), area.Top);
             // horizontal
             m_bbgfx.DrawLine(gridpen, area.Left, area.Bottom - (k * j), area.Right, area.Bottom - (k * j));
+            gridpen.Dispose();
         }
 
         m_bbgfx.CompositingMode = CompositingMode.SourceOver;

@@ -698,6 +698,11 @@ sealed class UpdateDownloadForm : Form
 			Close();
 			return;
 		}
+		if (args.Error != null)
+		{
+			OnDownloadFailed();
+			return;
+		}
 		if (null != DownloadCompleted)
 		{
 			DownloadCompleted(this, EventArgs.Empty);
@@ -844,6 +849,7 @@ sealed class UpdateDownloadForm : Form
 		cmdAbort.Text = "Cancel";
 		cmdAbort.UseVisualStyleBackColor = true;
 		cmdAbort.Click += new EventHandler(CancelButton_Click);
+		cmdAbort.Click += new EventHandler(DownloadCancel_Click);
 		AutoScaleDimensions = new SizeF(120f, 120f);
 		AutoScaleMode = AutoScaleMode.Dpi;
 		AutoSize = true;

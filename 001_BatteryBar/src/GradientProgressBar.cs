@@ -145,7 +145,7 @@ internal sealed class GradientProgressBar : UserControl
             recTop = new Rectangle(0, 0, this.Width / 2, this.Height);
             recBottom = new Rectangle(this.Width / 2 - 1, 0, this.Width - this.Width / 2, this.Height);
         }
-        // These paths are not disposed and are created on every paint.
+        // These paths are created on every paint and disposed at its end.
         GraphicsPath pathBottom = CreateRoundedPath(recBottom, 2);
         GraphicsPath pathTop = CreateRoundedPath(recTop, 2);
 
@@ -167,6 +167,8 @@ internal sealed class GradientProgressBar : UserControl
                 e.Graphics.FillPath(lgTop, pathTop);
             }
         }
+        pathBottom.Dispose();
+        pathTop.Dispose();
     }
 
     /// <summary>
@@ -217,6 +219,7 @@ internal sealed class GradientProgressBar : UserControl
         GraphicsPath path = CreateRoundedPath(new Rectangle(0, 0, this.Width - 1, this.Height - 1), 2);
         using (Pen pen = new Pen(SHADOW_COLOR))
             e.Graphics.DrawPath(pen, path);
+        path.Dispose();
      }
     #endregion
     #endregion

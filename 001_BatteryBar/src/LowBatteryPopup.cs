@@ -290,15 +290,16 @@ internal sealed class LowBatteryPopup : System.Windows.Forms.UserControl
 	}
 
 	/// <summary>
-	/// Confirm handlers run asynchronously via BeginInvoke, so the popup closes without waiting for
-	/// them; cancel handlers run synchronously.
+	/// Confirm handlers run asynchronously via BeginInvoke, one call per handler, so the popup
+	/// closes without waiting for them; cancel handlers run synchronously.
 	/// </summary>
 	private void ConfirmButton_Click(object sender, System.EventArgs args)
 	{
 		confirmButton.Enabled = false;
 		if (confirmClicked != null)
 		{
-			confirmClicked.BeginInvoke(confirmButton, args, new System.AsyncCallback(this.ConfirmClickedCallback), new object());
+			foreach (System.EventHandler handler in confirmClicked.GetInvocationList())
+				handler.BeginInvoke(confirmButton, args, new System.AsyncCallback(this.ConfirmClickedCallback), handler);
 		}
 
 		this.CloseButton_Click(sender, args);
@@ -530,10 +531,11 @@ internal sealed class LowBatteryPopup : System.Windows.Forms.UserControl
 	}
 
 	/// <summary>
-	/// EndInvoke completes each asynchronous call so its result and any exception are collected.
+	/// EndInvoke completes each asynchronous call, on the handler that started it, so its result
+	/// and any exception are collected.
 	/// </summary>
 	private void ConfirmClickedCallback(System.IAsyncResult result)
 	{
-		confirmClicked.EndInvoke(result);
+		((System.EventHandler)result.AsyncState).EndInvoke(result);
 	}
 }

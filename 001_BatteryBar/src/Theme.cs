@@ -310,9 +310,10 @@ internal class Theme : IDisposable, IThemeParent, IThemeParent2
 
     protected virtual void OnRefreshImageRequired()
     {
-        if (_refreshImageRequired != null)
+        EventHandler handler = _refreshImageRequired;
+        if (handler != null)
         {
-            _refreshImageRequired(this, EventArgs.Empty);
+            handler(this, EventArgs.Empty);
         }
     }
 
@@ -374,14 +375,13 @@ internal class Theme : IDisposable, IThemeParent, IThemeParent2
                             GetInfo().Version = new Version(node.FirstChild.Value);
                             break;
                         case "winVersion":
-                            // A non-numeric winVersion is only logged and leaves the index
-                            // unchanged. An out-of-range value raises OverflowException, which is
-                            // not caught here.
+                            // A non-numeric or out-of-range winVersion is only logged and leaves
+                            // the index unchanged.
                             try
                             {
                                 SetIndex(Convert.ToUInt16(node.FirstChild.Value));
                             }
-                            catch (FormatException ex)
+                            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
                             {
                                 DebugLog.LogException(DebugLog.LogLevel.Warning, ex);
                             }

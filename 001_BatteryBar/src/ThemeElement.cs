@@ -339,6 +339,7 @@ internal sealed class ThemeElement : IDisposable, IThemeParent, IThemeParent2
 						graphics.DrawString(this.Text, this.GetTextFont(), brush2, rectangle, stringFormat);
 					}
 				}
+				stringFormat.Dispose();
 				graphics.ResetClip();
 			}
 			graphics.Save();

@@ -108,7 +108,7 @@ internal sealed class UpdateNotifier {
     private void OnReadMoreClicked(object sender, System.EventArgs args) {
         if ((this.linkRequested == null)) {
             if (((string.IsNullOrEmpty(this.linkUrl) == false) 
-                        && this.linkUrl.StartsWith("http://"))) {
+                        && (this.linkUrl.StartsWith("http://") || this.linkUrl.StartsWith("https://")))) {
                 try {
                     System.Diagnostics.Process.Start(this.linkUrl);
                 }

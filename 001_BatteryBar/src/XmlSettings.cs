@@ -211,7 +211,7 @@ internal sealed partial class XmlSettings {
                 try {
                     writer = System.IO.TextWriter.Synchronized(System.IO.File.CreateText(this.GetFullPath()));
                 }
-                catch (System.UnauthorizedAccessException ex) {
+                catch (System.Exception ex) when (ex is System.UnauthorizedAccessException || ex is System.IO.IOException) {
                     BatteryBar.Utilities.DebugLog.LogException(BatteryBar.Utilities.DebugLog.LogLevel.Error, ex, "Config.Save() UnauthorizedAccessException encountered... This is usually due to something else reading from the file at the same time. Waiting and trying to save again");
                     System.Threading.Thread.Sleep(250);
                 }

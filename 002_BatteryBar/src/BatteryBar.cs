@@ -667,6 +667,12 @@ namespace BatteryBar
         private void PrepareToClose()
         {
             DebugLog.LogMethod();
+            // A band refused as a second instance, or whose settings failed to load, has no
+            // warning, battery manager or menu to close, and saves nothing.
+            if (!this._hasLoaded)
+            {
+                return;
+            }
             this._batteryWarning.Close();
 
             if (this._popup != null)
@@ -700,24 +706,29 @@ namespace BatteryBar
             this.MaxSize = new Size(0, 0);
             this.Width = 0;
 
-            AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(currentDomain_UnhandledException);
-            Application.ThreadException -= new ThreadExceptionEventHandler(Application_ThreadException);
-
-            LicenseManager.Instance.OnlineLicenseValidationFailed -= new EventHandler<LicenseValidationEventArgs>(LicenseManager_OnlineLicenseValidationFailed);
-            LicenseManager.Instance.OfflineLicenseValidationFailed -= new EventHandler<ValidationFailedEventArgs>(LicenseManager_OfflineLicenseValidationFailed);
-
-            BatteryBarContextMenu.PreferencesFormClosed -= new EventHandler<FormClosedEventArgs>(BatteryBarContextMenu_PreferencesFormClosed);
-            BatteryBarContextMenu.ThemeChanged -= new EventHandler<ThemeChangedEventArgs>(BatteryBarContextMenu_ThemeChanged);
-
-            // This must unhook the same kind of menu that OnLoad attached, chosen by the same OS
-            // test.
-            if(OSHelper.IsVistaOrGreater)
+            // The crash, licence, preferences, theme and menu handlers are attached once, at load,
+            // so they stay while the band is hidden and are removed when it is disposed.
+            if (this._isDisposed)
             {
-                ContextMenu.Popup -= new EventHandler(ContextMenu_Popup);
-            }
-            else
-            {
-                ContextMenuStrip.Opening -= new CancelEventHandler(ContextMenuStrip_Opening);
+                AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(currentDomain_UnhandledException);
+                Application.ThreadException -= new ThreadExceptionEventHandler(Application_ThreadException);
+
+                LicenseManager.Instance.OnlineLicenseValidationFailed -= new EventHandler<LicenseValidationEventArgs>(LicenseManager_OnlineLicenseValidationFailed);
+                LicenseManager.Instance.OfflineLicenseValidationFailed -= new EventHandler<ValidationFailedEventArgs>(LicenseManager_OfflineLicenseValidationFailed);
+
+                BatteryBarContextMenu.PreferencesFormClosed -= new EventHandler<FormClosedEventArgs>(BatteryBarContextMenu_PreferencesFormClosed);
+                BatteryBarContextMenu.ThemeChanged -= new EventHandler<ThemeChangedEventArgs>(BatteryBarContextMenu_ThemeChanged);
+
+                // This must unhook the same kind of menu that OnLoad attached, chosen by the same OS
+                // test.
+                if(OSHelper.IsVistaOrGreater)
+                {
+                    ContextMenu.Popup -= new EventHandler(ContextMenu_Popup);
+                }
+                else
+                {
+                    ContextMenuStrip.Opening -= new CancelEventHandler(ContextMenuStrip_Opening);
+                }
             }
             
             // Everything is saved on every hide, with no ten-second throttle.
@@ -884,11 +895,14 @@ namespace BatteryBar
                     }
 
                     // Remove event handler that may indirectly keep a reference to the battery manager loaded
-                    this.themedButton.MouseHover -= new EventHandler(this.progressBar1_MouseHover);
-                    this.themedButton.MouseLeave -= new EventHandler(this.progressBar1_MouseLeave);
+                    if (this.themedButton != null)
+                    {
+                        this.themedButton.MouseHover -= new EventHandler(this.progressBar1_MouseHover);
+                        this.themedButton.MouseLeave -= new EventHandler(this.progressBar1_MouseLeave);
 
-                    this.themedButton.MouseClick -= new MouseEventHandler(this.themedButton_MouseClick);
-                    this.themedButton.MouseDoubleClick -= new MouseEventHandler(this.themedButton_MouseClick);
+                        this.themedButton.MouseClick -= new MouseEventHandler(this.themedButton_MouseClick);
+                        this.themedButton.MouseDoubleClick -= new MouseEventHandler(this.themedButton_MouseClick);
+                    }
 
                     // After this is null, OnSizeChanged, ResizeToFit and ThemeChanged skip the
                     // button.

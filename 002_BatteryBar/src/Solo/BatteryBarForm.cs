@@ -192,6 +192,7 @@ namespace BatteryBar.Solo
                     new Rectangle(themedButton.Width - sizeGripSize - xOffset, themedButton.Height - sizeGripSize - yOffset, sizeGripSize, sizeGripSize),
                     0, 0, sizeGripSize, sizeGripSize,
                     GraphicsUnit.Pixel, ia);
+                ia.Dispose();
 
                 gfx.Restore(translucentGraphics);
             }
@@ -260,7 +261,13 @@ namespace BatteryBar.Solo
             }
 
             // _textDisplayState indexes the user's configured list, not the enum. It must be kept
-            // within Count; the empty list is handled above so indexing never runs on it.
+            // within Count; the empty list is handled above so indexing never runs on it, and an
+            // index left past a list that Preferences shrank goes back to the first view.
+            if (_textDisplayState >= Setting.ToolbarTextDisplay.Count)
+            {
+                _textDisplayState = 0;
+            }
+
             switch (Setting.ToolbarTextDisplay[_textDisplayState])
             {
                 case ToolbarTextDisplayState.TimeRemaining:
@@ -764,6 +771,8 @@ namespace BatteryBar.Solo
                 // so the index always resets to 0.
                 _textDisplayState = (_textDisplayState >= (Setting.ToolbarTextDisplay.Count - 1)) ? 0 : (_textDisplayState + 1);
                 UpdateBatteryBarText(_battery.Status);
+                // The new text reaches the window only with its bitmap.
+                this.Refresh();
             }
         }
 

@@ -42,7 +42,7 @@ namespace BatteryBar.Utilities {
                     Int32 maxWidth = checked((size.Width - GetPadding().Horizontal));
                     Int32 maxHeight = checked((size.Height - GetPadding().Vertical));
                     // If the padding is as large as the parent, the image's own size is used
-                    // instead. The Clone can then throw because the rectangle runs past the image.
+                    // instead. The crop is kept inside the image from the padding offset on.
                     if (maxWidth <= 0) {
                         maxWidth = bm.Width;
                     }
@@ -51,7 +51,7 @@ namespace BatteryBar.Utilities {
                     }
                     // The crop starts at the top-left padding offset and always yields 32-bit
                     // ARGB.
-                    return bm.Clone(new System.Drawing.Rectangle(GetPadding().Left, GetPadding().Top, maxWidth, maxHeight), System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    return bm.Clone(new System.Drawing.Rectangle(GetPadding().Left, GetPadding().Top, Math.Min(maxWidth, bm.Width - GetPadding().Left), Math.Min(maxHeight, bm.Height - GetPadding().Top)), System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 }
                 return null;
             }

@@ -32,6 +32,7 @@ namespace BatteryBar.Utilities
             // Ends the hold taken in the constructor, so a foreach must finish or be disposed
             // before others proceed.
             m_ReaderWriterLock.ReleaseWriterLock();
+            m_GenericEnumerator.Dispose();
         }
 
         public bool MoveNext()

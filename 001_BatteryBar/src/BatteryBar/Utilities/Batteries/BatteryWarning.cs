@@ -374,6 +374,7 @@ namespace BatteryBar.Utilities.Batteries {
 					// A missing default value throws here; the empty catch then falls back to the
 					// Asterisk sound.
 					string file = alertKey.GetValue(string.Empty).ToString();
+					alertKey.Close();
 					PlaySound(file);
 					return;
 				}

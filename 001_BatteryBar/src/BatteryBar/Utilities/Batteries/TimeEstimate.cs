@@ -394,7 +394,7 @@ namespace BatteryBar.Utilities.Batteries
                         {
                             // Remove corrupted value
                             if (percentage > 0 && percentage < 100)
-                                _percents[percentage] = null;
+                                _percents[percentage] = new PowerPercent();
                             DebugLog.Log(ex);
                         }
                     }

@@ -79,7 +79,7 @@ namespace BatteryBar.Utilities.Batteries {
             //Initialize
             _percents = new PercentTime[101];
             // Every slot from 0 through 100 is filled, so the indexing code below can assume
-            // non-null entries unless ReadXml nulls one.
+            // non-null entries.
             for (var i = 0; i < _percents.Length; i += 1) {
                 _percents[i] = new PercentTime();
             }
@@ -437,10 +437,8 @@ namespace BatteryBar.Utilities.Batteries {
                         }
                         catch (Exception ex) {
                             if ((percentSegment > 0) && (percentSegment < 100)) {
-                                // A failed parse for positions 1 through 99 leaves that slot null.
-                                // Code that indexes _percents without a null check must be able to
-                                // tolerate this.
-                                _percents[percentSegment] = null;
+                                // A failed parse for positions 1 through 99 leaves that slot empty.
+                                _percents[percentSegment] = new PercentTime();
                             }
                             DebugLog.LogException(DebugLog.LogLevel.Error, ex);
                         }

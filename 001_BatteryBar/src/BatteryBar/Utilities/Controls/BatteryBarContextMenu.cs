@@ -663,8 +663,9 @@ namespace BatteryBar.Utilities.Controls
         }
 
         /// <summary>
-        /// Strip counterpart of PowerSchemeMenuItem_Click. It only loads the profile data without
-        /// saving first, and failures are logged without showing a message box.
+        /// Strip counterpart of PowerSchemeMenuItem_Click. With separate battery profiles per plan,
+        /// the current data is saved before the new plan's profile is loaded; failures are logged
+        /// without showing a message box.
         /// </summary>
         private static void ContextMenuStrip_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
@@ -679,6 +680,7 @@ namespace BatteryBar.Utilities.Controls
 
                     if (Setting.UseSeparateBatteryProfilesPerPowerScheme)
                     {
+                        BatteryManager.Instance.SaveData();
                         BatteryManager.Instance.LoadData();
                     }
                 }

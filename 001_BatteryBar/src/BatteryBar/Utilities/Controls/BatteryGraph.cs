@@ -652,15 +652,16 @@ namespace BatteryBar.Utilities.Controls {
 			get {
 				return _timeEstimate;
 			}
-			// Setting null unsubscribes from the old estimate but does not redraw. A new estimate
-			// is subscribed only when it differs from the current one, so the same handler
-			// instance is never added twice.
+			// Setting null unsubscribes from the old estimate and redraws. A new estimate is
+			// subscribed only when it differs from the current one, so the same handler instance
+			// is never added twice.
 			set {
 				if(value == null) {
 					if(_timeEstimate != null) {
 						_timeEstimate.RemoveDataChangedHandler(EstimateChanged);
 					}
 					_timeEstimate = value;
+					InvalidateGraphContent();
 				} else if(_timeEstimate != value) {
 					// The handler is created once and kept, so the -= on a later change removes
 					// exactly the delegate that was added.
@@ -810,9 +811,9 @@ namespace BatteryBar.Utilities.Controls {
 				WorkArea.Height - max_hheight - 5 - yoffset);
 
 			float step;
-			// The label spacing always divides the range into ten, independent of AxisLabelCount,
-			// and matches the ten grid lines drawn in DrawGraph.
-			step = label_range.Width / 10;
+			// The labels divide the range into AxisLabelCount steps, one label for each fraction
+			// they show.
+			step = label_range.Width / AxisLabelCount;
 
 			// draw the horizontal axis numbers
 			_graphOperative.TranslateTransform(label_range.Left, (float)WorkArea.Bottom);
@@ -826,7 +827,7 @@ namespace BatteryBar.Utilities.Controls {
 			}
 			_graphOperative.ResetTransform();
 
-			step = label_range.Height / 10;
+			step = label_range.Height / AxisLabelCount;
 			// draw the vertical axis numbers, bottom to top
 			_graphOperative.TranslateTransform((float)WorkArea.Left, label_range.Bottom);
 			foreach(AxisMarkData data in vert_data) {
@@ -1050,6 +1051,7 @@ namespace BatteryBar.Utilities.Controls {
 				Pen p = new Pen(Color.FromArgb((int)GridOverlayIntensity, GridOverlayColor), 2.0f);
 				_graphOperative.DrawLine(p, WorkArea.Left + hstep * n, WorkArea.Bottom, WorkArea.Left + hstep * n, WorkArea.Top);
 				_graphOperative.DrawLine(p, WorkArea.Left, WorkArea.Bottom - vstep * n, WorkArea.Right, WorkArea.Bottom - vstep * n);
+				p.Dispose();
 			}
 
 			_graphOperative.CompositingMode = CompositingMode.SourceOver;
@@ -1229,6 +1231,9 @@ namespace BatteryBar.Utilities.Controls {
 		protected override void Dispose(bool disposing) {
 			if(disposing && (components != null)) {
 				components.Dispose();
+			}
+			if(disposing) {
+				ResetResources();
 			}
 			base.Dispose(disposing);
 		}

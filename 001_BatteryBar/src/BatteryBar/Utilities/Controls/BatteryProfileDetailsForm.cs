@@ -565,6 +565,13 @@ namespace BatteryBar.Utilities.Controls
 		/// <param name="e">The <see cref="T:BatteryBar.Utilities.Batteries.BatteryStatusEventArgs"></see> instance containing the event data.</param>
 		private void HandleBatteryStatusChanged(object sender, BatteryStatusEventArgs e)
 		{
+			// Status changes are raised on the battery timer's thread, so the handler runs again
+			// on the UI thread before it touches the controls.
+			if (this.InvokeRequired)
+			{
+				this.BeginInvoke(new EventHandler<BatteryStatusEventArgs>(this.HandleBatteryStatusChanged), sender, e);
+				return;
+			}
 			DebugLog.LogMethod();
 			if (sender != null)
 			{
@@ -601,9 +608,7 @@ namespace BatteryBar.Utilities.Controls
 								// raises does nothing in indexBar_ValueChanged.
 								this.indexBar.Value = currentPercentage;
 
-								// Status changes may be raised off the UI thread, so the repaint
-								// is marshalled through Invoke.
-								this.Invoke(new MethodInvoker(this.Refresh));
+								this.Refresh();
 							}
 						}
 					}
@@ -691,7 +696,8 @@ namespace BatteryBar.Utilities.Controls
 				if (this.chooseProfileCombo.SelectedItem != null)
 				{
 					ItemIdentity schemePowerScheme = PowerSchemeNative.FindSchemeByName(this.chooseProfileCombo.SelectedItem.ToString());
-					Battery2 battery = this.LookupBattery(this.deviceCombo.SelectedItem.ToString(), this.chooseProfileCombo.SelectedItem.ToString());
+					// The first entry, <None>, stands for a battery without a scheme.
+					Battery2 battery = this.LookupBattery(this.deviceCombo.SelectedItem.ToString(), this.chooseProfileCombo.SelectedIndex > 0 ? this.chooseProfileCombo.SelectedItem.ToString() : null);
 
 					// choices!
 					if (this.dischargeButton.Checked)

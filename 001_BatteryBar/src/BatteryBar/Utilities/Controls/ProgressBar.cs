@@ -85,6 +85,9 @@ namespace BatteryBar.Utilities.Controls
         {
             int width = (int)((float)(this.Width - 4) * ((double)this.Percent / 100d));
 
+            // The bar image made by the previous call is replaced below in either branch.
+            if (vistaButton1.BackImage != null)
+                vistaButton1.BackImage.Dispose();
             if (width > 0 && this.Width >= 4 && this.Height >= 4)
             {
                 Bitmap bmp = new Bitmap(this.Width - 4, this.Height - 4);

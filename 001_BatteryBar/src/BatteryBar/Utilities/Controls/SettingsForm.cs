@@ -560,10 +560,11 @@ namespace BatteryBar.Utilities.Controls
             trackbarCriticalBatteryLevel.Value = Setting.BatteryCriticalPercent;
             trackbarLowCriticalLevel.Value = Setting.SoftMinimumPercent;
             trackbarFullBatteryLevel.Value = Setting.BatteryFullPercent;
-            // Order matters here, because the ValueChanged handlers clamp. Critical is set while
-            // low still holds its previous value. For example, with low at the designer default of
-            // 30, a stored critical of 40 would be clamped to 30 before low is raised. Stored
-            // values where critical is below the old low pass through unchanged.
+            // Order matters here, because the ValueChanged handlers clamp. Low is set first, so a
+            // stored critical above the designer default (30) is not clamped to it; low is set
+            // again after critical, in case the first assignment was clamped up to the old
+            // critical.
+            numericUpDownLowBatteryMinutes.Value = Setting.BatteryLowMinutes;
             numericUpDownCriticalBatteryMinutes.Value = Setting.BatteryCriticalMinutes;
             numericUpDownLowBatteryMinutes.Value = Setting.BatteryLowMinutes;
 
@@ -1154,6 +1155,7 @@ namespace BatteryBar.Utilities.Controls
                     labelControl.Text = dialog.FileName;
                 }
             }
+            dialog.Dispose();
         }
 
         private void checkboxCustomCriticalBatteryAlarm_Click(object sender, EventArgs e)
@@ -1249,6 +1251,7 @@ namespace BatteryBar.Utilities.Controls
             {
                 labelControl.Text = dialog.FileName;
             }
+            dialog.Dispose();
         }
 
         private void labelOpenLogFileFolder_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -90,6 +90,7 @@ namespace BatteryBar.Utilities.Controls
                 {
                     e.Graphics.DrawPath(pen, path);
                 }
+                path.Dispose();
             };
             ResumeLayout(false);
         }
@@ -174,6 +175,8 @@ namespace BatteryBar.Utilities.Controls
                     e.Graphics.FillPath(backBrush0, path0);
                 }
             }
+            path1.Dispose();
+            path0.Dispose();
         }
         internal static GraphicsPath GetRoundPath(Rectangle rect, int radius)
         {

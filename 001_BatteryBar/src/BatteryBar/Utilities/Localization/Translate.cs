@@ -539,7 +539,7 @@ namespace BatteryBar.Utilities.Localization
 
         public static string AboutForm_FormTitleFree 
         {
-            get { return GetText("AboutForm_FormTitleFree ", @"About BatteryBar "); }
+            get { return GetText("AboutForm_FormTitleFree", @"About BatteryBar "); }
         }
         public static string AboutForm_FormTitlePro
         {

@@ -154,9 +154,8 @@ namespace BatteryBar.Utilities.Localization
             }
             DirectoryInfo di = new DirectoryInfo(Language_FullPathLocation());
 
-            // Subfolders are searched as well, but UpdateLanguage looks only at the top level of
-            // the folder.
-            FileInfo[] foundFiles = di.GetFiles(Strings.file_LanguageFilesMask, System.IO.SearchOption.AllDirectories);
+            // Only the top level of the folder is searched, where UpdateLanguage loads from.
+            FileInfo[] foundFiles = di.GetFiles(Strings.file_LanguageFilesMask, System.IO.SearchOption.TopDirectoryOnly);
             foreach (FileInfo fi in foundFiles)
             {
                 XmlDocument doc = new XmlDocument();

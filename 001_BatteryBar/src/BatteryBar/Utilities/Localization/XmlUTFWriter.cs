@@ -21,7 +21,7 @@ namespace BatteryBar.Utilities.Localization
         {
             // Every text value is filtered before it is written, so characters that are invalid in
             // XML never reach the output.
-            base.WriteString(XmlUTFWriter.GetUTFString(text));
+            base.WriteString(text == null ? null : XmlUTFWriter.GetUTFString(text));
         }
 
         public static string GetUTFString(string xmlstring)

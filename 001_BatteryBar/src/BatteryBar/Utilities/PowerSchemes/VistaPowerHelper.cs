@@ -259,11 +259,16 @@ namespace BatteryBar.Utilities.PowerSchemes
 
 				uint status;
 				// A zero size means the size is unknown, so the function is first called with a
-				// null buffer to learn the size. ERROR_MORE_DATA is the expected reply; any other
-				// nonzero status throws.
+				// null buffer to learn the size. ERROR_MORE_DATA is the expected reply;
+				// ERROR_NO_MORE_ITEMS ends an enumeration as below; any other nonzero status throws.
 				if (arbitraryBufferSize == 0)
 				{
 					status = function(IntPtr.Zero, pSchemeGuid, pSubGroupGuid, pSettingGuid, IntPtr.Zero, ref arbitraryBufferSize);
+					if (status == NativeMethods.ERROR_NO_MORE_ITEMS)
+					{
+						value = default(T);
+						return false;
+					}
 					if (status != NativeMethods.ERROR_MORE_DATA)
 						ThrowIfError(status, "Unable to query the size of the power value. {1}");
 				}

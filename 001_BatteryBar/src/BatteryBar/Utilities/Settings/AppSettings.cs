@@ -377,7 +377,7 @@ namespace BatteryBar.Utilities.Settings
                 string[] elements = path.Split('/');
 
                 XmlNode node = null, returnNode = null;
-                XmlNode baseNode = this.appSettings.SelectSingleNode("/Configuration");
+                XmlNode baseNode = this.appSettings.SelectSingleNode("/" + this.RootNodeName());
                 string xpath = baseNode.Name;
 
                 foreach (string elName in elements)

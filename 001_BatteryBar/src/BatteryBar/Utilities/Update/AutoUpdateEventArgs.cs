@@ -149,11 +149,11 @@ namespace BatteryBar.Utilities.Update
             var strVersion = new Version(getFoundObject().StableVersion);
             var betaVersion = new Version(getFoundObject().BetaVersion);
 
-            if (strVersion > currentVersion)
+            if (strVersion > getCurrentVersion())
             {
                 result |= UpdateTypes.Stable;
             }
-            if (betaVersion > currentVersion)
+            if (betaVersion > getCurrentVersion())
             {
                 result |= UpdateTypes.Beta;
             }

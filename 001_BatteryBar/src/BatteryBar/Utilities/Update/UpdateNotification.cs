@@ -124,14 +124,13 @@ namespace BatteryBar.Utilities.Update
                     update.ChoiceImage = Resources.upgrade32;
                     break;
 
-                // The beta warning is added before the custom text, and the custom text is added
-                // together with the current choice text.
+                // The beta warning is added before the custom text.
                 case UpdateTypes.Beta:
                     // Build the notification popup with the important and beta warning messages prepended
                     update.AddChoiceText(Translate.Update_NotificationBetaWarning);
                     // Check if we should display a custom message on the choice screen
                     if (!string.IsNullOrEmpty(info))
-                        update.AddChoiceText(update.ChoiceText + Translate.Update_NotificationImportant + info);
+                        update.AddChoiceText(Translate.Update_NotificationImportant + info);
 
                     update.ChoiceImage = Resources.upgrade32_beta;
                     break;

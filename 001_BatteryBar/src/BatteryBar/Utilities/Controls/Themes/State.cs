@@ -404,6 +404,7 @@ namespace BatteryBar.Utilities.Controls.Themes
                                 strFormat);
                     }
 
+                    strFormat.Dispose();
                     g.ResetClip();
                 }
 
@@ -496,6 +497,8 @@ namespace BatteryBar.Utilities.Controls.Themes
         /// </summary>
         public void Dispose()
         {
+            if (this.parentObject != null)
+                this.parentObject.RefreshImageRequired -= new EventHandler(this.OnParentRefreshImageRequired);
             if (this.GetBackTile() != null)
                 this.GetBackTile().Dispose();
             if (this.GetProgressTile() != null)

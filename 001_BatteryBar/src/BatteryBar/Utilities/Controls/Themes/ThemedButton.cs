@@ -199,6 +199,7 @@ namespace BatteryBar.Utilities.Controls.Themes
                 {
                     m_Percent = value;
                     Renderer.SetPercent(value);
+                    Refresh();
                 }
             }
         }
