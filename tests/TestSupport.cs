@@ -6,14 +6,63 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using BatteryBar.Utilities.Batteries;
 using BatteryBar.Utilities.Controls.PopupControl;
 using BatteryBar.Utilities.Settings;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+[assembly: TestFramework("BatteryBar.Tests.OneThreadFramework", "BatteryBar.Tests")]
 
 namespace BatteryBar.Tests
 {
+    /// <summary>
+    /// Runs every test on one thread that pumps its windows' messages: windows and the program's
+    /// context belong to the thread that made them, and xunit would otherwise go on with the next
+    /// test on whichever pool thread ended a wait.
+    /// </summary>
+    public sealed class OneThreadFramework : XunitTestFramework
+    {
+        public OneThreadFramework(IMessageSink messageSink) : base(messageSink)
+        {
+        }
+
+        protected override ITestFrameworkExecutor CreateExecutor(AssemblyName assemblyName)
+        {
+            return new Executor(assemblyName, SourceInformationProvider, DiagnosticMessageSink);
+        }
+
+        private sealed class Executor : XunitTestFrameworkExecutor
+        {
+            public Executor(AssemblyName assemblyName, ISourceInformationProvider sourceInformationProvider, IMessageSink diagnosticMessageSink)
+                : base(assemblyName, sourceInformationProvider, diagnosticMessageSink)
+            {
+            }
+
+            protected override void RunTestCases(IEnumerable<IXunitTestCase> testCases, IMessageSink executionMessageSink, ITestFrameworkExecutionOptions executionOptions)
+            {
+                Thread thread = new Thread(() =>
+                {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    using (XunitTestAssemblyRunner runner = new XunitTestAssemblyRunner(TestAssembly, testCases, DiagnosticMessageSink, executionMessageSink, executionOptions))
+                    {
+                        Task run = runner.RunAsync();
+                        while (!run.IsCompleted)
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(1);
+                        }
+                    }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+            }
+        }
+    }
+
     /// <summary>
     /// The stand-in battery: writes the file the device reads and has the program read it.
     /// </summary>
