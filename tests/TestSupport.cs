@@ -282,8 +282,8 @@ namespace BatteryBar.Tests
 
     /// <summary>
     /// Starts as the program does: the battery manager is made on the UI thread with that thread's
-    /// context (in the program its first window installs it), so it raises its updates there and no
-    /// window is ever made on a pool thread.
+    /// context (in the program its first window installs it, here OneThreadFramework), so it raises
+    /// its updates there and no window is ever made on a pool thread.
     /// </summary>
     public sealed class ProgramFixture
     {
@@ -295,7 +295,6 @@ namespace BatteryBar.Tests
             // is kept, as here.
             typeof(HardwareIdentifier).GetField("_cachedHardwareId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(HardwareIdentifier.GetInstance(), "TEST-HARDWARE-ID");
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             GC.KeepAlive(BatteryManager.Instance);
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Utilities.Update.AutoUpdateManager).TypeHandle);
         }
