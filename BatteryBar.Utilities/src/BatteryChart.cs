@@ -770,8 +770,8 @@ internal sealed class BatteryChart : UserControl
             this.m_txtBrushInv = new SolidBrush(this.GetTickColor());
         }
 
-        var barItems = new List<LabelMetrics>();
-        var barLabels = new List<LabelMetrics>();
+        var barItems = new List<AxisMarkData>();
+        var barLabels = new List<AxisMarkData>();
         for (int j = 0; j < this.GetSegmentCount(); j++)
         {
             // Tick j marks (j+1)/N of the total time. For example, with a total of 300 minutes and
@@ -779,9 +779,9 @@ internal sealed class BatteryChart : UserControl
             var timeSpan = TimeSpan.FromMinutes(m_totaltime * (j + 1) / this.GetSegmentCount());
             int span = (int)timeSpan.TotalSeconds;
 
-            LabelMetrics item = new LabelMetrics();
-            item.Caption = TimeToString.SecondsToString(span, false, false);
-            item.Extent = m_bbgfx.MeasureString(item.Caption, this.GetTickFont(), 0, StringFormat.GenericTypographic);
+            AxisMarkData item = new AxisMarkData();
+            item.Text = TimeToString.SecondsToString(span, false, false);
+            item.TextSize = m_bbgfx.MeasureString(item.Text, this.GetTickFont(), 0, StringFormat.GenericTypographic);
 
             // Time labels go on the axis opposite the percent labels, and which side that is
             // depends on reversal.
@@ -794,12 +794,12 @@ internal sealed class BatteryChart : UserControl
                 barItems.Add(item);
             }
 
-            item = new LabelMetrics();
+            item = new AxisMarkData();
 
             if (this.GetBattery() is RechargeTimeEstimate)
             {
-                item.Caption = string.Format(StringTable.aaa(-1649944943), (double)(j + 1) / (double)this.GetSegmentCount()).Replace(StringTable.aaa(-1649944956), string.Empty);
-                item.Extent = m_bbgfx.MeasureString(item.Caption, this.GetTickFont(), 0, StringFormat.GenericTypographic);
+                item.Text = string.Format(StringTable.aaa(-1649944943), (double)(j + 1) / (double)this.GetSegmentCount()).Replace(StringTable.aaa(-1649944956), string.Empty);
+                item.TextSize = m_bbgfx.MeasureString(item.Text, this.GetTickFont(), 0, StringFormat.GenericTypographic);
                 if (this.GetIsReversed())
                 {
                     barItems.Add(item);
@@ -813,8 +813,8 @@ internal sealed class BatteryChart : UserControl
             {
                 // Discharge tick percents run downward. With N of 10, the first label gets 0.9 and
                 // the last gets 0.
-                item.Caption = string.Format(StringTable.aaa(-1649944943), (double)(this.GetSegmentCount() - j - 1) / (double)this.GetSegmentCount()).Replace(StringTable.aaa(-1649944956), string.Empty);
-                item.Extent = m_bbgfx.MeasureString(item.Caption, this.GetTickFont(), 0, StringFormat.GenericTypographic);
+                item.Text = string.Format(StringTable.aaa(-1649944943), (double)(this.GetSegmentCount() - j - 1) / (double)this.GetSegmentCount()).Replace(StringTable.aaa(-1649944956), string.Empty);
+                item.TextSize = m_bbgfx.MeasureString(item.Text, this.GetTickFont(), 0, StringFormat.GenericTypographic);
                 if (this.GetIsReversed())
                 {
                     barItems.Add(item);
@@ -832,17 +832,17 @@ internal sealed class BatteryChart : UserControl
 
         foreach (var item in barItems)
         {
-            itemheight = Math.Max(itemheight, item.Extent.Height);
+            itemheight = Math.Max(itemheight, item.TextSize.Height);
         }
 
         foreach (var label in barLabels)
         {
-            itemwidth = Math.Max(itemwidth, label.Extent.Width);
+            itemwidth = Math.Max(itemwidth, label.TextSize.Width);
         }
         // Label inset uses the last item's half extent plus 4 px. This assumes SegmentCount is at
         // least 1, since an empty list would throw here.
-        var xBarItems = barItems[barItems.Count - 1].Extent.Width / 2F + 4F;
-        var yBarLabels = barLabels[barLabels.Count - 1].Extent.Height / 2F + 4F;
+        var xBarItems = barItems[barItems.Count - 1].TextSize.Width / 2F + 4F;
+        var yBarLabels = barLabels[barLabels.Count - 1].TextSize.Height / 2F + 4F;
         rect = new RectangleF(area.X + itemwidth + 5F, area.Y + yBarLabels, area.Width - itemwidth - 5F - xBarItems,
             area.Height - itemheight - 5F - yBarLabels);
         // Ticks are spaced at one segment of the width and height, one for each caption.
@@ -851,7 +851,7 @@ internal sealed class BatteryChart : UserControl
         foreach (var item in barItems)
         {
             m_bbgfx.TranslateTransform(height, 0);
-            m_bbgfx.DrawString(item.Caption, this.GetTickFont(), m_txtBrushInv, new PointF(-item.Extent.Width / 2F, -item.Extent.Height));
+            m_bbgfx.DrawString(item.Text, this.GetTickFont(), m_txtBrushInv, new PointF(-item.TextSize.Width / 2F, -item.TextSize.Height));
         }
         m_bbgfx.ResetTransform();
         height = rect.Height / this.GetSegmentCount();
@@ -860,7 +860,7 @@ internal sealed class BatteryChart : UserControl
         {
             m_bbgfx.TranslateTransform(0, -height);
 
-            m_bbgfx.DrawString(label.Caption, this.GetTickFont(), m_txtBrushInv, new PointF(0, -label.Extent.Height / 2F));
+            m_bbgfx.DrawString(label.Text, this.GetTickFont(), m_txtBrushInv, new PointF(0, -label.TextSize.Height / 2F));
         }
         m_bbgfx.ResetTransform();
         // Returns the reduced rectangle inside the tick labels. DrawChart plots into this

@@ -16,9 +16,7 @@ using System.Net;
 using BatteryBar.Utilities;
 using BatteryBar.Utilities.Batteries;
 using BatteryBar.Utilities.Settings;
-using BatteryBar.Utilities.SystemInformation.WMI;
 using BatteryBar.Utilities.Localization;
-using BatteryBar.Utilities.Localization.Xliff;
 using BatteryBar.Utilities.XmlSerializers;
 
 #region TimeEstimateStore

@@ -1,9 +1,3 @@
-namespace BatteryBar.Utilities.SystemInformation.WMI { }
-
-namespace BatteryBar.Utilities.Constants { }
-
-namespace BatteryBar.Utilities.ScreenLayout { }
-
 namespace BatteryBar.Utilities
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using BatteryBar.Utilities.Diagnostics;
 using BatteryBar.Utilities.Settings;
 using DateInterval = Microsoft.VisualBasic.DateInterval;
 

@@ -3,11 +3,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using BatteryBar.Utilities;
 using BatteryBar.Utilities.Properties;
-using BatteryBar.Utilities.Constants;
 using BatteryBar.Utilities.Controls;
 using BatteryBar.Utilities.Localization;
 using BatteryBar.Utilities.PowerSchemes;
-using BatteryBar.Utilities.ScreenLayout;
 using BatteryBar.Utilities.Licensing;
 
 namespace BatteryBar.Utilities.Licensing

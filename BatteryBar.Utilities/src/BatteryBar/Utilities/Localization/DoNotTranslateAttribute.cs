@@ -1,7 +1,5 @@
 using System;
 
-namespace BatteryBar.Utilities.Localization.Xliff { }
-
 namespace BatteryBar.Utilities.Localization
 {
     /// <summary>

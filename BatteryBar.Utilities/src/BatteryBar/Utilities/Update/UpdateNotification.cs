@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.ComponentModel;
-using BatteryBar.Utilities.Constants;
 using BatteryBar.Utilities.Controls;
 using BatteryBar.Utilities.Localization;
 using BatteryBar.Utilities.Properties;

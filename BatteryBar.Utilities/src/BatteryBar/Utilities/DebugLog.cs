@@ -7,8 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using BatteryBar.Utilities.Settings;
 
-namespace BatteryBar.Utilities.Diagnostics { }
-
 namespace BatteryBar.Utilities
 {
     /// <summary>
