@@ -57,7 +57,7 @@ namespace BatteryBar.Tests
                     + "<PercentSegment position=\"50\" totalValue=\"60\" numberOfOccurences=\"3\" /></DischargeTimeEstimate></TimeEstimate></TimeEstimateList>");
                 TimeEstimateStore.LoadDocument();
                 BatteryManager.Instance.LoadData();
-                Battery2 battery = BatteryManager.Instance.GetBatteries()[0];
+                IProfiledBattery battery = BatteryManager.Instance.GetBatteries()[0];
                 Assert.Equal(3, battery.GetDischargeProfile().GetSampleCount(50));
                 Assert.Equal(60.0, battery.GetDischargeProfile().GetAverageTime(50));
                 // A segment that does not parse is left empty and takes its neighbours' time.

@@ -99,7 +99,7 @@ namespace BatteryBar.Tests
                 form.Show();
                 Ui.Pump(300);
                 BatteryGraph chart = Reflect.Field<BatteryGraph>(form, "chart1");
-                Battery2 battery = BatteryManager.Instance.GetBatteries()[0];
+                IProfiledBattery battery = BatteryManager.Instance.GetBatteries()[0];
                 // With the profile list on <None>, the live battery (which has no scheme) is charted.
                 Assert.Same(battery.GetDischargeProfile(), chart.TimeEstimate);
                 Assert.Equal(3, chart.TimeEstimate.GetSampleCount(50));

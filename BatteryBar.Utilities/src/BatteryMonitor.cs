@@ -4,7 +4,7 @@ using BatteryBar.Utilities.Batteries;
 using BatteryBar.Utilities.Settings;
 using BatteryBar.Utilities.Win32;
 
-internal sealed class BatteryMonitor : Battery, IBattery, Battery2, IDisposable
+internal sealed class BatteryMonitor : Battery, IBattery, IProfiledBattery, IDisposable
 {
 	private event EventHandler<BatteryStatusEventArgs> BatteryStatusUpdated = (sender, e) => { };
 	protected RechargeTimeEstimate rechargeEstimate = new RechargeTimeEstimate();
@@ -24,9 +24,9 @@ internal sealed class BatteryMonitor : Battery, IBattery, Battery2, IDisposable
 	public new BatteryUpdateStatus Status { get { return _status; } }
 	public void SetCurrentStatus(BatteryUpdateStatus NewStatus) { _status = NewStatus; }
 
-	private BatteryUpdateStatus pStatus;
-	public BatteryUpdateStatus GetPreviousStatus() { return pStatus; }
-	public void SetPreviousStatus(BatteryUpdateStatus value) { pStatus = value; }
+	private BatteryUpdateStatus _previousStatus;
+	public BatteryUpdateStatus GetPreviousStatus() { return _previousStatus; }
+	public void SetPreviousStatus(BatteryUpdateStatus value) { _previousStatus = value; }
 
 	public TimeEstimate GetRechargeProfile() { return this.rechargeEstimate; }
 	public TimeEstimate GetDischargeProfile() { return this.dischargeEstimate; }
@@ -43,7 +43,7 @@ internal sealed class BatteryMonitor : Battery, IBattery, Battery2, IDisposable
 		else
 		{
 			if (Status.Rate != 0)
-				return checked((int)Math.Abs(((double)Status.FullCapacity / (double)Status.Rate * 3600.0)));
+				return checked((int)Math.Abs(((double)Status.FullCapacity / Status.Rate * 3600.0)));
 			else
 				return 0;
 		}

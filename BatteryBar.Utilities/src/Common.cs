@@ -462,7 +462,7 @@ sealed class UpdateDownloadForm : Form
 
 	#region Properties stuff
 	private bool downloadStarted;
-	private Percent secondsUntilFull;
+	private Percent progress;
 	#endregion
 
 	#region Designer stuff
@@ -629,12 +629,12 @@ sealed class UpdateDownloadForm : Form
 
 	public Percent GetProgress()
 	{
-		return secondsUntilFull;
+		return progress;
 	}
 
 	public void ReportProgress(Percent value)
 	{
-		secondsUntilFull = value;
+		progress = value;
 		if (null != DownloadCountChanged)
 		{
 			DownloadCountChanged(this, EventArgs.Empty);

@@ -4,9 +4,8 @@ internal static class ControlExtensions
 {
     public static void DisableControlTree(this Control control)
     {
-        foreach (Control child in control.Controls)
+        foreach (Control c in control.Controls)
         {
-            Control c = child;
             if (c is IContainerControl)
             {
                 DisableControlTree(c);

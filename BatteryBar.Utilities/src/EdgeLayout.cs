@@ -7,10 +7,7 @@ internal struct EdgeLayout {
     }
     
     public System.Drawing.Rectangle GetBounds() {
-        System.Drawing.Rectangle result = default;
-        EdgeLayout self = this;
-        result = self.bounds;
-        return result;
+        return this.bounds;
     }
     
     public System.Drawing.Rectangle BottomEdge() {

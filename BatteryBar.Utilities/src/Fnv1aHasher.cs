@@ -12,7 +12,7 @@ internal sealed class Fnv1aHasher
 			h = 2166136261u;
 			for (int i = 0; i < s.Length; i++)
 			{
-				h = (((uint)s[i]) ^ h) * 16777619u;
+				h = (s[i] ^ h) * 16777619u;
 			}
 		}
 

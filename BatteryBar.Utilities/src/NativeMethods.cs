@@ -5,24 +5,19 @@ internal static partial class NativeMethods {
     internal static extern int AnimateWindow(System.IntPtr windowHandle, int duration, NativeMethods.AnimateFlags flags);
     
     internal static int HighWord(int value) {
-        int source = value;
-        return checked(((int)((source >> 16) 
-                    & 65535)));
+        return (value >> 16) & 65535;
     }
     
     internal static int HighWordFromPointer(System.IntPtr value) {
-        System.IntPtr source = value;
-        return NativeMethods.HighWord(((int)((long)(source))));
+        return NativeMethods.HighWord((int)(long)value);
     }
     
     internal static int LowWord(int value) {
-        int source = value;
-        return ((int)((source & 65535)));
+        return value & 65535;
     }
     
     internal static int LowWordFromPointer(System.IntPtr value) {
-        System.IntPtr source = value;
-        return NativeMethods.LowWord(((int)((long)(source))));
+        return NativeMethods.LowWord((int)(long)value);
     }
     
     internal struct PointSizeBlock {

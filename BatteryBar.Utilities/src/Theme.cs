@@ -14,7 +14,7 @@ using BatteryBar.Utilities.Controls.Themes;
 /// Theme loaded from an XML file. It holds one image layer per charging state and raises
 /// RefreshImageRequired when something that affects the drawn image changes.
 /// </summary>
-internal class Theme : IDisposable, IThemeParent, IThemeParent2
+internal class Theme : IDisposable, IThemeParent, IThemeDisplayParent
 {
     private object _lockObj = new object();
 

@@ -11,7 +11,7 @@ using BatteryBar.Utilities.Settings;
 using BatteryBar.Utilities.Controls.Themes;
 using BatteryBar.Utilities;
 
-internal sealed class ThemeElement : IDisposable, IThemeParent, IThemeParent2
+internal sealed class ThemeElement : IDisposable, IThemeParent, IThemeDisplayParent
 {
 	private BaseImageControl baseLayer;
 

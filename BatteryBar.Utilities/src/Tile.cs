@@ -45,7 +45,6 @@ public sealed class Tile : IDisposable
 			System.Drawing.Bitmap loaded = new System.Drawing.Bitmap(this.GetFullPath());
 			bitmap = new System.Drawing.Bitmap(loaded);
 			loaded.Dispose();
-			loaded = null;
 		}
 
 		return bitmap;

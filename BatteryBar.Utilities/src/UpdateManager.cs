@@ -51,54 +51,54 @@ internal sealed class UpdateManager
     
     public void AddUpdateDownloadRequestedHandler(EventHandler<UpdateCheckEventArgs> value)
     {
-        EventHandler<UpdateCheckEventArgs> _updateDownloadRequested = this.updateDownloadRequested;
-        EventHandler<UpdateCheckEventArgs> _updateDownloadRequested2;
+        EventHandler<UpdateCheckEventArgs> current = this.updateDownloadRequested;
+        EventHandler<UpdateCheckEventArgs> previous;
         do
         {
-            _updateDownloadRequested2 = _updateDownloadRequested;
-            EventHandler<UpdateCheckEventArgs> updateDownloadRequested = (EventHandler<UpdateCheckEventArgs>)Delegate.Combine(_updateDownloadRequested2, value);
-            _updateDownloadRequested = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateDownloadRequested, updateDownloadRequested, _updateDownloadRequested2);
+            previous = current;
+            EventHandler<UpdateCheckEventArgs> combined = (EventHandler<UpdateCheckEventArgs>)Delegate.Combine(previous, value);
+            current = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateDownloadRequested, combined, previous);
         }
-        while (_updateDownloadRequested != _updateDownloadRequested2);
+        while (current != previous);
     }
     
     public void RemoveUpdateDownloadRequestedHandler(EventHandler<UpdateCheckEventArgs> value)
     {
-        EventHandler<UpdateCheckEventArgs> _updateDownloadRequested = this.updateDownloadRequested;
-        EventHandler<UpdateCheckEventArgs> _updateDownloadRequested2;
+        EventHandler<UpdateCheckEventArgs> current = this.updateDownloadRequested;
+        EventHandler<UpdateCheckEventArgs> previous;
         do
         {
-            _updateDownloadRequested2 = _updateDownloadRequested;
-            EventHandler<UpdateCheckEventArgs> updateDownloadRequested = (EventHandler<UpdateCheckEventArgs>)Delegate.Remove(_updateDownloadRequested2, value);
-            _updateDownloadRequested = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateDownloadRequested, updateDownloadRequested, _updateDownloadRequested2);
+            previous = current;
+            EventHandler<UpdateCheckEventArgs> remaining = (EventHandler<UpdateCheckEventArgs>)Delegate.Remove(previous, value);
+            current = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateDownloadRequested, remaining, previous);
         }
-        while (_updateDownloadRequested != _updateDownloadRequested2);
+        while (current != previous);
     }
 
     public void AddUpdateCheckCompletedHandler(EventHandler<UpdateCheckEventArgs> value)
     {
-        EventHandler<UpdateCheckEventArgs> _updateCheckCompleted = this.updateCheckCompleted;
-        EventHandler<UpdateCheckEventArgs> _updateCheckCompleted2;
+        EventHandler<UpdateCheckEventArgs> current = this.updateCheckCompleted;
+        EventHandler<UpdateCheckEventArgs> previous;
         do
         {
-            _updateCheckCompleted2 = _updateCheckCompleted;
-            EventHandler<UpdateCheckEventArgs> updateCheckCompleted = (EventHandler<UpdateCheckEventArgs>)Delegate.Combine(_updateCheckCompleted2, value);
-            _updateCheckCompleted = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateCheckCompleted, updateCheckCompleted, _updateCheckCompleted2);
+            previous = current;
+            EventHandler<UpdateCheckEventArgs> combined = (EventHandler<UpdateCheckEventArgs>)Delegate.Combine(previous, value);
+            current = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateCheckCompleted, combined, previous);
         }
-        while (_updateCheckCompleted != _updateCheckCompleted2);
+        while (current != previous);
     }
 
     public void RemoveUpdateCheckCompletedHandler(EventHandler<UpdateCheckEventArgs> value)
     {
-        EventHandler<UpdateCheckEventArgs> _updateCheckCompleted = this.updateCheckCompleted;
-        EventHandler<UpdateCheckEventArgs> _updateCheckCompleted2;
+        EventHandler<UpdateCheckEventArgs> current = this.updateCheckCompleted;
+        EventHandler<UpdateCheckEventArgs> previous;
         do
         {
-            _updateCheckCompleted2 = _updateCheckCompleted;
-            EventHandler<UpdateCheckEventArgs> updateCheckCompleted = (EventHandler<UpdateCheckEventArgs>)Delegate.Remove(_updateCheckCompleted2, value);
-            _updateCheckCompleted = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateCheckCompleted, updateCheckCompleted, _updateCheckCompleted2);
+            previous = current;
+            EventHandler<UpdateCheckEventArgs> remaining = (EventHandler<UpdateCheckEventArgs>)Delegate.Remove(previous, value);
+            current = System.Threading.Interlocked.CompareExchange<EventHandler<UpdateCheckEventArgs>>(ref this.updateCheckCompleted, remaining, previous);
         }
-        while (_updateCheckCompleted != _updateCheckCompleted2);
+        while (current != previous);
     }
 
     public String GetBaseAddress()
@@ -251,14 +251,14 @@ internal sealed class UpdateManager
     {
         if (this.updateDownloadRequested != null)
         {
-            this.updateDownloadRequested((object)this, e);
+            this.updateDownloadRequested(this, e);
         }
     }
     protected void OnUpdateCheckCompleted(UpdateCheckEventArgs e)
     {
         if (this.updateCheckCompleted != null)
         {
-            this.updateCheckCompleted((object)this, e);
+            this.updateCheckCompleted(this, e);
         }
     }
 }

@@ -13,8 +13,7 @@ internal sealed class UpdateNotifier {
         handler = UpdateNotifier.HandlerCache.cachedHandler;
         if ((handler == null)) {
             handler = new System.EventHandler(UpdateNotifier.HandlerCache.Instance.NoOp);
-            System.EventHandler created = handler;
-            UpdateNotifier.HandlerCache.cachedHandler = created;
+            UpdateNotifier.HandlerCache.cachedHandler = handler;
         }
         this.dismissed = handler;
     }
@@ -88,8 +87,7 @@ internal sealed class UpdateNotifier {
             case BatteryBar.Utilities.Update.UpdateTypes.Beta:
                 popup.Message(BatteryBar.Utilities.Localization.Translate.Update_NotificationBetaWarning);
                 if ((string.IsNullOrEmpty(changes) == false)) {
-                    LowBatteryPopup betaPopup = popup;
-                    betaPopup.Message(((betaPopup.Message() 
+                    popup.Message(((popup.Message() 
                                 + (System.Environment.NewLine + (System.Environment.NewLine + ("Warning: This update is a work-in-progress and may contain bugs or incomplete features." + (System.Environment.NewLine + (System.Environment.NewLine + ("Changes contained in this update:" + (System.Environment.NewLine + changes))))))))));
                 }
                 popup.Icon(BatteryBar.Utilities.Properties.Resources.upgrade32_beta);

@@ -10,10 +10,10 @@ internal sealed class PercentageRelevance
     /// Plain value pair with no validation, so negative distances are kept as given.
     /// </summary>
     public int PercentStart, PercentLength;
-    public PercentageRelevance(int x, int y)
+    public PercentageRelevance(int percentStart, int percentLength)
     {
-        this.PercentStart = x;
-        this.PercentLength = y;
+        this.PercentStart = percentStart;
+        this.PercentLength = percentLength;
     }
 }
 

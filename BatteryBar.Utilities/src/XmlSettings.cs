@@ -29,10 +29,7 @@ internal sealed partial class XmlSettings {
     }
     
     public bool IsDirty() {
-        bool result = default;
-        XmlSettings self = this;
-        result = self.isDirty;
-        return result;
+        return this.isDirty;
     }
     
     public void MarkDirty(bool value) {
@@ -40,10 +37,7 @@ internal sealed partial class XmlSettings {
     }
     
     public string GetFileName() {
-        string result = default;
-        XmlSettings self = this;
-        result = self.fileName;
-        return result;
+        return this.fileName;
     }
     
     public void SetFileName(string value) {
@@ -53,15 +47,11 @@ internal sealed partial class XmlSettings {
     }
     
     public string GetFullPath() {
-        XmlSettings self = this;
-        return System.IO.Path.Combine(self.directory, this.fileName);
+        return System.IO.Path.Combine(this.directory, this.fileName);
     }
     
     public string GetDirectory() {
-        string result = default;
-        XmlSettings self = this;
-        result = self.directory;
-        return result;
+        return this.directory;
     }
     
     public void SetDirectory(string value) {
@@ -72,10 +62,7 @@ internal sealed partial class XmlSettings {
     }
     
     public string GetDefaultXml() {
-        string result = default;
-        XmlSettings self = this;
-        result = self.rootName;
-        return result;
+        return this.rootName;
     }
     
     public void SetDefaultXml(string value) {
@@ -84,10 +71,7 @@ internal sealed partial class XmlSettings {
     
     [System.Diagnostics.DebuggerStepThrough()]
     public System.Xml.XmlDocument GetDocument() {
-        System.Xml.XmlDocument result = default;
-        XmlSettings self = this;
-        result = self.document;
-        return result;
+        return this.document;
     }
     
     public T Get<T>(string key) 
@@ -138,8 +122,7 @@ internal sealed partial class XmlSettings {
     }
     
     public string GetString(string key) {
-        string value = this.GetOrDefault<string>(key, string.Empty);
-        return value;
+        return this.GetOrDefault<string>(key, string.Empty);
     }
     
     public T GetOrDefault<T>(string key, T defaultValue) {
@@ -162,8 +145,7 @@ internal sealed partial class XmlSettings {
             this.WriteNodeValue<T>(node, defaultValue);
         }
         try {
-            T value = ((T)(System.ComponentModel.TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(node.InnerText)));
-            result = value;
+            result = ((T)(System.ComponentModel.TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(node.InnerText)));
         }
         catch {
             this.WriteNodeValue<T>(node, defaultValue);
@@ -201,7 +183,7 @@ internal sealed partial class XmlSettings {
         }
     }
     
-    public void Save2() {
+    public void Save() {
         System.IO.TextWriter writer = default;
         byte attempts = 0;
         BatteryBar.Utilities.DebugLog.LogMethod(BatteryBar.Utilities.DebugLog.LogLevel.Debug, null);
@@ -282,7 +264,7 @@ internal sealed partial class XmlSettings {
                         node.InnerXml = builder.ToString();
                     }
                     if (this.IsDirty()) {
-                        this.Save2();
+                        this.Save();
                     }
                     break;
             }
@@ -316,7 +298,7 @@ internal sealed partial class XmlSettings {
             catch (System.NotSupportedException) {
             }
             if (this.isDirty) {
-                this.Save2();
+                this.Save();
             }
         }
     }
@@ -352,8 +334,7 @@ internal sealed partial class XmlSettings {
     public System.Xml.XmlNode FindNode(string key) {
         System.Xml.XmlNode result = default;
         using (BatteryBar.Utilities.TimedLock syncLock = BatteryBar.Utilities.TimedLock.Lock(this.syncRoot)) {
-            System.Xml.XmlNode node = this.GetDocument().SelectSingleNode((this.rootName + ("/" + key)));
-            result = node;
+            result = this.GetDocument().SelectSingleNode((this.rootName + ("/" + key)));
         }
         return result;
     }
@@ -362,15 +343,13 @@ internal sealed partial class XmlSettings {
         if ((data == null)) {
             throw new System.ArgumentNullException("An error occurred while decoding data. The data provided is invalid");
         }
-        byte[] bytes = System.Convert.FromBase64String(data);
-        return bytes;
+        return System.Convert.FromBase64String(data);
     }
     
     public static string EncodeBase64(byte[] data) {
         if ((data == null)) {
             throw new System.ArgumentNullException("An error occurred while encoding data. The data provided is invalid");
         }
-        string text = System.Convert.ToBase64String(data);
-        return text;
+        return System.Convert.ToBase64String(data);
     }
 }

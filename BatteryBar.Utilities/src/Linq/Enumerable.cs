@@ -11,14 +11,12 @@ namespace Linq
 			Func<TSrc, bool> predicate)
 		{
 			// The whole source is enumerated now, not lazily, so the predicate runs once per item.
-			TSrc obj;
 			List<TSrc> list = new List<TSrc>();
 			foreach (TSrc cur in source)
 			{
-				obj = cur;
-				if (predicate(obj))
+				if (predicate(cur))
 				{
-					list.Add(obj);
+					list.Add(cur);
 				}
 			}
 
@@ -31,12 +29,10 @@ namespace Linq
 			Func<TSrc, TRes> selector)
 		{
 			// The selector runs for every item now, and the result is a copy.
-			TSrc obj;
 			List<TRes> list = new List<TRes>();
 			foreach (TSrc cur in source)
 			{
-				obj = cur;
-				list.Add(selector(obj));
+				list.Add(selector(cur));
 			}
 
 			return list;

@@ -26,7 +26,7 @@ namespace BatteryBar.Utilities
         /// <param name="sample">An new sample to add to the calculator</param>
         public void Add(int sample)
         {
-            _wmaFloat.Add((float)sample);
+            _wmaFloat.Add(sample);
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace BatteryBar.Utilities
         /// <param name="weight">Weight to calculate with or set to -1 to use number of samples</param>
         public void Add(int sample, float weight)
         {
-            _wmaFloat.Add((float)sample, weight);
+            _wmaFloat.Add(sample, weight);
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace BatteryBar.Utilities
         {
             // A loaded integer average loses any fraction the float average had before it was
             // saved.
-            _wmaFloat.LoadData((float)averageSample, numberSamples);
+            _wmaFloat.LoadData(averageSample, numberSamples);
         }
     }
 }

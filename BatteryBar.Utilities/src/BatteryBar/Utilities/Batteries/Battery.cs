@@ -159,7 +159,7 @@ namespace BatteryBar.Utilities.Batteries
     /// A battery as the profile window sees it: its reading, its learned estimates and their
     /// power plan.
     /// </summary>
-    internal interface Battery2
+    internal interface IProfiledBattery
     {
         string UniqueID { get; }
 

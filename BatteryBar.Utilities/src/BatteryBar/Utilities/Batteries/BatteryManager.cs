@@ -78,11 +78,11 @@ namespace BatteryBar.Utilities.Batteries
             }
         }
 
-        internal List<Battery2> GetBatteries()
+        internal List<IProfiledBattery> GetBatteries()
         {
             lock (_lock)
             {
-                return _batteries.ConvertAll<Battery2>(b => b);
+                return _batteries.ConvertAll<IProfiledBattery>(b => b);
             }
         }
 

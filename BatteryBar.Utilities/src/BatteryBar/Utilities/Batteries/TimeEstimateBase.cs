@@ -377,10 +377,10 @@ namespace BatteryBar.Utilities.Batteries {
         /// <param name="percent"></param>
         public double GetAverageTime(int percent) {
             double result = 0;
-            // Percents with samples use their own average, truncated to whole seconds. Those
+            // Percents with samples use their own average, in whole seconds. Those
             // without fall back to their neighbours.
             if (_percents[percent].Count > 0)
-                result += (int) _percents[percent].AverageTime;
+                result += _percents[percent].AverageTime;
             else
                 result += GetNeighborAverageTime(percent);
             return result;

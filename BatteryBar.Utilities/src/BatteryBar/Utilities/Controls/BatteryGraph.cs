@@ -706,16 +706,16 @@ namespace BatteryBar.Utilities.Controls {
 		protected SizeF DrawAxisTitle(ref RectangleF WorkArea) {
 			GraphicsState state = _graphOperative.Save();
 
-			string s1 = TimeEstimate is RechargeTimeEstimate ? AxisTimeChargeTitle : AxisTimeDischargeTitle;
-			string s2 = AxisPercentageHorizontal ? AxisPercentTitle : s1;
-			string s3 = AxisPercentageHorizontal ? s1 : AxisPercentTitle;
+			string timeTitle = TimeEstimate is RechargeTimeEstimate ? AxisTimeChargeTitle : AxisTimeDischargeTitle;
+			string horizontalTitle = AxisPercentageHorizontal ? AxisPercentTitle : timeTitle;
+			string verticalTitle = AxisPercentageHorizontal ? timeTitle : AxisPercentTitle;
 
-			SizeF s2_size = _graphOperative.MeasureString(s2, AxisTitleFont, 0, StringFormat.GenericTypographic);
-			SizeF s3_size = _graphOperative.MeasureString(s3, AxisTitleFont, 0, StringFormat.GenericTypographic);
+			SizeF horizontalSize = _graphOperative.MeasureString(horizontalTitle, AxisTitleFont, 0, StringFormat.GenericTypographic);
+			SizeF verticalSize = _graphOperative.MeasureString(verticalTitle, AxisTitleFont, 0, StringFormat.GenericTypographic);
 			// The returned width is the band height reserved at the bottom for the horizontal
 			// title. The returned height is the band width reserved at the left for the rotated
 			// title. Both include 20 percent of the text height plus 10 pixels of padding.
-			SizeF req_size = new SizeF(s2_size.Height * 1.2f + 10, s3_size.Height * 1.2f + 10);
+			SizeF req_size = new SizeF(horizontalSize.Height * 1.2f + 10, verticalSize.Height * 1.2f + 10);
 			if(_axisTitleBrush == null) {
 				_axisTitleBrush = new SolidBrush(this.AxisTitleColor);
 			}
@@ -723,16 +723,16 @@ namespace BatteryBar.Utilities.Controls {
 			// draw horizontal string
 			_graphOperative.TranslateTransform(WorkArea.Left + (WorkArea.Width / 2),
 				WorkArea.Bottom - ((req_size.Width) / 2));
-			_graphOperative.DrawString(s2, AxisTitleFont, _axisTitleBrush,
-				new PointF(-s2_size.Width / 2, -s2_size.Height / 2));
+			_graphOperative.DrawString(horizontalTitle, AxisTitleFont, _axisTitleBrush,
+				new PointF(-horizontalSize.Width / 2, -horizontalSize.Height / 2));
 			_graphOperative.ResetTransform();
 
 			// draw vertical string
 			_graphOperative.TranslateTransform(WorkArea.Left + (req_size.Height / 2),
 				WorkArea.Top + (WorkArea.Height / 2));
 			_graphOperative.RotateTransform(-90.0f);
-			_graphOperative.DrawString(s3, AxisTitleFont, _axisTitleBrush,
-				new PointF(-s3_size.Width / 2, -s3_size.Height / 2));
+			_graphOperative.DrawString(verticalTitle, AxisTitleFont, _axisTitleBrush,
+				new PointF(-verticalSize.Width / 2, -verticalSize.Height / 2));
 			_graphOperative.ResetTransform();
 
 			_graphOperative.Restore(state);
@@ -774,7 +774,7 @@ namespace BatteryBar.Utilities.Controls {
 				if(invertedX) {
 					// The "0%" format multiplies by 100, and the percent sign is then removed
 					// because the axis title already names the unit.
-					data.Text = string.Format("{0:0%}", (double)(n + 1) / (double)AxisLabelCount).Replace("%", string.Empty);
+					data.Text = string.Format("{0:0%}", (double)(n + 1) / AxisLabelCount).Replace("%", string.Empty);
 					data.TextSize = _graphOperative.MeasureString(data.Text, AxisLabelFont, 0, StringFormat.GenericTypographic);
 					if(AxisPercentageHorizontal) {
 						horiz_data.Add(data);
@@ -782,7 +782,7 @@ namespace BatteryBar.Utilities.Controls {
 						vert_data.Add(data);
 					}
 				} else {
-					data.Text = string.Format("{0:0%}", (double)(AxisLabelCount - n - 1) / (double)AxisLabelCount).Replace("%", string.Empty);
+					data.Text = string.Format("{0:0%}", (double)(AxisLabelCount - n - 1) / AxisLabelCount).Replace("%", string.Empty);
 					data.TextSize = _graphOperative.MeasureString(data.Text, AxisLabelFont, 0, StringFormat.GenericTypographic);
 					if(AxisPercentageHorizontal) {
 						horiz_data.Add(data);
@@ -991,12 +991,12 @@ namespace BatteryBar.Utilities.Controls {
 				cb.Colors[3] = CriticalLevelsCriticalColor;
 
 				cb.Positions[0] = 0f;
-				cb.Positions[1] = 1f - (float)CriticalLevelsLowLevel / 100.0f;
+				cb.Positions[1] = 1f - CriticalLevelsLowLevel / 100.0f;
 				// Blend positions must not decrease. When the critical level is not below the low
 				// level, the third stop is placed halfway between the low stop and the end.
 				// Example: a low level of 30 gives 0.85.
 				if(CriticalLevelsLowLevel > CriticalLevelsCriticalLevel) {
-					cb.Positions[2] = 1f - (float)CriticalLevelsCriticalLevel / 100.0f;
+					cb.Positions[2] = 1f - CriticalLevelsCriticalLevel / 100.0f;
 				} else {
 					cb.Positions[2] = (cb.Positions[1] + 1) / 2.0f;
 				}
@@ -1048,7 +1048,7 @@ namespace BatteryBar.Utilities.Controls {
 			vstep = WorkArea.Height / 10;
 
 			for(int n = 1; n < 11; n++) {
-				Pen p = new Pen(Color.FromArgb((int)GridOverlayIntensity, GridOverlayColor), 2.0f);
+				Pen p = new Pen(Color.FromArgb(GridOverlayIntensity, GridOverlayColor), 2.0f);
 				_graphOperative.DrawLine(p, WorkArea.Left + hstep * n, WorkArea.Bottom, WorkArea.Left + hstep * n, WorkArea.Top);
 				_graphOperative.DrawLine(p, WorkArea.Left, WorkArea.Bottom - vstep * n, WorkArea.Right, WorkArea.Bottom - vstep * n);
 				p.Dispose();

@@ -342,7 +342,7 @@ namespace BatteryBar.Utilities.Controls
 					this.chart1.TimeEstimate = null;
 				}
 
-				foreach (Battery2 battery in BatteryBar.Utilities.Batteries.BatteryManager.Instance.GetBatteries())
+				foreach (IProfiledBattery battery in BatteryBar.Utilities.Batteries.BatteryManager.Instance.GetBatteries())
 				{
 					if (battery != null)
 					{
@@ -385,7 +385,7 @@ namespace BatteryBar.Utilities.Controls
 				DebugLog.Log(DebugLog.LogLevel.Info, "Computing currentSelection.");
 				if (BatteryManager.Instance.GetBatteries() != null && BatteryManager.Instance.GetBatteries().Count > 0)
 				{
-					foreach (Battery2 battery in BatteryManager.Instance.GetBatteries())
+					foreach (IProfiledBattery battery in BatteryManager.Instance.GetBatteries())
 					{
 						if (battery != null && !String.IsNullOrEmpty(battery.UniqueID))
 						{
@@ -477,7 +477,7 @@ namespace BatteryBar.Utilities.Controls
 				// all batteries in the system, and manually
 				// force-run the delegate to initialize from
 				// the current status information
-				foreach (Battery2 battery in BatteryManager.Instance.GetBatteries())
+				foreach (IProfiledBattery battery in BatteryManager.Instance.GetBatteries())
 				{
 					if (battery != null)
 					{
@@ -577,7 +577,7 @@ namespace BatteryBar.Utilities.Controls
 			{
 				if (this.deviceCombo.SelectedItem != null)
 				{
-					Battery2 battery = (Battery2)sender;
+					IProfiledBattery battery = (IProfiledBattery)sender;
 
 					// Only updates from the battery chosen in the device list drive the chart;
 					// other batteries are ignored.
@@ -649,11 +649,11 @@ namespace BatteryBar.Utilities.Controls
 		/// <param name="deviceName">Name of the device.</param>
 		/// <param name="schemeName">Name of the scheme.</param>
 		/// <returns></returns>
-		private Battery2 LookupBattery(string deviceName, string schemeName)
+		private IProfiledBattery LookupBattery(string deviceName, string schemeName)
 		{
-			Battery2 battery = null;
-			Battery2 chosenBattery = null;
-			foreach (Battery2 bat in BatteryManager.Instance.GetBatteries())
+			IProfiledBattery battery = null;
+			IProfiledBattery chosenBattery = null;
+			foreach (IProfiledBattery bat in BatteryManager.Instance.GetBatteries())
 			{
 				battery = bat;
 				// A battery matches only on both device ID and scheme. An empty scheme name
@@ -697,7 +697,7 @@ namespace BatteryBar.Utilities.Controls
 				{
 					ItemIdentity schemePowerScheme = PowerSchemeNative.FindSchemeByName(this.chooseProfileCombo.SelectedItem.ToString());
 					// The first entry, <None>, stands for a battery without a scheme.
-					Battery2 battery = this.LookupBattery(this.deviceCombo.SelectedItem.ToString(), this.chooseProfileCombo.SelectedIndex > 0 ? this.chooseProfileCombo.SelectedItem.ToString() : null);
+					IProfiledBattery battery = this.LookupBattery(this.deviceCombo.SelectedItem.ToString(), this.chooseProfileCombo.SelectedIndex > 0 ? this.chooseProfileCombo.SelectedItem.ToString() : null);
 
 					// choices!
 					if (this.dischargeButton.Checked)

@@ -13,14 +13,14 @@ namespace BatteryBar.Utilities.Controls.Themes
     /// One power state's look, meaning its tiles, font, caption padding and colour, and its drawn
     /// image, which is cached until the parent asks for a redraw.
     /// </summary>
-    internal class State : IThemeParent, IThemeParent2, IDisposable
+    internal class State : IThemeParent, IThemeDisplayParent, IDisposable
     {
         /// <summary>
         /// Guards the cached image so that building the image and parsing theme XML cannot overlap.
         /// </summary>
         private object syncObj = new object();
 
-        private IThemeParent2 parentObject;
+        private IThemeDisplayParent parentObject;
         private Bitmap image;
         private Font font;
         private BoxTile backTile;
@@ -33,7 +33,7 @@ namespace BatteryBar.Utilities.Controls.Themes
         private Color color;
         private bool transparency;
 
-        public State(IThemeParent2 parentObject)
+        public State(IThemeDisplayParent parentObject)
         {
             // Set up the related settings
             this.SetParentObject(parentObject);
@@ -43,7 +43,7 @@ namespace BatteryBar.Utilities.Controls.Themes
         /// Builds the state from a theme XML fragment. Any parse error is logged and then thrown
         /// again to the caller.
         /// </summary>
-        public State(string textContents, IThemeParent2 parentObject)
+        public State(string textContents, IThemeDisplayParent parentObject)
             : this(parentObject)
         {
             // Set up the text string
@@ -105,7 +105,7 @@ namespace BatteryBar.Utilities.Controls.Themes
             pressedTile = value;
         }
 
-        public IThemeParent2 GetParentObject()
+        public IThemeDisplayParent GetParentObject()
         {
             return parentObject;
         }
@@ -115,7 +115,7 @@ namespace BatteryBar.Utilities.Controls.Themes
         /// parent can no longer trigger redraws of this state. A null value throws at the
         /// subscription below.
         /// </summary>
-        public void SetParentObject(IThemeParent2 value)
+        public void SetParentObject(IThemeDisplayParent value)
         {
             // Remove us from any prior event connection
             if (this.parentObject != null)
@@ -199,7 +199,7 @@ namespace BatteryBar.Utilities.Controls.Themes
 
         #endregion //IThemeParent Members
 
-        #region IThemeParent2 Members
+        #region IThemeDisplayParent Members
 
         public event EventHandler RefreshImageRequired;
 
@@ -275,7 +275,7 @@ namespace BatteryBar.Utilities.Controls.Themes
             image = null;
         }
 
-        #endregion //IThemeParent2 Members
+        #endregion //IThemeDisplayParent Members
 
         #region private Methods
 

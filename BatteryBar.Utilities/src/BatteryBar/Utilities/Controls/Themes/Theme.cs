@@ -8,7 +8,7 @@ using System.Xml;
 
 namespace BatteryBar.Utilities.Controls.Themes
 {
-    internal class Theme : IThemeParent, IThemeParent2, IDisposable
+    internal class Theme : IThemeParent, IThemeDisplayParent, IDisposable
     {
         protected Theme()
         {

@@ -29,7 +29,7 @@ namespace BatteryBar.Utilities.Controls.Themes
     /// <summary>
     /// A parent that also knows what the meter shows.
     /// </summary>
-    public interface IThemeParent2 : IThemeParent
+    public interface IThemeDisplayParent : IThemeParent
     {
         string Text { get; }
 
