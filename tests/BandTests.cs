@@ -48,10 +48,10 @@ namespace BatteryBar.Tests
                 Assert.Equal(band.MinSize.Width, band.Width);
                 Assert.True(band.Width >= TextRenderer.MeasureText(Meter(band).Text, Meter(band).Font).Width);
 
-                Reflect.Call(band, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Reflect.Call(band, "themedButton_MouseHover", null, EventArgs.Empty);
                 Ui.Pump(100);
                 Ui.AssertWhole(Reflect.Field<Popup>(band, "_popup"), Reflect.Field<BatteryStatusDisplay>(band, "_popupDualStatus"));
-                Reflect.Call(band, "progressBar1_MouseLeave", null, EventArgs.Empty);
+                Reflect.Call(band, "themedButton_MouseLeave", null, EventArgs.Empty);
 
                 Reflect.Call(band, "themedButton_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
                 Assert.Equal(new Percent(31000, 45000).ToString(), Meter(band).Text);
@@ -73,7 +73,7 @@ namespace BatteryBar.Tests
             Ui.Run(() => new BandHost.TaskbarStrip(), host =>
             {
                 popup = Reflect.Field<Popup>(host.Band, "_popup");
-                Reflect.Call(host.Band, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Reflect.Call(host.Band, "themedButton_MouseHover", null, EventArgs.Empty);
                 FieldInfo lastSaved = typeof(global::BatteryBar.BatteryBar).GetField("lastSavedCalled", BindingFlags.NonPublic | BindingFlags.Static);
                 lastSaved.SetValue(null, DateTime.UtcNow.AddSeconds(-11));
                 Setting.SaveSetting("Test/Saved", 1);
@@ -111,7 +111,7 @@ namespace BatteryBar.Tests
                 Assert.True(band.Visible);
 
                 // The menu still closes the hover popup after the band was shown again.
-                Reflect.Call(band, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Reflect.Call(band, "themedButton_MouseHover", null, EventArgs.Empty);
                 Reflect.Call(band.ContextMenu, "OnPopup", EventArgs.Empty);
                 Assert.False(Reflect.Field<Popup>(band, "_popup").Visible);
             });

@@ -149,13 +149,13 @@ namespace BatteryBar.Tests
             Ui.Run(() => new Solo.BatteryBarForm(), form =>
             {
                 Popup popup = Reflect.Field<Popup>(form, "_popup");
-                Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Reflect.Call(form, "themedButton_MouseHover", null, EventArgs.Empty);
                 Ui.Pump(100);
                 Ui.AssertWhole(popup, Reflect.Field<BatteryStatusDisplay>(form, "_popupDualStatus"));
-                Reflect.Call(form, "progressBar1_MouseLeave", null, EventArgs.Empty);
+                Reflect.Call(form, "themedButton_MouseLeave", null, EventArgs.Empty);
                 Assert.False(popup.Visible);
 
-                Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                Reflect.Call(form, "themedButton_MouseHover", null, EventArgs.Empty);
                 Reflect.Call(form.ContextMenu, "OnPopup", EventArgs.Empty);
                 Assert.False(popup.Visible);
                 Assert.Contains(Translate.BatteryBar_ContextMenu_AlwaysOnTop, form.ContextMenu.MenuItems.Cast().ConvertAll(i => i.Text));
@@ -211,7 +211,7 @@ namespace BatteryBar.Tests
                     timer.Stop();
                     Solo.BatteryBarForm form = (Solo.BatteryBarForm)Setting.BatteryBar;
                     popup = Reflect.Field<Popup>(form, "_popup");
-                    Reflect.Call(form, "progressBar1_MouseHover", null, EventArgs.Empty);
+                    Reflect.Call(form, "themedButton_MouseHover", null, EventArgs.Empty);
                     Reflect.Call(form, "LicenseManager_OfflineLicenseValidationFailed", null, new ValidationFailedEventArgs(LicensingFailureReason.TrialExpired));
                     notice = Ui.NewestNotice();
                     Ui.AssertNotice(notice, Reflect.Field<LowBatteryPopup>(notice, "_content"));

@@ -153,13 +153,13 @@ namespace BatteryBar
                     // Rate is divided by 1000 to show watts, and the sign is dropped. With Rate =
                     // -12345 and DigitsInPercent = 2, this shows "12.35W" using current culture
                     // separators.
-                    themedButton.Text = String.Format("{0:N" + Setting.DigitsInPercent + "}W", Math.Abs(Math.Round((float)Status.Rate / 1000, (int)Setting.DigitsInPercent)));
+                    themedButton.Text = String.Format("{0:N" + Setting.DigitsInPercent + "}W", Math.Abs(Math.Round((float)Status.Rate / 1000, Setting.DigitsInPercent)));
                     break;
 
                 case ToolbarTextDisplayState.CapacityRemaining:
                     // Capacity is divided by 1000 to show Wh. With Capacity = 45000 and 1 digit,
                     // this shows "45.0Wh".
-                    themedButton.Text = String.Format("{0:N" + Setting.DigitsInPercent + "}Wh", Math.Abs(Math.Round((float)Status.Capacity / 1000, (int)Setting.DigitsInPercent)));
+                    themedButton.Text = String.Format("{0:N" + Setting.DigitsInPercent + "}Wh", Math.Abs(Math.Round((float)Status.Capacity / 1000, Setting.DigitsInPercent)));
                     break;
               
                 default:
@@ -305,7 +305,7 @@ namespace BatteryBar
                 if (Setting.ToolbarTextDisplay.Contains(ToolbarTextDisplayState.CapacityRemaining))
                 {
                     // The widest Wh sample. With DigitsInPercent = 2, this measures "88.88Wh".
-                    string sizeText = "88." + (new String('8', (int)Setting.DigitsInPercent)) + "Wh";
+                    string sizeText = "88." + (new String('8', Setting.DigitsInPercent)) + "Wh";
 
                     multiSize = TextRenderer.MeasureText(sizeText, themedButton.Font);
 
@@ -317,7 +317,7 @@ namespace BatteryBar
                 {
                     // 36000 seconds is ten hours, used as the widest time string we expect to
                     // show.
-                    multiSize = TextRenderer.MeasureText(TimeToString.SecondsToString((int)(3600 * 10)), themedButton.Font);
+                    multiSize = TextRenderer.MeasureText(TimeToString.SecondsToString(3600 * 10), themedButton.Font);
 
                     width = Math.Max(width, multiSize.Width);
                     height = Math.Max(height, multiSize.Height);
@@ -408,12 +408,12 @@ namespace BatteryBar
             }
         }
 
-        private void progressBar1_MouseLeave(object sender, EventArgs e)
+        private void themedButton_MouseLeave(object sender, EventArgs e)
         {
             this._popup.Close();
         }
 
-        private void progressBar1_MouseHover(object sender, EventArgs e)
+        private void themedButton_MouseHover(object sender, EventArgs e)
         {
             if(Setting.ShowTooltip == true)
             {
@@ -421,7 +421,7 @@ namespace BatteryBar
                 {
                     // Hover can be raised off the UI thread. The handler re-runs itself on the
                     // control's thread before touching the popup.
-                    this.Invoke(new EventHandler(this.progressBar1_MouseHover), sender, e);
+                    this.Invoke(new EventHandler(this.themedButton_MouseHover), sender, e);
                     return;
                 }
 
@@ -553,8 +553,8 @@ namespace BatteryBar
                             DebugLog.Log(DebugLog.LogLevel.Info, "Creating event handlers");
 
                             // Setup GUI event handlers.
-                            this.themedButton.MouseHover += new EventHandler(this.progressBar1_MouseHover);
-                            this.themedButton.MouseLeave += new EventHandler(this.progressBar1_MouseLeave);
+                            this.themedButton.MouseHover += new EventHandler(this.themedButton_MouseHover);
+                            this.themedButton.MouseLeave += new EventHandler(this.themedButton_MouseLeave);
                             
                             this.themedButton.MouseClick += new MouseEventHandler(this.themedButton_MouseClick);
                             // A double click also advances the view, so a fast double click moves
@@ -748,14 +748,14 @@ namespace BatteryBar
 
             this.SetTooltipTitle();
 
-            Rect t;
+            Rect parentRect;
             // The band takes the height of its parent window. A zero or negative height is
             // ignored, which keeps the designer size.
-            if (API.GetWindowRect(hWndParent, out t))
+            if (API.GetWindowRect(hWndParent, out parentRect))
             {
-                if (t.Height > 0)
+                if (parentRect.Height > 0)
                 {
-                    this.Height = t.Height;
+                    this.Height = parentRect.Height;
                 }
             }
 
@@ -897,8 +897,8 @@ namespace BatteryBar
                     // Remove event handler that may indirectly keep a reference to the battery manager loaded
                     if (this.themedButton != null)
                     {
-                        this.themedButton.MouseHover -= new EventHandler(this.progressBar1_MouseHover);
-                        this.themedButton.MouseLeave -= new EventHandler(this.progressBar1_MouseLeave);
+                        this.themedButton.MouseHover -= new EventHandler(this.themedButton_MouseHover);
+                        this.themedButton.MouseLeave -= new EventHandler(this.themedButton_MouseLeave);
 
                         this.themedButton.MouseClick -= new MouseEventHandler(this.themedButton_MouseClick);
                         this.themedButton.MouseDoubleClick -= new MouseEventHandler(this.themedButton_MouseClick);
@@ -996,7 +996,7 @@ namespace BatteryBar
         {
             if(e.ThemeInfo != null && this.themedButton != null)
             {
-                string temp = this.themedButton.ThemeFilename;
+                string oldThemeFilename = this.themedButton.ThemeFilename;
 
                 try
                 {
@@ -1009,10 +1009,10 @@ namespace BatteryBar
                     Notification.Show(Translate.Themes_ErrorLoadingTheme, ex.Message, Resources.error);
 
                     // If the new theme fails to load, the previous theme file is restored.
-                    this.themedButton.ThemeFilename = temp;
+                    this.themedButton.ThemeFilename = oldThemeFilename;
                 }
 
-                // Preview display state is set after every theme change event, including a failed
+                // The display state is reset after every theme change event, including a failed
                 // one.
                 this.themedButton.DisplayState = DisplayState.None;
 

@@ -90,8 +90,8 @@ namespace BatteryBar.Solo
 
                 DebugLog.Log(DebugLog.LogLevel.Info, "Creating event handlers");
                 themedButton.MouseEnter += themedButton_MouseEnter;
-                themedButton.MouseHover += new EventHandler(progressBar1_MouseHover);
-                themedButton.MouseLeave += new EventHandler(progressBar1_MouseLeave);
+                themedButton.MouseHover += new EventHandler(themedButton_MouseHover);
+                themedButton.MouseLeave += new EventHandler(themedButton_MouseLeave);
                 themedButton.MouseClick += new MouseEventHandler(themedButton_MouseClick);
                 // A double click is routed to the click handler so that a fast second click still
                 // advances the display.
@@ -168,7 +168,7 @@ namespace BatteryBar.Solo
 
                         // The grip is drawn into a 16x16 offscreen bitmap first, so it can be
                         // blended into the button image with reduced alpha.
-                        this.sizeGripRenderer.DrawBackground(offScreenGraphics, new Rectangle(new Point(0, 0), new Size(16, 16)));
+                        this.sizeGripRenderer.DrawBackground(offScreenGraphics, new Rectangle(new Point(0, 0), new Size(sizeGripSize, sizeGripSize)));
                     }
                     else
                     {
@@ -312,12 +312,12 @@ namespace BatteryBar.Solo
                     // Rate is divided by 1000 and shown in watts, rounded to DigitsInPercent
                     // decimals. For example, Rate -12345 with 2 digits gives "12.35W". Abs removes
                     // the sign, so charging and discharging look the same.
-                    themedButton.Text = string.Format("{0:N" + Setting.DigitsInPercent + "}W", Math.Abs(Math.Round((Status.Rate / 1000.0f), (int)Setting.DigitsInPercent)));
+                    themedButton.Text = string.Format("{0:N" + Setting.DigitsInPercent + "}W", Math.Abs(Math.Round((Status.Rate / 1000.0f), Setting.DigitsInPercent)));
                     break;
                 case ToolbarTextDisplayState.CapacityRemaining:
                     // Capacity is shown the same way as Rate, in Wh. For example, 45678 with 1
                     // digit gives "45.7Wh".
-                    themedButton.Text = string.Format("{0:N" + Setting.DigitsInPercent + "}Wh", Math.Abs(Math.Round(Status.Capacity / 1000.0f, (int)Setting.DigitsInPercent)));
+                    themedButton.Text = string.Format("{0:N" + Setting.DigitsInPercent + "}Wh", Math.Abs(Math.Round(Status.Capacity / 1000.0f, Setting.DigitsInPercent)));
                     break;
                 case ToolbarTextDisplayState.TimeFinished:
                     // This projects the empty time from now. A negative SecondsRemaining (no
@@ -379,10 +379,10 @@ namespace BatteryBar.Solo
             try
             {
                 Version v = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-                Version Vutilities = System.Reflection.Assembly.GetAssembly(typeof(Setting)).GetName().Version;
+                Version utilitiesVersion = System.Reflection.Assembly.GetAssembly(typeof(Setting)).GetName().Version;
                 _popupDualStatus.Title = String.Format(Translate.PopupStatus_Title, v.Major.ToString(),
                                                   v.Minor.ToString(),
-                                                  Vutilities.Build.ToString());
+                                                  utilitiesVersion.Build.ToString());
             }
             catch
             {
@@ -466,7 +466,7 @@ namespace BatteryBar.Solo
                 {
                     // The Wh sample has two integer digits plus DigitsInPercent decimal eights,
                     // matching the CapacityRemaining format for values under 100 Wh.
-                    size = TextRenderer.MeasureText("88." + new string('8', (int)Setting.DigitsInPercent) + "Wh", themedButton.Font);
+                    size = TextRenderer.MeasureText("88." + new string('8', Setting.DigitsInPercent) + "Wh", themedButton.Font);
                     width = Math.Max(width, size.Width);
                     height = Math.Max(height, size.Height);
                 }
@@ -529,7 +529,7 @@ namespace BatteryBar.Solo
         }
 
         #region UI Events
-        private void progressBar1_MouseLeave(object sender, EventArgs e)
+        private void themedButton_MouseLeave(object sender, EventArgs e)
         {
             this.IsMouseHovering = false;
             this.IsMouseDown = false;
@@ -537,14 +537,14 @@ namespace BatteryBar.Solo
             this.Refresh();
         }
 
-        private void progressBar1_MouseHover(object sender, EventArgs e)
+        private void themedButton_MouseHover(object sender, EventArgs e)
         {
             this.IsMouseHovering = true;
             if (Setting.ShowTooltip)
             {
                 // Hover may be raised off the UI thread. Invoke re-enters this handler on the UI
                 // thread, and the refresh below then runs on both paths.
-                if (this.InvokeRequired) { Invoke(new EventHandler(progressBar1_MouseHover), new object[] { sender, e }); }
+                if (this.InvokeRequired) { Invoke(new EventHandler(themedButton_MouseHover), new object[] { sender, e }); }
                 else
                 {
                     this._popupDualStatus.AdjustSize();
@@ -630,7 +630,7 @@ namespace BatteryBar.Solo
         {
             UpdateBatteryBar(e.Status);
             _batteryWarning.CheckBatteryLevel(e.Status);
-            this.Refresh(); ;
+            this.Refresh();
         }
 
         protected override void OnClosed(EventArgs e)
@@ -797,7 +797,7 @@ namespace BatteryBar.Solo
         {
             if (e.ThemeInfo != null && this.themedButton != null)
             {
-                string OldThemeFilename = themedButton.ThemeFilename;
+                string oldThemeFilename = themedButton.ThemeFilename;
                 try
                 {
                     themedButton.ThemeFilename = e.ThemeInfo.ThemeFilename;
@@ -807,7 +807,7 @@ namespace BatteryBar.Solo
                     DebugLog.LogException(DebugLog.LogLevel.Error, ex, "There was an error loading the theme: " + e.ThemeInfo.ThemeFilename);
                     Notification.Show(Translate.Themes_ErrorLoadingTheme, ex.Message, BatteryBar.Utilities.Properties.Resources.error);
                     // If the new theme fails, the previous theme filename is restored.
-                    themedButton.ThemeFilename = OldThemeFilename;
+                    themedButton.ThemeFilename = oldThemeFilename;
                 }
                 themedButton.DisplayState = DisplayState.None;
                 ResizeToFit();

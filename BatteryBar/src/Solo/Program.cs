@@ -11,15 +11,15 @@ namespace BatteryBar.Solo {
 	internal static class Program {
 		[STAThread]
 		static void Main() {
-			bool flag;
+			bool createdNew;
 
-			// The named mutex enforces a single running copy; flag is true only when this process
+			// The named mutex enforces a single running copy; createdNew is true only when this process
 			// created it, and disposing it at the end releases the name for the next launch.
-			using (new Mutex(true, "BatteryBar", out flag)) {
+			using (new Mutex(true, "BatteryBar", out createdNew)) {
 				Application.EnableVisualStyles();
 				Application.SetCompatibleTextRenderingDefault(false);
 
-				if (flag) {
+				if (createdNew) {
 					try {
 						AppDomain.CurrentDomain.UnhandledException += currentDomain_UnhandledException;
 
@@ -31,10 +31,10 @@ namespace BatteryBar.Solo {
 
 						// manually flush the debug log
 						DebugLog.Flush(false);
-					} catch (Exception ex2) {
+					} catch (Exception ex) {
 						// Exceptions escaping Application.Run are routed through the same logging
 						// and notification path as unhandled ones.
-						currentDomain_UnhandledException(null, new UnhandledExceptionEventArgs(ex2, false));
+						currentDomain_UnhandledException(null, new UnhandledExceptionEventArgs(ex, false));
 					}
 
 					// Handlers are detached before returning so nothing is reported during
