@@ -762,8 +762,7 @@ namespace BatteryBar
 
             BatteryBarContextMenu.PreferencesFormClosed += new EventHandler<FormClosedEventArgs>(BatteryBarContextMenu_PreferencesFormClosed);
             BatteryBarContextMenu.ThemeChanged += new EventHandler<ThemeChangedEventArgs>(BatteryBarContextMenu_ThemeChanged);
-            // The menu needs the parent window handle, presumably to position itself or forms
-            // relative to the taskbar.
+            // The menu is given the window the band sits in.
             BatteryBarContextMenu.ParentWindowHandle = this.hWndParent;
 
             if(OSHelper.IsVistaOrGreater)
