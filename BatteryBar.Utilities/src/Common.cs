@@ -455,7 +455,7 @@ sealed class UpdateDownloadForm : Form
 	private EventHandler<EventArgs> DownloadCompleted;
 	private EventHandler<EventArgs> DownloadError;
 	private EventHandler<EventArgs> DownloadCancelled;
-	private EventHandler DownloadCountChanged;
+	private EventHandler DownloadProgressChanged;
 	#endregion
 
 	private WebClient webClient;
@@ -582,29 +582,29 @@ sealed class UpdateDownloadForm : Form
 	public void AddProgressChanged(EventHandler value)
 	{
 		EventHandler previous;
-		EventHandler downloadCountChanged = DownloadCountChanged;
+		EventHandler downloadProgressChanged = DownloadProgressChanged;
 		do
 		{
-			previous = downloadCountChanged;
+			previous = downloadProgressChanged;
 			EventHandler updated = (EventHandler)Delegate.Combine(previous, value);
-			downloadCountChanged = Interlocked.CompareExchange<EventHandler>(
-				ref DownloadCountChanged, updated, previous);
+			downloadProgressChanged = Interlocked.CompareExchange<EventHandler>(
+				ref DownloadProgressChanged, updated, previous);
 		}
-		while (downloadCountChanged != previous);
+		while (downloadProgressChanged != previous);
 	}
 
 	public void RemoveProgressChanged(EventHandler value)
 	{
 		EventHandler previous;
-		EventHandler downloadCountChanged = DownloadCountChanged;
+		EventHandler downloadProgressChanged = DownloadProgressChanged;
 		do
 		{
-			previous = downloadCountChanged;
+			previous = downloadProgressChanged;
 			EventHandler updated = (EventHandler)Delegate.Remove(previous, value);
-			downloadCountChanged = Interlocked.CompareExchange<EventHandler>(
-				ref DownloadCountChanged, updated, previous);
+			downloadProgressChanged = Interlocked.CompareExchange<EventHandler>(
+				ref DownloadProgressChanged, updated, previous);
 		}
-		while (downloadCountChanged != previous);
+		while (downloadProgressChanged != previous);
 	}
 
 	private bool IsDownloadStarted()
@@ -635,9 +635,9 @@ sealed class UpdateDownloadForm : Form
 	public void ReportProgress(Percent value)
 	{
 		progress = value;
-		if (null != DownloadCountChanged)
+		if (null != DownloadProgressChanged)
 		{
-			DownloadCountChanged(this, EventArgs.Empty);
+			DownloadProgressChanged(this, EventArgs.Empty);
 		}
 	}
 
